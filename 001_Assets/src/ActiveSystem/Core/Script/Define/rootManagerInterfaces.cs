@@ -1,0 +1,8 @@
+namespace CoreSystem.RootManager
+{
+    public interface IRootManagerEvent
+    {
+        object callFunction(string name, object[] arg);
+    }
+
+}

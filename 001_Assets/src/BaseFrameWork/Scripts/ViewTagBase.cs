@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// ビュー基底
+/// </summary>
+public abstract class ViewTagBase : ViewBase
+{
+}

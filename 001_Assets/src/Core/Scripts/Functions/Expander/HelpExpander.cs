@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using TMPro;
+
+
+namespace CoreSystem.Expander
+{
+    [AddComponentMenu("Core/Expander/HelpExpander"), DisallowMultipleComponent]
+    public class HelpExpander:MonoBehaviour,ISelectHandler,IDeselectHandler
+    {
+        [SerializeField]
+        private Text _text;
+        [SerializeField,TextArea(2,2)]
+        private string _help;
+
+        void Update()
+        {
+
+        }
+
+        public virtual void OnSelect(BaseEventData eventData)
+        {
+            if(_text!=null){
+                _text.text = _help;
+            }
+        }
+
+        public virtual void OnDeselect(BaseEventData eventData)
+        {
+            if(_text!=null){
+                _text.text = "";
+            }
+        }
+
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace CoreSystem
+{
+    [AttributeUsage(AttributeTargets.Field)]
+    public class DebugDataMonitorAttribute : Attribute
+    {
+        public DebugDataMonitorAttribute()
+        {;}
+    }
+}

@@ -1,0 +1,61 @@
+using System.Collections;
+using System.Collections.Generic;
+
+using CoreSystem;
+using CoreSystem.Expander;
+using UnityEngine;
+public class DialogTestControl : ControlBase, IModalStartDelay
+{
+    private void Awake()
+    {
+    }
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        CoreModalControl.Instance.ActiveModal(gameObject);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    public override void OnKeyUpdate()
+    {
+    }
+
+    public override IEnumerator OnOpen()
+    {
+        if (IsShow)
+        {
+            OnUnlockInput();
+        }
+        else
+        {
+            IsShow = true;
+            OnUnlockInputFirst();
+        }
+        yield break;
+    }
+    public override IEnumerator OnClose()
+    {
+        IsShow = false;
+        OnlockInput();
+        yield break;
+    }
+    public void Test1(ButtonEventData e)
+    {
+        DialogControl.QueueDialog("Mode.YesNo", "test", (b) => { Debug.Log("Mode.YesNo".Field(b)); }, DialogControl.Mode.YesNo);
+    }
+    public void Test2(ButtonEventData e)
+    {
+        DialogControl.QueueDialog("Mode.Check", "test", (b) => { Debug.Log("Mode.Check".Field(b)); }, DialogControl.Mode.Check);
+    }
+    public void Test3(ButtonEventData e)
+    {
+        DialogControl.QuitDialog();
+    }
+
+}

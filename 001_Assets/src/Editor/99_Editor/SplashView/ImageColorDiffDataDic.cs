@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+using System.Collections.Generic;
+using UnityEngine;
+
+[DataContract]
+public class ImageColorDiffDataDic : Dictionary<string,ImageColorDiffDataList>{}
+
+[DataContract]
+public class ImageColorDiffDataList
+{
+}

@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+namespace CoreSystem.Expander
+{
+    [DisallowMultipleComponent()]
+    public class NavigationSetExpander : MonoBehaviour
+    {
+        public enum PositionSides
+        {
+            Vertical = 0,
+            Horizontal = 1,
+            Matrix = 2,
+        }
+
+        [SerializeField]
+        private PositionSides _selectSide = PositionSides.Horizontal;
+
+        [SerializeField]
+        private Selectable[] _select;
+
+        [SerializeField]
+        private bool _loop;
+
+        [SerializeField]
+        private int _row;
+
+        [SerializeField]
+        private Navigation _navigation;
+
+        void Awake()
+        {
+            SetNavigation();
+        }
+
+        public void SetNavigation()
+        {
+            if (_select.Length > 1)
+            {
+                var InNavCount = _loop ? _select[_select.Length - 1] : null;
+                var OutNavCount = _loop ? _select[0] : null;
+                List<Selectable> selects = new List<Selectable>();
+                foreach (var s in _select)
+                {
+                    if (s.gameObject.activeSelf)
+                    {
+                        selects.Add(s);
+                    }
+                }
+                switch (_selectSide)
+                {
+                    case PositionSides.Vertical:
+                        NavigationSetters.VerticalSetter(selects, InNavCount, OutNavCount);
+                        break;
+                    case PositionSides.Horizontal:
+                        NavigationSetters.HorizontalSetter(selects, InNavCount, OutNavCount);
+                        break;
+                    case PositionSides.Matrix:
+                        NavigationSetters.SetterSelectable(selects, _row);
+                        NavigationSetters.SideSetterSelectable(selects, _navigation, false);
+                        break;
+                }
+            }
+        }
+    }
+}

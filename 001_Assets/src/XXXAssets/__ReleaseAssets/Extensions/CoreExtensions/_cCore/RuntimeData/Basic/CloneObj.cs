@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+using System.IO;
+
+
+public class CloneObj {
+
+	public static T CloneObject<T>(T source)
+	{
+		using (MemoryStream memoryStream = new MemoryStream())
+		{
+			DataContractSerializer serializer = new DataContractSerializer(typeof(T), null, int.MaxValue, false, true, null);
+			serializer.WriteObject(memoryStream, source);
+			memoryStream.Position = 0;
+			return (T) serializer.ReadObject(memoryStream);
+		}
+	}
+
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using CoreSystem;
+using CoreSystem.Expander;
+
+public class ToggleSelector : MonoBehaviour
+{
+    [SerializeField] Toggle[] _toggleButton;
+    public bool[] select;
+    [SerializeField] TextMeshProUGUI _HelpText;
+    [SerializeField] string _HelpMess;
+    [SerializeField] ButtonSelectorEvent _OnChanged;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+
+    public void OnHelpSelect(ButtonEventData ev)
+    {
+        if (_HelpText)
+        {
+            _HelpText.text = _HelpMess;
+        }
+    }
+
+    public void OnChanged(int n, bool b)
+    {
+        SetSelect(n, b);
+        SetChanged(n);
+    }
+    public void OnChanged_0(bool b) { OnChanged(0, b); }
+    public void OnChanged_1(bool b) { OnChanged(1, b); }
+    public void OnChanged_2(bool b) { OnChanged(2, b); }
+    public void OnChanged_3(bool b) { OnChanged(3, b); }
+    public void OnChanged_4(bool b) { OnChanged(4, b); }
+    public void OnChanged_5(bool b) { OnChanged(5, b); }
+    public void OnChanged_6(bool b) { OnChanged(6, b); }
+    public void OnChanged_7(bool b) { OnChanged(7, b); }
+    public void OnChanged_8(bool b) { OnChanged(8, b); }
+    public void OnChanged_9(bool b) { OnChanged(9, b); }
+
+    public bool GetSelect(int n)
+    {
+        return select[n];
+    }
+
+    public void SetChanged(int n)
+    {
+        string name = gameObject.name + "_" + n;
+        float val = select[n] ? 1.0f : 0.0f;
+        _OnChanged.Invoke(name, val);
+    }
+
+    public void SetSelect(int n, bool b)
+    {
+        select[n] = b;
+        _toggleButton[n].isOn = select[n];
+    }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace FieldMonitor 
+{
+    public class Demo : MonoBehaviour
+    {
+        public Demo()
+        {
+        }
+    }
+}
