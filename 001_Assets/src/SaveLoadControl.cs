@@ -1,13 +1,11 @@
 using System.Collections;
 using CoreSystem.SoundManager;
 using CoreSystem.Expander;
-using DarkTonic.MasterAudio;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using CoreSystem;
 using UnityEngine.Events;
-using CoreSystem.ModalControl;
 using TMPro;
 using DG.Tweening;
 
@@ -193,7 +191,7 @@ public class SaveLoadControl : ControlBase,IScrollHandler
                           "",
                           TextResource.Get("system_saveload", "dialog_cleared"),
                           delegate (bool d) { BinaryLoad.DeleteSaveUser(proc); GameDatas.Instance.savedataList[proc] = null; _enableLoading = false; DrawUpdate(); },//ok,
-                          0
+                          0f
                       );
                   }
               },

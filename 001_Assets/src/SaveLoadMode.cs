@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using CoreSystem;
-using CoreSystem.ModalControl;
 using UnityEngine.Events;
 using CoreSystem.SoundManager;
 
@@ -74,7 +73,7 @@ public class SaveLoadMode : CoreMonoBehaviour
                               "",
                               TextResource.Get("system_saveload", "dialog_quicksaved"),
                               QuickSaveShowCallback,
-                              0
+                              0f
                           );
                         }
                     },
@@ -87,7 +86,7 @@ public class SaveLoadMode : CoreMonoBehaviour
                     "",
                     TextResource.Get("system_saveload", "dialog_quicksaved"),
                     QuickSaveShowCallback,
-                    0
+                    0f
                 );
         }
     }

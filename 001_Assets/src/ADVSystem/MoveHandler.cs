@@ -1,5 +1,4 @@
 using CoreSystem;
-using CoreSystem.Local;
 using DG.Tweening;
 using DG.Tweening.Plugins.Options;
 using System;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using TMPro;
 using CoreSystem.SoundManager;
+using CoreSystem;
 
 using System;
 using System.Linq.Expressions;

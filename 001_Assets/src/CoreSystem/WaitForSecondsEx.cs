@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using CoreSystem;
 
 /// <summary>
 /// WaitForSecondsを渡す与えて実行するとOnSkipで中断する

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using DataSet;
-using CSVparse;
 using CoreSystem;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using CoreSystem.SaveData;
 using System.Runtime.Serialization;
 namespace CoreSystem
 {

@@ -10,7 +10,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UnityEngine.Experimental.Video;
 using UnityEngine.SceneManagement;
 using TMPro;
 using UnityEngine.Networking;
@@ -604,9 +603,9 @@ namespace CoreSystem {
 			m_count = 0;
       m_force = f;
     }
-    public SetComponentAttribute (string p, int c) {
+    public SetComponentAttribute (string p, int size) {
       m_path = p;
-			m_count = c;
+			m_count = size;
       m_force = false;
     }
     public SetComponentAttribute (string p, int c, bool f) {

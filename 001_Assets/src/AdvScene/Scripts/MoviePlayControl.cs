@@ -3,6 +3,7 @@ using UnityEngine.Video;
 using DG.Tweening;
 using System.Collections;
 using CoreSystem;
+using SoundManager = CoreSystem.SoundManager;
 using CoreSystem.Expander;
 
 // コントロール制御

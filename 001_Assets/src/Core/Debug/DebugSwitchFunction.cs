@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 
 using CoreSystem;
-using CoreSystem.UI;
 namespace CoreSystem
 {
     [AttributeUsage(AttributeTargets.Method)]

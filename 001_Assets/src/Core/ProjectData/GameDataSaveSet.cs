@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 
 using CoreSystem;
-using CoreSystem.SaveData;
 using CoreSystem.AdvSystem;
 using CoreSystem.RootManager;
 

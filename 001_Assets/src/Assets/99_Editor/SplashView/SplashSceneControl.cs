@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using CoreSystem;
-using SubjectNerd.Utilities;
 
 // ==========================================
 // ロゴ用制御管理クラス

@@ -1,9 +1,5 @@
 using UnityEngine;
 using CoreSystem.SoundManager;
-using CoreSystem.GameData;
-using CoreSystem.UIWidgets;
-using CoreSystem.SDContext;
-using CoreSystem.SaveData;
 using UnityEngine.Events;
 namespace CoreSystem.SoundManager
 {

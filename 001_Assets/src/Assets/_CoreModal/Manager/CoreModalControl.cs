@@ -263,7 +263,7 @@ public class CoreModalControl : MonoBehaviour
 				   CoreSystem.SoundManager.SoundManager5.Instance.PlayBgm(
 					   clip,
 					   bg.bgmMain,
-					   (bg.bgmRestor? CoreSystem.SoundManager.SoundManager5.PlayBgmMethod.RESTOR:CoreSystem.SoundManager.SoundManager5.PlayBgmMethod.PLAY),
+					   (bg.bgmRestor? 2:0),
 					   bg.bgmFadeOut);
 			   }
 		   }

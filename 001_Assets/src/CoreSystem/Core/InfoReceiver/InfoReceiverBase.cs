@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using CoreSystem.UI;
 using CoreSystem.Expander;
-using CoreSystem.Sound;
 namespace CoreSystem
 {
     public class InfoReceiverBase : CoreMonoBehaviour, IPointerClickHandler, IEventSystemHandler, IPointerEnterHandler, IPointerExitHandler

@@ -3,10 +3,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using CoreSystem.SoundManager;
-using CoreSystem.Language;
-using CoreSystem.Setting;
 using System;
-using UnityExtensions;
 
 namespace CoreSystem.Expander
 {

@@ -4,9 +4,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using CoreSystem.SoundManager;
-using CoreSystem.Language;
-using CoreSystem.Setting;
-using UnityExtensions;
 
 namespace CoreSystem.Expander
 {

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using CoreSystem.SoundManager;
 using TMPro;
-using CoreSystem.File;
 
 namespace CoreSystem.Expander
 {

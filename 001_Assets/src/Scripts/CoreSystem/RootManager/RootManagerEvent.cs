@@ -5,7 +5,6 @@ using ExtraScene;
 using Random = UnityEngine.Random;
 using Ionic.Zlib;
 using TMPro;
-using static RootSubFunction;
 using static UnityEngine.UI.CanvasScaler;
 
 

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using CoreSystem;
-using System.Runtime.Serialization;
 
 
 namespace CoreSystem

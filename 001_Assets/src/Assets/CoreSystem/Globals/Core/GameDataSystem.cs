@@ -1,15 +1,11 @@
 using System;
 using UnityEngine;
-using CoreSystem.UserFlags;
 
 namespace CoreSystem
 {
-    using CoreData = SystemSaveDataSet;
     using Save = SystemDataSet;
     using AdvData = CoreSystem.AdvSystem.AdvDataControlSystem;
 
-    using DataContract = System.Runtime.Serialization.DataContractAttribute;
-    using DataMember = System.Runtime.Serialization.DataMemberAttribute;
     using System.Runtime.Serialization;
 
     #region SystemSave Manager 

@@ -1,5 +1,4 @@
 using System;
-using CoreSystem.UserFlags;
 using Newtonsoft.Json;
 using UnityEngine;
 using static CoreSystem.GameDatas;

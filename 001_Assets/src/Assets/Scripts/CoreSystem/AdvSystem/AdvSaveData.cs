@@ -507,7 +507,7 @@ namespace CoreSystem.AdvSystem
 		}
 
 		// ラベル内をチェックして、その中にフラグが一つでも立ってたら飛ばす
-		public bool sceneSkipCheck(string tg, AdvOptionDataSet op, string fn, int idx, bool sp)
+		public bool sceneSkipCheck(string tg, AdvOptionDataSet op, string fn, int idx, bool sp = false)
 		{
 			bool sw = false;
 			tg = tg.TrimEnd(';');

@@ -760,7 +760,7 @@ namespace CoreSystem.RootManager {
 		}
 
 		private void _GoNextNode(string n) {
-			GameDataSaveSet savesDisk	= GameDataSaveSet.Instance;
+			GameDataSaveSet.SaveSet savesDisk	= GameDataSaveSet.Instance;
 			RootManagerSaveSet saves	= savesDisk.rootManagerSaveSet;
 
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Runtime.Serialization;
 
-using CoreSystem.SaveData;
-using CoreSystem.AdvScenario;
 
 namespace CoreSystem.RootManager
 {

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using CoreSystem.TagExtensions;
-using CoreSystem.AdvScenario;
-using CoreSystem.ParamVariableExtensions;
 
 namespace CoreSystem.RootManager
 {
@@ -62,7 +59,7 @@ namespace CoreSystem.RootManager
         {
             foreach (Node n in _nodeedit.nodes)
             {
-                if (n.data.nodeModeType == (int)RootManagerDataNode.NodeModeType.GroupNode)
+                if (n.data.nodeModeType == (int)NodeModeTypes.Goups)
                 {
                     if (n.position.x < this.position.x && this.position.x < n.position.x + n.groupSize.x && 
                         n.position.y < this.position.y && this.position.y < n.position.y + n.groupSize.y)
@@ -171,7 +168,7 @@ namespace CoreSystem.RootManager
             float mx = xy.x / pf;
             float my = xy.y / pf;
             Rect nr = getWindowRectValusTarget(data.outNode.Count, 1f);
-            if (data.nodeModeType == (int)RootManagerDataNode.NodeModeType.GroupNode)
+            if (data.nodeModeType == (int)NodeModeTypes.Goups)
             {
                 nr = getHeadRectGrp(1f);
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CoreSystem.SaveData;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 namespace CoreSystem.RootManager

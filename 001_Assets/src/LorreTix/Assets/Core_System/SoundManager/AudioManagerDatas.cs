@@ -66,7 +66,7 @@ namespace CoreSystem.SoundManager {
 			Volume = 1f;
 		}
 
-		public void Play(string fn, float dl, bool lp, bool nx) {
+		public void Play(string fn, float dl = 0.0f, bool lp = false, bool nx = false) {
 			Stop();
 			Play(fn, dl, lp, nx, 0.0f, 0);
 		}
@@ -125,7 +125,7 @@ namespace CoreSystem.SoundManager {
 			Source.Play();
 		}
 
-		public void Play(AudioClip ac, float dl, bool lp, bool nx) {
+		public void Play(AudioClip ac, float dl = 0.0f, bool lp = false, bool nx = false) {
 			Stop();
 			Source.clip = ac;
 			if(Source.clip != null) {

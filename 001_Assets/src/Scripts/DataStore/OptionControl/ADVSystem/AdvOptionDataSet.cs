@@ -70,6 +70,10 @@ public class AdvOptionDataSet : IOptionDataSetBase
 	[DataMember]
     public bool sceneSkipT;
 
+	[DataMember]
+	//スキップ実行時バックログ記録を行わないかどうか
+    public int backLogMode;
+
 	public AdvOptionDataSet () {
 		ResetValue();
 	}
@@ -93,6 +97,7 @@ public class AdvOptionDataSet : IOptionDataSetBase
     	sceneSkipS = 0;
     	sceneSkipH = 0;
     	sceneSkipT = false;
+    	backLogMode = 0;
 	}
 
 	public void ClearSwitch()

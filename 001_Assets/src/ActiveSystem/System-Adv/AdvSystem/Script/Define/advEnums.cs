@@ -2,7 +2,7 @@ namespace CoreSystem.AdvSystem
 {
     public enum AdvMode : int
     {
-        normal, locked, simple
+        normal, locked, simple, master, extra, avg = normal
     }
 
     public enum AdvStageStatus : int

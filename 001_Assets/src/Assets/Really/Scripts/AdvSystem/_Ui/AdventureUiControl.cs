@@ -147,7 +147,7 @@ namespace CoreSystem.AdvSystem
             this._CanvasWindow.SetWindowAlpha(al);
         }
 
-        public void OnClickWait(bool b)
+        public void OnClickWait(bool b = true)
         {
             this._CanvasUi.SetModes(CanvasUIHandler.ModeType.Wait);
         }

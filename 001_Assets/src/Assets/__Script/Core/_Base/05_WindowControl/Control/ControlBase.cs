@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Generic;
-using LitJson;
 using UnityEngine;
 using System.Linq;
 using UnityEngine.UI;

@@ -1,10 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
-using CoreSystem.Monaka;
-using CoreSystem.Audio;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using CoreSystem.Window;
 using CoreSystem;
 
 

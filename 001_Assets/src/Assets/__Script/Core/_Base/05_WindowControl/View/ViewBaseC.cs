@@ -5,7 +5,6 @@ using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine;
-using CoreSystem.Window;
 using CoreSystem;
 
 

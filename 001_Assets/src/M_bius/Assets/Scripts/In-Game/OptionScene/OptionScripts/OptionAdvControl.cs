@@ -1,6 +1,5 @@
 using CoreSystem;
 using CoreSystem.AdvSystem;
-using CoreSystem.AdvSystem.AdvComponent;
 using CoreSystem.Expander;
 using DG.Tweening;
 using TMPro;

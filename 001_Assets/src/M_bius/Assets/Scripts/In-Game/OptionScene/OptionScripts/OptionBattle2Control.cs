@@ -1,11 +1,9 @@
 using CoreSystem;
-using CoreSystem.BattleSystem;
 using DG.Tweening;
 using CoreSystem.Expander;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Debug = CDebug.Debug;
 
 public class OptionBattle2Control : CoreMonoBehaviour,IOptionHandler
 {

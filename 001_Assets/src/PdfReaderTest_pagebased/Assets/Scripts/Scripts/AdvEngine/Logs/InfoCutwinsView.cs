@@ -3,6 +3,7 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 using CoreSystem;
+using SoundManager = CoreSystem.SoundManager;
 using CoreSystem.Expander;
 using System;
 
@@ -128,7 +129,7 @@ public class InfoCutwinsView : ViewBase, IInformationCutin
 			yield return null;
 
 			_markImage.SetActive( true );
-			yield return new WaitForSecondsSkip();
+			yield return new WaitForSecondsSkip(-1, null, null);
 		}
 
 		_markImage.SetActive( false );

@@ -5,8 +5,6 @@ using UnityEngine.EventSystems;
 using DG.Tweening;
 using CoreSystem;
 using CoreSystem.Expander;
-using CoreSystem.Window;
-using LitJson;
 
 public abstract class ComponentsBase : CoreMonoBehaviour {
 

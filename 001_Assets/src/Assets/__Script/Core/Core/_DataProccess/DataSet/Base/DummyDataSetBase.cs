@@ -1,7 +1,5 @@
-using LitJson;
 using UnityEngine;
 using CoreSystem;
-using CoreSystem.Skill;
 
 
 public abstract class DummyDataSetBase:ScriptableObject {

@@ -8,7 +8,7 @@ public class CloneObj {
 	{
 		using (MemoryStream memoryStream = new MemoryStream())
 		{
-			DataContractSerializer serializer = new DataContractSerializer(typeof(T), null, int.MaxValue, false, true, null);
+			DataContractSerializer serializer = new DataContractSerializer(typeof(T), new DataContractSerializerSettings { MaxItemsInObjectGraph = int.MaxValue, IgnoreExtensionDataObject = false, PreserveObjectReferences = true });
 			serializer.WriteObject(memoryStream, source);
 			memoryStream.Position = 0;
 			return (T) serializer.ReadObject(memoryStream);

@@ -1,0 +1,6 @@
+/// <summary>
+/// ダイアログ制御の目印
+/// </summary>
+public interface IDialogControl
+{
+}

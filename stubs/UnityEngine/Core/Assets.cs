@@ -1,0 +1,324 @@
+// Stand-in for Unity's assets (not the real engine): TextAsset, Texture/Texture2D (pixels kept in memory; PNG written
+// and read by ImageConversion), Sprite, Shader, Material, MaterialPropertyBlock, Camera, Renderer, SpriteRenderer.
+// Nothing is drawn: art is a blank placeholder with its name and size.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        readonly byte[] m_Bytes;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+        internal TextAsset(byte[] bytes, string name) { m_Bytes = bytes; this.name = name; }
+        public string text
+        {
+            get
+            {
+                int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
+            }
+        }
+        public byte[] bytes { get { return m_Bytes; } }
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+        public FilterMode filterMode;
+        public TextureWrapMode wrapMode;
+    }
+
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
+
+    public class Texture2D : Texture
+    {
+        internal Color[] m_Pixels;
+        public TextureFormat format { get; private set; }
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        {
+            format = textureFormat;
+            Reinitialize(width, height);
+        }
+
+        public bool Reinitialize(int width, int height)
+        {
+            this.width = width; this.height = height;
+            m_Pixels = Enumerable.Repeat(new Color(1f, 1f, 1f, 1f), Math.Max(0, width * height)).ToArray();
+            return true;
+        }
+        public bool Resize(int width, int height) { return Reinitialize(width, height); }
+        public Color[] GetPixels() { return (Color[])m_Pixels.Clone(); }
+        public void SetPixels(Color[] colors)
+        {
+            if (colors.Length != m_Pixels.Length) throw new ArgumentException("Array size must be at least width*height");
+            m_Pixels = (Color[])colors.Clone();
+        }
+        public Color GetPixel(int x, int y)
+        {
+            x = Math.Max(0, Math.Min(x, width - 1)); y = Math.Max(0, Math.Min(y, height - 1));
+            return m_Pixels[y * width + x];
+        }
+        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = c; }
+        public void Apply() { }
+        public void Apply(bool updateMipmaps) { }
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
+        /// <summary>Reads the screen: nothing is drawn here, so the pixels read are the screen's clear colour (black).</summary>
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+        {
+            for (int y = 0; y < (int)source.height; y++)
+                for (int x = 0; x < (int)source.width; x++)
+                    SetPixel(destX + x, destY + y, new Color(0f, 0f, 0f, 1f));
+        }
+    }
+
+    /// <summary>PNG in and out (8-bit RGBA); JPG is written as PNG, which LoadImage reads back the same.</summary>
+    public static class ImageConversion
+    {
+        public static byte[] EncodeToJPG(this Texture2D tex) { return EncodeToPNG(tex); }
+        public static byte[] EncodeToJPG(this Texture2D tex, int quality) { return EncodeToPNG(tex); }
+        public static byte[] EncodeToPNG(this Texture2D tex)
+        {
+            var raw = new MemoryStream();
+            for (int y = tex.height - 1; y >= 0; y--)
+            {
+                raw.WriteByte(0);
+                for (int x = 0; x < tex.width; x++)
+                {
+                    var c = tex.m_Pixels[y * tex.width + x];
+                    foreach (var v in new[] { c.r, c.g, c.b, c.a }) raw.WriteByte((byte)Math.Round(Math.Max(0f, Math.Min(1f, v)) * 255f));
+                }
+            }
+            var png = new MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+            var ihdr = new byte[13];
+            BigEndian(ihdr, 0, tex.width); BigEndian(ihdr, 4, tex.height);
+            ihdr[8] = 8; ihdr[9] = 6;
+            Chunk(png, "IHDR", ihdr);
+            var z = new MemoryStream();
+            using (var zs = new ZLibStream(z, CompressionLevel.Fastest, true)) raw.WriteTo(zs);
+            Chunk(png, "IDAT", z.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        public static bool LoadImage(this Texture2D tex, byte[] data)
+        {
+            try
+            {
+                if (data == null || data.Length < 33 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
+                int pos = 8, w = 0, h = 0, type = 0;
+                var idat = new MemoryStream();
+                while (pos + 8 <= data.Length)
+                {
+                    int len = ReadBig(data, pos);
+                    string kind = Encoding.ASCII.GetString(data, pos + 4, 4);
+                    if (kind == "IHDR") { w = ReadBig(data, pos + 8); h = ReadBig(data, pos + 12); type = data[pos + 17]; if (data[pos + 16] != 8 || data[pos + 20] != 0) return false; }
+                    if (kind == "IDAT") idat.Write(data, pos + 8, len);
+                    pos += len + 12;
+                }
+                int bpp = type == 6 ? 4 : type == 2 ? 3 : 0;
+                if (bpp == 0) return false;
+                idat.Position = 0;
+                var raw = new MemoryStream();
+                using (var zs = new ZLibStream(idat, CompressionMode.Decompress)) zs.CopyTo(raw);
+                var b = raw.ToArray();
+                int stride = w * bpp;
+                var prev = new byte[stride];
+                tex.Reinitialize(w, h);
+                for (int row = 0; row < h; row++)
+                {
+                    int f = b[row * (stride + 1)];
+                    var line = new byte[stride];
+                    Array.Copy(b, row * (stride + 1) + 1, line, 0, stride);
+                    for (int i = 0; i < stride; i++)
+                    {
+                        int a = i >= bpp ? line[i - bpp] : 0, up = prev[i], c = i >= bpp ? prev[i - bpp] : 0;
+                        int p = a + up - c, pa = Math.Abs(p - a), pb = Math.Abs(p - up), pc = Math.Abs(p - c);
+                        int pred = f == 1 ? a : f == 2 ? up : f == 3 ? (a + up) / 2 : f == 4 ? (pa <= pb && pa <= pc ? a : pb <= pc ? up : c) : 0;
+                        line[i] = (byte)(line[i] + pred);
+                    }
+                    for (int x = 0; x < w; x++)
+                        tex.m_Pixels[(h - 1 - row) * w + x] = new Color(line[x * bpp] / 255f, line[x * bpp + 1] / 255f, line[x * bpp + 2] / 255f, bpp == 4 ? line[x * bpp + 3] / 255f : 1f);
+                    prev = line;
+                }
+                return true;
+            }
+            catch (Exception) { return false; }
+        }
+
+        static void BigEndian(byte[] b, int at, int v) { b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v; }
+        static int ReadBig(byte[] b, int at) { return (b[at] << 24) | (b[at + 1] << 16) | (b[at + 2] << 8) | b[at + 3]; }
+        static void Chunk(Stream s, string kind, byte[] body)
+        {
+            var head = new byte[8];
+            BigEndian(head, 0, body.Length);
+            Encoding.ASCII.GetBytes(kind).CopyTo(head, 4);
+            s.Write(head, 0, 8); s.Write(body, 0, body.Length);
+            var crc = new byte[4];
+            BigEndian(crc, 0, (int)Crc(head.Skip(4).Concat(body)));
+            s.Write(crc, 0, 4);
+        }
+        static uint Crc(IEnumerable<byte> bytes)
+        {
+            uint c = 0xFFFFFFFF;
+            foreach (var x in bytes)
+            {
+                c ^= x;
+                for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
+            }
+            return c ^ 0xFFFFFFFF;
+        }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+        }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+        public static int PropertyToID(string name) { return name.GetHashCode(); }
+    }
+
+    /// <summary>Keeps the values set on it; nothing is rendered.</summary>
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
+        public Shader shader;
+        public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
+        public Material(Material source) { shader = source.shader; name = source.name; foreach (var p in source.m_Values) m_Values[p.Key] = p.Value; }
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public void SetFloat(string n, float v) { m_Values[n] = v; }
+        public float GetFloat(string n) { return m_Values.TryGetValue(n, out var v) && v is float f ? f : 0f; }
+        public void SetInt(string n, int v) { m_Values[n] = (float)v; }
+        public int GetInt(string n) { return (int)GetFloat(n); }
+        public void SetColor(string n, Color v) { m_Values[n] = v; }
+        public Color GetColor(string n) { return m_Values.TryGetValue(n, out var v) && v is Color c ? c : new Color(1f, 1f, 1f, 1f); }
+        public void SetTexture(string n, Texture v) { m_Values[n] = v; }
+        public Texture GetTexture(string n) { return m_Values.TryGetValue(n, out var v) ? v as Texture : null; }
+        public void SetVector(string n, Vector4 v) { m_Values[n] = v; }
+        public Vector4 GetVector(string n) { return m_Values.TryGetValue(n, out var v) && v is Vector4 x ? x : Vector4.zero; }
+        public bool HasProperty(string n) { return m_Values.ContainsKey(n); }
+        public void EnableKeyword(string k) { m_Values["keyword:" + k] = 1f; }
+        public void DisableKeyword(string k) { m_Values.Remove("keyword:" + k); }
+    }
+
+    public sealed class MaterialPropertyBlock
+    {
+        readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
+        internal void CopyTo(MaterialPropertyBlock o) { o.m_Values.Clear(); foreach (var p in m_Values) o.m_Values[p.Key] = p.Value; }
+        public void Clear() { m_Values.Clear(); }
+        public void SetFloat(string n, float v) { m_Values[n] = v; }
+        public float GetFloat(string n) { return m_Values.TryGetValue(n, out var v) && v is float f ? f : 0f; }
+        public void SetInt(string n, int v) { m_Values[n] = (float)v; }
+        public void SetColor(string n, Color v) { m_Values[n] = v; }
+        public Color GetColor(string n) { return m_Values.TryGetValue(n, out var v) && v is Color c ? c : default(Color); }
+        public void SetTexture(string n, Texture v) { m_Values[n] = v; }
+        public void SetVector(string n, Vector4 v) { m_Values[n] = v; }
+        public Vector4 GetVector(string n) { return m_Values.TryGetValue(n, out var v) && v is Vector4 x ? x : Vector4.zero; }
+    }
+
+    public class Renderer : Component
+    {
+        readonly MaterialPropertyBlock m_Block = new MaterialPropertyBlock();
+        Material m_Material;
+        public bool enabled = true;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+        public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
+        /// <summary>The renderer's own copy, made on first use as Unity does.</summary>
+        public Material material
+        {
+            get { if (m_Material != null && !m_Material.name.EndsWith(" (Instance)")) { m_Material = new Material(m_Material); m_Material.name += " (Instance)"; } return m_Material; }
+            set { m_Material = value; }
+        }
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+        public void GetPropertyBlock(MaterialPropertyBlock properties) { m_Block.CopyTo(properties); }
+        public void SetPropertyBlock(MaterialPropertyBlock properties) { properties.CopyTo(m_Block); }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = new Color(1f, 1f, 1f, 1f);
+        public bool flipX, flipY;
+        public Vector2 size;
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public class Camera : Behaviour
+    {
+        public float orthographicSize = 5f;
+        public bool orthographic;
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public float aspect = 16f / 9f;
+        public float depth;
+        public int cullingMask = -1;
+        public Color backgroundColor = new Color(0f, 0f, 0f, 1f);
+        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+        public RenderTexture targetTexture;
+
+        /// <summary>The enabled camera tagged MainCamera.</summary>
+        public static Camera main { get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); } }
+        /// <summary>Outside rendering, the main camera.</summary>
+        public static Camera current { get { return main; } }
+
+        /// <summary>Viewport (0..1) to world, through the camera's projection at distance z.</summary>
+        public Vector3 ViewportToWorldPoint(Vector3 v)
+        {
+            float h = orthographic ? orthographicSize * 2f : 2f * v.z * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
+            float w = h * aspect;
+            var local = new Vector3((v.x - 0.5f) * w, (v.y - 0.5f) * h, v.z);
+            return transform.position + transform.rotation * local;
+        }
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            var local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            float h = orthographic ? orthographicSize * 2f : 2f * local.z * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
+            float w = h * aspect;
+            return new Vector3(w == 0 ? 0 : local.x / w + 0.5f, h == 0 ? 0 : local.y / h + 0.5f, local.z);
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z)); }
+        public Vector3 WorldToScreenPoint(Vector3 p) { var v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
+        public void Render() { }
+    }
+
+    public class RenderTexture : Texture
+    {
+        internal Color[] m_Pixels = new Color[0];
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public static RenderTexture active;
+    }
+
+    /// <summary>No shader runs: Blit copies the source's pixels into the target.</summary>
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest)
+        {
+            if (source is Texture2D t && dest != null) { dest.width = t.width; dest.height = t.height; dest.m_Pixels = t.GetPixels(); }
+        }
+    }
+}
