@@ -89,7 +89,7 @@ namespace CoreSystem {
 		public static string GetSavePath(string fn) {
 			string path = "";
 			
-			path = System.Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + "/" + Application.companyName + "/" + Application.productName + "/SaveDatas";
+			path = Application.persistentDataPath + "/SaveDatas";
 
 			if (PlayerPrefsMode) {
 				path = PlayerPrefsToken + fn;

@@ -69,11 +69,12 @@ namespace UnityEngine
 
         internal static void Write(LogType type, string text, string stackTrace = null)
         {
-            stackTrace ??= new StackTrace(2, true).ToString();
+            stackTrace ??= new StackTrace(2, false).ToString();
             lock (s_Lock)
             {
                 var w = type == LogType.Log ? Console.Out : Console.Error;
                 w.WriteLine(type == LogType.Log ? text : "[" + type + "] " + text);
+                if (type == LogType.Exception) w.WriteLine(stackTrace);
             }
             Logged?.Invoke(text, stackTrace, type);
         }
