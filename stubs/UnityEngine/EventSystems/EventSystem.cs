@@ -28,9 +28,9 @@ namespace UnityEngine.EventSystems
         [SerializeField] bool m_sendNavigationEvents = true;
         public bool sendNavigationEvents { get { return m_sendNavigationEvents; } set { m_sendNavigationEvents = value; } }
 
-        GameObject m_CurrentSelected;
-        bool m_SelectionGuard;
-        BaseEventData m_DummyData;
+        [System.NonSerialized] GameObject m_CurrentSelected;
+        [System.NonSerialized] bool m_SelectionGuard;
+        [System.NonSerialized] BaseEventData m_DummyData;
 
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
         /// <summary>True while a selection change is being sent.</summary>

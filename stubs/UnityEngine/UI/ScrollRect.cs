@@ -21,8 +21,8 @@ namespace UnityEngine.UI
         [SerializeField] RectTransform m_Viewport;
         [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
-        Vector2 m_PrevPosition;
-        bool m_HasPrev;
+        [NonSerialized] Vector2 m_PrevPosition;
+        [NonSerialized] bool m_HasPrev;
 
         protected ScrollRect() { }
 

@@ -92,7 +92,7 @@ namespace UnityEngine.UI
         [SerializeField] bool m_Interactable = true;
         [SerializeField] Graphic m_TargetGraphic;
 
-        bool m_PointerInside, m_PointerDown, m_HasSelection;
+        [NonSerialized] bool m_PointerInside, m_PointerDown, m_HasSelection;
 
         protected Selectable() { }
 
