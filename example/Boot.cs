@@ -34,6 +34,7 @@ namespace Example
         public static void Setup(string root)
         {
             Host.Reset();
+            ResetStatics();
             Application.SetRoot(root);
             Resources.Folders.Clear();
             Resources.Folders.Add(ResourcesFolder);
@@ -46,6 +47,30 @@ namespace Example
             Application.logMessageReceived += OnLog;
             SceneManager.RegisterScene("SplashScene", () => { CoreSystemObject(false); SplashObject(); });
             SceneManager.RegisterScene("TitleScene", () => { CoreSystemObject(false); new GameObject("Title"); });
+        }
+
+        static Dictionary<System.Reflection.FieldInfo, object> s_Statics;
+
+        /// <summary>Unity loads the scripts afresh on each start of the player: their static fields go back to the values they had at first load.</summary>
+        static void ResetStatics()
+        {
+            if (s_Statics == null)
+            {
+                s_Statics = new Dictionary<System.Reflection.FieldInfo, object>();
+                foreach (var t in typeof(GameStarter).Assembly.GetTypes())
+                {
+                    if (t.ContainsGenericParameters) continue;
+                    foreach (var f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly) s_Statics[f] = f.GetValue(null);
+                }
+            }
+            else foreach (var p in s_Statics)
+                {
+                    // the last run's objects go with it: their finalizers (~GameDatas) must not touch the new run's statics
+                    var last = p.Key.GetValue(null);
+                    if (last != null && !ReferenceEquals(last, p.Value)) GC.SuppressFinalize(last);
+                    p.Key.SetValue(null, p.Value);
+                }
         }
 
         static void Bind(GameObject[] built)
@@ -74,7 +99,7 @@ namespace Example
         }
 
         /// <summary>The CoreSystem object that every scene holds.</summary>
-        static GameStarter CoreSystemObject(bool start)
+        public static GameStarter CoreSystemObject(bool start)
         {
             var core = new GameObject("CoreSystem", typeof(RectTransform));
             var events = core.AddComponent<EventSystem>();
@@ -90,6 +115,7 @@ namespace Example
             }
             Dialog(Child(core, "Dialog"));
             Cutin(Child(core, "InformationCutin"));
+            Help(Child(core, "Help"));
             return starter;
         }
 
@@ -99,14 +125,27 @@ namespace Example
             Child(go, "Panel/Back").AddComponent<Image>();
             Child(go, "Panel/Frame/Title").AddComponent<TMPro.TextMeshProUGUI>();
             Child(go, "Panel/Frame/Text").AddComponent<TMPro.TextMeshProUGUI>();
+            var buttons = new List<CoreSystem.Expander.ButtonExpander>();
             foreach (var b in new[] { "yesButton", "noButton" })
             {
                 var button = Child(go, "Panel/Frame/" + b);
                 button.AddComponent<Image>();
                 button.AddComponent<Button>();
-                button.AddComponent<CoreSystem.Expander.ButtonExpander>();
+                var expander = button.AddComponent<CoreSystem.Expander.ButtonExpander>();
+                Host.SetField(expander, "m_ButtonTarget", button.GetComponent<Button>());
+                Host.SetField(expander, "m_MLabelTarget", Child(button, "Text").AddComponent<TMPro.TextMeshProUGUI>());
+                buttons.Add(expander);
             }
-            go.AddComponent<DialogControl>();
+            var dialog = go.AddComponent<DialogControl>();
+            buttons[0].AddClick(dialog.OnApply);
+            buttons[1].AddClick(dialog.OnCancel);
+        }
+
+        static void Help(GameObject go)
+        {
+            go.AddComponent<GraphicRaycaster>();
+            Child(go, "Panel/Frame/Text").AddComponent<TMPro.TextMeshProUGUI>();
+            go.AddComponent<HelpControl>();
         }
 
         static void Cutin(GameObject go)

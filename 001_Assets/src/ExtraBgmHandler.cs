@@ -152,7 +152,7 @@ namespace ExtraScene
 
 		public void SelectTrack(int n)
 		{
-			if(n < _datas.Count && SystemDataSet.Save.advDataControl.CheckBgmLog(_datas[n].ident) || GameDatas.debugSwitch[0])
+			if(n < _datas.Count && (SystemDataSet.Save.advDataControl.CheckBgmLog(_datas[n].ident) || GameDatas.debugSwitch[0]))
 			{
 				_TrackText.text = _datas[n].name;
 				var fn = string.Format("extraimage@{0}",_datas[n].thum);
@@ -241,6 +241,8 @@ namespace ExtraScene
 			{
 				tracks = 0;
 			}
+			BgmPlay();
+			SelectTrack(tracks);
 		}
 		
 		

@@ -125,7 +125,7 @@ public class SaveLoadControl : ControlBase,IScrollHandler
                 UserDataSetBase<UserDataSet>.Save.OnDataReset();
 
 
-                var path = "thumsave/thum_handover.png";
+                var path = "thumsave/thum_handover";
                 var shot = AssetLoad.Resource<Texture2D>(path);
                 _SaveLoadMode.shot = shot;
             }

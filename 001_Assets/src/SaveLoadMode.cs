@@ -167,7 +167,7 @@ public class SaveLoadMode : CoreMonoBehaviour
         if (fgo != null)
         {
             FrontView fv = fgo.GetComponent<FrontView>();
-            yield return fv.CloseMotion(10.4f);
+            yield return fv.CloseMotion(0.4f);
         }
         //読み込み
         int proc = OptionSaveSet.Save.GetSaveNumber(n);
@@ -195,7 +195,7 @@ public class SaveLoadMode : CoreMonoBehaviour
         if (fgo != null)
         {
             FrontView fv = fgo.GetComponent<FrontView>();
-            yield return fv.CloseMotion(10.4f);
+            yield return fv.CloseMotion(0.4f);
         }
         //読み込み
         GameDatas.Instance.RecallProcess();

@@ -204,9 +204,9 @@ namespace CoreSystem.AdvSystem {
 
 					if (_grayEnabled != _isGray || _sepiaEnabled != _isSepia || _negaEnabled != _isNega) {
 						SetEffects(materialProperty);
-						_grayEnabled = _isGray;
-						_sepiaEnabled = _isSepia;
-						_negaEnabled = _isNega;
+						_isGray = _grayEnabled;
+						_isSepia = _sepiaEnabled;
+						_isNega = _negaEnabled;
 						setProperty = true;
 					}
 					if (setProperty) {
@@ -243,9 +243,9 @@ namespace CoreSystem.AdvSystem {
 
                     if (_grayEnabled != _isGray || _sepiaEnabled != _isSepia || _negaEnabled != _isNega) {
                         SetEffects(materialProperty);
-                        _grayEnabled = _isGray;
-                        _sepiaEnabled = _isSepia;
-                        _negaEnabled = _isNega;
+                        _isGray = _grayEnabled;
+                        _isSepia = _sepiaEnabled;
+                        _isNega = _negaEnabled;
                         setProperty = true;
                     }
                     if (setProperty) {

@@ -104,7 +104,7 @@ namespace CoreSystem {
         public GameDatas(IGameDataSystem sfg, IGameDataValue fg) {
             _extData = new Dictionary<string, object>();
             for (var i = 0; i < GameDatas.debugSwitch.Length; i++) {
-                GameDatas.debugSwitch[i] = false;
+                GameDatas.SetDebugSwitch(i, false);
             }
 
             fileName = BinaryLoad.GetSavePath("systemdata.dat");
@@ -271,7 +271,7 @@ namespace CoreSystem {
         //サムネイル画像設定(int n, byte[] image) ありなし版
         public void SaveUserDatasCall(int n) {
             //n番目のセーブにする
-            var file = "thumsave/autosaveimage_" + n.ToString() + ".jpg";
+            var file = "thumsave/autosaveimage_" + n.ToString();
             SaveUserDatasCall(n, file);
         }
 

@@ -109,8 +109,8 @@ public abstract class InfoHandlerBase : CoreMonoBehaviour
     /// </summary> 
     public void ClearStack()
     {
-        _stack = null;
         _releaseEvent.Invoke(_stack);
+        _stack = null;
     }
     
     public void ClearStack(bool b)

@@ -131,10 +131,16 @@ public class DialogControl : ControlBase, IDialogControl
         switch (execQueue.mode)
         {
             case Mode.YesNo:
+            case Mode.YesNoLock:
                 _yesButton.MLabelTarget.text = TextResource.Get("system_system", "yes_label");
                 _noButton.MLabelTarget.text = TextResource.Get("system_system", "no_label");
                 _yesButton.gameObject.SetActive(true);
                 _noButton.gameObject.SetActive(true);
+                ShowTextSetter(execQueue.title, execQueue.text);
+                break;
+            case Mode.Yes:
+                _yesButton.MLabelTarget.text = TextResource.Get("system_system", "yes_label");
+                _yesButton.gameObject.SetActive(true);
                 ShowTextSetter(execQueue.title, execQueue.text);
                 break;
             case Mode.Check:
@@ -215,7 +221,7 @@ public class DialogControl : ControlBase, IDialogControl
         {
             OnlockInput();
         }else{
-            Hide(false);
+            Hide(true);
         }
     }
     public void OnCancel(ButtonEventData e)

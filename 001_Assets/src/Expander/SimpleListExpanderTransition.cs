@@ -1,5 +1,6 @@
 namespace CoreSystem.Expander
 {
+    using System.Collections;
     using UnityEngine;
     using UnityEngine.UI;
     using UnityEngine.EventSystems;
@@ -43,6 +44,13 @@ namespace CoreSystem.Expander
                     coreSimpleList.SetScroll(-1);
                 }
             }
+            StartCoroutine(ThrowEventInvoke(next));
+        }
+
+        // 選択中は選び直せないので、フレームの終わりに次へ選択を移す
+        IEnumerator ThrowEventInvoke(GameObject next) {
+            yield return new WaitForEndOfFrame();
+            EventSystem.current.SetSelectedGameObject(next);
         }
 	}
 }

@@ -222,7 +222,7 @@ namespace CoreSystem.AdvSystem
 							}
 							else
 							{
-								UiBase.autoBarFillAmount = Time.realtimeSinceStartup / _autoModeExecTime;
+								UiBase.autoBarFillAmount = 1f - (_autoModeExecTime - Time.realtimeSinceStartup) / options.autoModeTime;
 								if (Time.realtimeSinceStartup >= _autoModeExecTime)
 								{
 									OnResetAutoMode();
@@ -772,7 +772,7 @@ namespace CoreSystem.AdvSystem
 					}
 					if (!string.IsNullOrEmpty(enableSelectors[n].jumpfile))
 					{
-						controlData.filename = enableSelectors[n].jumpfile;
+						controlData.jumpfile = enableSelectors[n].jumpfile;
 					}
 					if (stage.preEvent != null)
 					{

@@ -27,7 +27,7 @@ namespace CoreSystem {
           bool force = sc != null && sc.force;
           var now = f.GetValue(c);
           // 既に埋まっているものは force の時だけ上書き
-          if (!force && now != null && !(now is UnityEngine.Object o && o == null) && !(now is Array a && a.Length == 0) && !(now is IList l && l.Count == 0)) continue;
+          if (!force && now != null && !(now is UnityEngine.Object o && o == null) && !(now is IList l && IsEmpty(l))) continue;
           if (f.FieldType.IsArray) {
             var et = f.FieldType.GetElementType();
             int count = sc != null ? sc.count : 0;
@@ -48,11 +48,17 @@ namespace CoreSystem {
       }
     }
 
-    // "this" は自分、それ以外は子の相対パス、無ければシーンの絶対パス
+    // 要素が全て null の配列・リストは未設定とみなす
+    static bool IsEmpty(IList l) {
+      foreach (var x in l) if (x != null && !(x is UnityEngine.Object o && o == null)) return false;
+      return true;
+    }
+
+    // "this" は自分、それ以外は子の相対パス、無ければシーンの絶対パス("./" で始まるものはシーンから)
     static object Find(Component c, string path, Type type) {
-      Transform t = path == "this" || path == "" ? c.transform : c.transform.Find(path);
+      Transform t = path == "this" || path == "" ? c.transform : path.StartsWith("./") ? null : c.transform.Find(path);
       if (t == null) {
-        var go = GameObject.Find(path);
+        var go = GameObject.Find(path.StartsWith("./") ? path.Substring(2) : path);
         t = go != null ? go.transform : null;
       }
       if (t == null) return null;

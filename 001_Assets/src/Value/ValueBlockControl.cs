@@ -23,14 +23,14 @@ namespace CoreSystem.Expander
 		//表示
 		override
 		public void drawValue() {
-			GetClamp(m_value1-aniCount, m_min1, m_max1);
+			double n = GetClamp(m_value1-aniCount, m_min1, m_max1);
 			
 			for(int i=0; i<_blocks.Length; i++) {
 				if(_blocks[i]!=null) {
 					_blocks[i].gameObject.SetActive(i < m_max1);
 
-            		if(_swap) _blocks[i].color = ((i == m_value1)?_enabledColor:_disabledColor);
-			        else      _blocks[i].color = ((i < m_value1)?_enabledColor:_disabledColor); //変更ブロックをON
+            		if(_swap) _blocks[i].color = ((i == n)?_enabledColor:_disabledColor);
+			        else      _blocks[i].color = ((i < n)?_enabledColor:_disabledColor); //変更ブロックをON
 				}
 			}
 		}

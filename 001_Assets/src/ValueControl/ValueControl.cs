@@ -276,12 +276,12 @@ namespace CoreSystem.Expander
 
 		public void SetMin()
 		{
-			m_value1 = m_max1;
+			m_value1 = m_min1;
 			drawValue();
 		}
 		public void SetMax()
 		{
-			m_value1 = m_min1;
+			m_value1 = m_max1;
 			drawValue();
 		}
 		public void SetActive( bool fl )
@@ -371,7 +371,7 @@ namespace CoreSystem.Expander
 		public void StopValue1()
 		{
 			if( DoValue1 != null ) {
-				DOTween.Complete( DoValue1 );
+				DoValue1.Complete();
 				DoValue1 = null;
 			}
 		}
@@ -388,7 +388,7 @@ namespace CoreSystem.Expander
 		public void StopValue2()
 		{
 			if( DoValue2 != null ) {
-				DOTween.Complete( DoValue2 );
+				DoValue2.Complete();
 				DoValue2 = null;
 			}
 		}

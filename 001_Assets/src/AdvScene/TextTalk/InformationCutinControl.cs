@@ -358,7 +358,7 @@ public class InformationCutinControl : ControlBase
 
 			}
 				
-		} else {
+		} else if (!IsShow) {
 
 			OnEndDialog();
 			isDialog = false;
@@ -371,8 +371,10 @@ public class InformationCutinControl : ControlBase
 
 	// ダイアログ表示終了イベントを呼び出し
 	public void OnEndDialog(){
-		if (endDialogEvent!=null)
-			endDialogEvent();
+		UnityAction ua = endDialogEvent;
+		endDialogEvent = null;
+		if (ua!=null)
+			ua();
 	}
 
 	// オープン

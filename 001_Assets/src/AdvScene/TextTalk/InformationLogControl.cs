@@ -90,6 +90,7 @@ public class InformationLogControl : ComponentsBase
 		if (coroutine != null)
 		{
 			StopCoroutine(coroutine);
+			isMotion = false;
 		}
 		coroutine = null;
 
@@ -142,7 +143,7 @@ public class InformationLogControl : ComponentsBase
 		if (coroutine == null && Logs[0].GetComponent<InformationLogHandler>().isTimeOut){
 
 			coroutine = LogTimeOutMotion();
-			StartCoroutine(LogTimeOutMotion());
+			StartCoroutine(coroutine);
 
 		}
 

@@ -21,7 +21,7 @@ namespace CoreSystem.Expander
 				if(!string.IsNullOrEmpty(_sid))
 				{
 					CheckSave($"{_enable}");
-					return _enable;
+					return int.Parse(GetSave());
 				}
 				return _enable;
 			}
@@ -29,7 +29,7 @@ namespace CoreSystem.Expander
 			{
 				if(!string.IsNullOrEmpty(_sid))
 				{
-					SetSave($"{_enable}");
+					SetSave($"{value}");
 					_enable = value;
 					return;
 				}

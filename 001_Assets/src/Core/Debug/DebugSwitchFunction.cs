@@ -62,17 +62,23 @@ namespace CoreSystem
         {
             if (m.Switch)
             {
-                m.Method.Invoke(null, new object[] { this, true });
+                m.Method.Invoke(Target(m), new object[] { this, true });
             }
             else if (m.Edit)
             {
-                var o = m.Method.Invoke(null, new object[] { this, true, m.Value });
+                var o = m.Method.Invoke(Target(m), new object[] { this, true, m.Value });
                 m.Value = o.ToString();
             }
             else
             {
-                m.Method.Invoke(null, new object[] { this });
+                m.Method.Invoke(Target(m), new object[] { this });
             }
+        }
+
+        // インスタンスメソッドはそのクラスのインスタンスで呼ぶ
+        static object Target(Methodtlists m)
+        {
+            return m.Method.IsStatic ? null : Activator.CreateInstance(m.Class);
         }
 
         /// <summary>
@@ -82,12 +88,12 @@ namespace CoreSystem
         {
             if (m.Switch)
             {
-                var o = m.Method.Invoke(null, new object[] { this, false });
+                var o = m.Method.Invoke(Target(m), new object[] { this, false });
                 m.Title = string.Format(m.Format, o);
             }
             else if (m.Edit)
             {
-                var o = m.Method.Invoke(null, new object[] { this, false, m.Value });
+                var o = m.Method.Invoke(Target(m), new object[] { this, false, m.Value });
                 m.Value = o.ToString();
                 m.Title = m.Format;
             }

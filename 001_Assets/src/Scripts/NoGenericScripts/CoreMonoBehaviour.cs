@@ -503,12 +503,12 @@ namespace CoreSystem
             System.Text.RegularExpressions.MatchCollection m = new System.Text.RegularExpressions.Regex(@"(.+)\((.+)\)").Matches(s.Replace("\"", ""));
             if (m.Count > 0)
             {
-                ret[0] = m[0].Groups[0].Value.Trim();
-                string[] opt = m[0].Groups[1].Value.Trim().Split(',');
-                for (int n = 1; n < opt.Length; n++)
+                ret[0] = m[0].Groups[1].Value.Trim();
+                string[] opt = m[0].Groups[2].Value.Trim().Split(',');
+                for (int n = 0; n < opt.Length; n++)
                 {
                     if (opt[n] != null)
-                        ret[n] = opt[n].Trim();
+                        ret[n + 1] = opt[n].Trim();
                 }
             }
             return ret;

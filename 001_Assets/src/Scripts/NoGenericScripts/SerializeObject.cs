@@ -36,9 +36,10 @@ namespace CoreSystem
             m_flg = new List<DicList>();
             DicUpdate();
         }
-        [OnDeserializing]
-        internal void OnDeserializingMethod(StreamingContext context)
+        [OnDeserialized]
+        internal void OnDeserializedMethod(StreamingContext context)
         {
+            DicUpdate();
         }
 
         public bool ContainsKey(string n)
@@ -52,7 +53,7 @@ namespace CoreSystem
 
         public object this[string n]
         {
-            set { DicUpdate(); }
+            set { Remove(n); m_flg.Add(new DicList { name = n, value = (T)value }); DicUpdate(); }
             get { return m_Dic[n]; }
         }
 

@@ -140,5 +140,28 @@ public class SaveloadInfoHandler : StatusHandlerBase
 
 	public void SetDataPanel(DataFlagSetBf kv)
 	{
+		int progress = (int)UnityEngine.Mathf.Floor(kv.GetValue<int>("progress", 0) / 10.0f);
+		int sProgress = kv.GetValue<int>("progress", 0) % 10;
+
+		_Stage.value1 = progress;
+		_Stage.min1 = sProgress;
+
+		_Clear.value1 = kv.GetValue<int>("clear", 0);
+		string key = "dif" + kv.GetValue<string>("difficulty", "");
+		_Def.text = CoreSystem.TextResource.Get("scene_gamesetting", key, false);
+		if (kv.GetValue<int>("difficulty2", 0) > 0)
+		{
+			_Def.text += $"★{kv.GetValue<int>("difficulty2", 0)}";
+		}
+
+		int chapter = kv.GetValue<int>("chapter", 0);
+		if (chapter > 0)
+		{
+		  _TextTitle.text = string.Format(CoreSystem.TextResource.Get("system_saveload", "chapterxx", false), chapter) + " " + _TextTitle.text;
+		} 
+		else
+		{
+		  _TextTitle.text = CoreSystem.TextResource.Get("system_saveload", "chapter0", false) + " " + _TextTitle.text;
+		}
 	}
 }

@@ -15,8 +15,8 @@ public class MaterialHandler : MonoBehaviour
     public Image image { get { return (Image)_image; } }
     public Color color
     {
-        get { return image.color; }
-            set { image.color = value; } }
+        get { return _image.color; }
+            set { _image.color = value; } }
     public bool targetEnabled { get { return _image.enabled; } set {_image.enabled = value;} }
 
 		void Awake()

@@ -925,7 +925,7 @@ namespace CoreSystem.AdvSystem {
                             "type", _cmd_nd);
                         stage.effect.fixdis_time = valueSetter(stage.effect.fixdis_time,
                             "time", _cmd_nd);
-                        stage.effect.fixdis_speed = valueSetter(stage.effect.fixdis_time,
+                        stage.effect.fixdis_speed = valueSetter(stage.effect.fixdis_speed,
                             "speed", _cmd_nd);
                         stage.effect.fixdis_trans.position = valueSetterVecA(
                             stage.effect.fixdis_trans.position,
@@ -946,7 +946,7 @@ namespace CoreSystem.AdvSystem {
                             "type", _cmd_nd);
                         stage.effect.fixdis_time = valueSetter(stage.effect.fixdis_time,
                             "time", _cmd_nd);
-                        stage.effect.fixdis_speed = valueSetter(stage.effect.fixdis_time,
+                        stage.effect.fixdis_speed = valueSetter(stage.effect.fixdis_speed,
                             "speed", _cmd_nd);
                         stage.effect.fixdis_trans.position = valueSetterVecA(
                             stage.effect.fixdis_trans.position,

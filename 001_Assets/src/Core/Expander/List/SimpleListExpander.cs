@@ -575,7 +575,7 @@ namespace CoreSystem.Expander
         /// <returns></returns>
         public object GetListData()
         {
-            if (viewCount < MaxCount)
+            if (viewCount < _List.Count)
             {
                 return _List[viewCount];
             }

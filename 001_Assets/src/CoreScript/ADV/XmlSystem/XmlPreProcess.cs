@@ -47,7 +47,7 @@ namespace CoreSystem.AdvSystem
         {
             var stlist = new List<string>();
             str = str.Replace("\"", "");
-            if (str.Contains("<?") && str.Contains("?>") && str.Contains(regex))
+            if (str.Contains("<?") && str.Contains("?>") && str.Contains("<?" + regex))
             {
                 stlist.Add(str);
                 string[] stmp = str.Replace("<?" + regex, "").Replace("?>", "").Trim().Split(' ');

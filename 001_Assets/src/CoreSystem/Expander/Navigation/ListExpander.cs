@@ -231,12 +231,12 @@ namespace CoreSystem.Expander
 
 			if (lockMode)
 			{
-				viewLine = (int)(Mathf.Floor((y+(preSize.y/2))/preSize.y)*_RowCount);
+				viewLine = (int)Mathf.Floor((y+(preSize.y/2))/preSize.y);
 				viewCount = viewLine*_RowCount;
 			}
 			else
 			{
-				viewLine = ((int)(Mathf.Floor(y/preSize.y)*_RowCount))-_RowCount;
+				viewLine = (int)Mathf.Floor(y/preSize.y)-1;
 				viewCount = viewLine*_RowCount;
 			}
 
@@ -244,7 +244,7 @@ namespace CoreSystem.Expander
 			{
 				if (_buff[i] != null)
 				{
-					var ind = viewLine+i;
+					var ind = viewCount+i;
 					var r = _buff[i].GetComponent<RectTransform>();
 
 					if (lockMode)
@@ -264,7 +264,7 @@ namespace CoreSystem.Expander
 						}
 						else
 						{
-							ind = (MaxLine-1)-(viewLine+i);
+							ind = (MaxLine-1)-(viewCount+i);
 						}
 					}
 

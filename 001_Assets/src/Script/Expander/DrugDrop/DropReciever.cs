@@ -54,8 +54,8 @@ namespace CoreSystem.Expander
             m_OnDrop=ev;
         }
 		public void OnDrop (PointerEventData ev){
-            Debug.Log(StringExtensions.Field("OnDrop.eventData", ev.pointerDrag.name));
             if (ev.button!=PointerEventData.InputButton.Left || ev.pointerDrag==null)return;
+            Debug.Log(StringExtensions.Field("OnDrop.eventData", ev.pointerDrag.name));
             DrugExpander de = ev.pointerDrag.GetComponent<DrugExpander>();
             if(de!=null){
                 de.ResetPosision();

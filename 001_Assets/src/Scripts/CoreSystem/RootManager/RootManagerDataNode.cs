@@ -237,6 +237,8 @@ namespace CoreSystem.RootManager
             loadImage = d.loadImage;
             loadImageFile = d.loadImageFile;
             MainBgm = d.MainBgm;
+            fadeInBgm = d.fadeInBgm;
+            fadeOutBgm = d.fadeOutBgm;
             restorBgm = d.restorBgm;
             stopBgm = d.stopBgm;
             nodeModeType = d.nodeModeType;

@@ -216,6 +216,7 @@ namespace CoreSystem.AdvSystem
 
             imageData.image = vt.face.image;
             imageData.addimage = vt.face.addimage;
+            imageData.transform = new TransformSerializer(vt.face.transform);
             imageData.transform.position.x *= imageData.transform.position.z;
             imageData.transform.position.z = 1;
             imageData.enable = true;

@@ -464,7 +464,7 @@ namespace CoreSystem.AdvSystem
 			bool tag = false;
             for (int i = 0; i < ss.Length; i++)
             {
-                if (tg.IndexOf(op.sceneSkipTag) != -1 && op.sceneSkipT)
+                if (ss[i].IndexOf(op.sceneSkipTag) != -1 && op.sceneSkipT)
                 {
                     tag = true;
                 }
@@ -472,7 +472,7 @@ namespace CoreSystem.AdvSystem
 
 			for (int i = 0; i < ss.Length; i++)
 			{
-				if(tg.IndexOf(op.sceneSkipSaveS) != -1){
+				if(ss[i].IndexOf(op.sceneSkipSaveS) != -1){
 					if(op.sceneSkipS > 0)
 					{
 						if(op.sceneSkipS > 1)
@@ -486,7 +486,7 @@ namespace CoreSystem.AdvSystem
 						}
 					}
 				}else
-				if(tg.IndexOf(op.sceneSkipSaveH) != -1){
+				if(ss[i].IndexOf(op.sceneSkipSaveH) != -1){
 					if(op.sceneSkipH > 0)
 					{
 						if(op.sceneSkipH > 1)
@@ -516,14 +516,14 @@ namespace CoreSystem.AdvSystem
 			bool tag = false;
 			for (int i = 0; i < ss.Length; i++)
 			{
-				if(tg.IndexOf(op.sceneSkipTag) != -1 && op.sceneSkipT){
+				if(ss[i].IndexOf(op.sceneSkipTag) != -1 && op.sceneSkipT){
 					tag = true;
 				}
 			}
 			
 			for (int i = 0; i < ss.Length; i++)
 			{
-				if(tg.IndexOf(op.sceneSkipSaveS) != -1){
+				if(ss[i].IndexOf(op.sceneSkipSaveS) != -1){
 					if(op.sceneSkipS == 1)
 					{
 						// 既読だけ
@@ -535,7 +535,7 @@ namespace CoreSystem.AdvSystem
 						sw = true;
 					}
 				}else
-				if(tg.IndexOf(op.sceneSkipSaveH) != -1){
+				if(ss[i].IndexOf(op.sceneSkipSaveH) != -1){
 					if(op.sceneSkipH == 1)
 					{
 						if(!tag)

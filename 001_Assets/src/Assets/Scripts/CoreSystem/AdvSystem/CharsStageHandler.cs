@@ -125,7 +125,7 @@ namespace CoreSystem.AdvSystem
 						}
 						else
 						{
-							m_Sprites[id].spriteRenderer.sprite = null;
+							m_Sprites[id].spriteChild.sprite = null;
 						}
 					}
 				}

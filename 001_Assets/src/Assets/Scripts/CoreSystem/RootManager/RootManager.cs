@@ -252,10 +252,10 @@ namespace CoreSystem.RootManager {
 
 
 
-			CDebug.Logx(CDEnum.ROOT, "RootManager.Start = {0}/{1} ({2})", _saves.currentNode.file, nd.Name, _saves.currentNode.guid);
-
 			if (nd == null)
 				return;
+
+			CDebug.Logx(CDEnum.ROOT, "RootManager.Start = {0}/{1} ({2})", _saves.currentNode.file, nd.Name, _saves.currentNode.guid);
 
 				if (mode == 0) {
 				// イニシャルイベント

@@ -204,9 +204,6 @@ namespace CoreSystem.Expander
         {
             SelectIndex = n;
             var max = _selectLists.Count - 1;
-            SelectIndex = SelectIndex > max ? max : SelectIndex;
-            SelectIndex = SelectIndex < 0 ? 0 : SelectIndex;
-
             SelectIndex = SelectIndex > max ? 0 : SelectIndex;
             SelectIndex = SelectIndex < 0 ? max : SelectIndex;
 
@@ -247,9 +244,6 @@ namespace CoreSystem.Expander
         {
             SelectIndex = n;
             var max = _selectLists.Count - 1;
-            SelectIndex = SelectIndex > max ? max : SelectIndex;
-            SelectIndex = SelectIndex < 0 ? 0 : SelectIndex;
-
             SelectIndex = SelectIndex > max ? 0 : SelectIndex;
             SelectIndex = SelectIndex < 0 ? max : SelectIndex;
 

@@ -180,7 +180,7 @@ namespace CoreSystem.AdvSystem
         /// <param name="s"></param>
         public void ShowSceneJumpName(string s)
         {
-            this.sceneSkipInfo.text = _skiptitle;
+            this.sceneSkipInfo.text = _skiptitle = s;
         }
 
         public void ShowSceneJump()

@@ -180,7 +180,7 @@ namespace CoreSystem.AdvSystem
             }
 
             yield return new WaitForSecondsRealtime(0.3f + 0.1f * num);
-            OnUnlockInputFirst();
+            OnUnlockInputFirst(selectTarget);
         }
 
         IEnumerator HideMotion(int en)

@@ -30,7 +30,7 @@ namespace CoreSystem.Expander
                 int v1 = GetInt(val1);
                 int m1 = GetInt(max1);
                 int v2 = GetInt(val2);
-                int m2 = GetInt(max1);
+                int m2 = GetInt(max2);
 
                 if (plusOne)
                 {

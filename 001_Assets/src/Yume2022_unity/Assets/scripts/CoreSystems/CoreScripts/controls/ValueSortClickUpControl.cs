@@ -111,7 +111,7 @@ namespace CoreSystem.Expander
             DrawUpdate();
             if(_OnDrawEvent!=null)
             {
-                _OnDrawEvent.Invoke(_index);
+                _OnDrawEvent.Invoke(index);
             }
         }
 
@@ -122,7 +122,7 @@ namespace CoreSystem.Expander
             DrawUpdate();
             if (_OnDrawEvent != null)
             {
-                _OnDrawEvent.Invoke(_index);
+                _OnDrawEvent.Invoke(index);
             }
         }
     }

@@ -127,7 +127,7 @@ namespace CoreSystem.Expander
             DrawUpdate();
             if (_OnDrawEvent != null)
             {
-                _OnDrawEvent.Invoke(_index);
+                _OnDrawEvent.Invoke(index);
             }
         }
 
@@ -138,7 +138,7 @@ namespace CoreSystem.Expander
             DrawUpdate();
             if (_OnDrawEvent != null)
             {
-                _OnDrawEvent.Invoke(_index);
+                _OnDrawEvent.Invoke(index);
             }
         }
 
@@ -148,7 +148,7 @@ namespace CoreSystem.Expander
             DrawUpdate();
             if (_OnDrawEvent != null)
             {
-                _OnDrawEvent.Invoke(_index);
+                _OnDrawEvent.Invoke(index);
             }
 
             DestroyPullDown();

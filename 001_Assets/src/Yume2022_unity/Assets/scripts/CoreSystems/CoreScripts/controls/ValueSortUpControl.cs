@@ -129,7 +129,7 @@ namespace CoreSystem.Expander
             DrawUpdate();
             if (_OnDrawEvent != null)
             {
-                _OnDrawEvent.Invoke(_index);
+                _OnDrawEvent.Invoke(index);
             }
         }
 
@@ -140,7 +140,7 @@ namespace CoreSystem.Expander
             DrawUpdate();
             if (_OnDrawEvent != null)
             {
-                _OnDrawEvent.Invoke(_index);
+                _OnDrawEvent.Invoke(index);
             }
         }
     }

@@ -27,7 +27,7 @@ namespace CoreSystem.Expander
                 val1 = m_min1;
             }
 
-            int v1 = (int)Mathf.Floor((float)m_value1);
+            int v1 = (int)Mathf.Floor((float)val1);
 
             for (int i = 0; i < m_ImageTarget.Length; i++)
             {
@@ -38,7 +38,7 @@ namespace CoreSystem.Expander
 
                 bool flag = (i < Mathf.Floor((float)m_max1));
 
-                if (m_value1 > i)
+                if (val1 > i)
                 {
                     m_BarTarget[i].fillAmount = 1;
                 }
@@ -50,7 +50,7 @@ namespace CoreSystem.Expander
             }
             if (v1 >= 0 && v1 < m_BarTarget.Length)
             {
-                m_BarTarget[v1].fillAmount = (float)(m_value1 % 1);
+                m_BarTarget[v1].fillAmount = (float)(val1 % 1);
             }
         }
     }

@@ -1,0 +1,221 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using CoreSystem.AdvSystem;
+using CoreSystem.Expander;
+using Example;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ExpanderTests
+    {
+        static GameObject Selected => EventSystem.current.currentSelectedGameObject;
+
+        static void Send<T>(GameObject go, BaseEventData data, ExecuteEvents.EventFunction<T> f) where T : IEventSystemHandler
+        {
+            ExecuteEvents.Execute(go, data, f);
+        }
+
+        static PointerEventData Pointer(PointerEventData.InputButton button = PointerEventData.InputButton.Left, float scroll = 0)
+        {
+            return new PointerEventData(EventSystem.current) { button = button, scrollDelta = new Vector2(0, scroll) };
+        }
+
+        /// <summary>The arrow key as the input module sends it: a move event to the selection.</summary>
+        static void Move(MoveDirection dir)
+        {
+            Send(Selected, new AxisEventData(EventSystem.current) { moveDir = dir }, ExecuteEvents.moveHandler);
+            Host.Step();
+        }
+
+        /// <summary>Holds the vertical axis for a frame, then lets it go for a frame.</summary>
+        static void PressVertical(float v)
+        {
+            Input.SetAxis("Vertical", v);
+            Host.Step();
+            Input.SetAxis("Vertical", 0);
+            Host.Step();
+        }
+
+        static UnityEvent Event(UnityAction a)
+        {
+            var e = new UnityEvent();
+            e.AddListener(a);
+            return e;
+        }
+
+        [Fact]
+        public void MenuButtonsTakeEachClickOnceAndKeysMoveAndWrapTheSelection()
+        {
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(MenuButtonsTakeEachClickOnceAndKeysMoveAndWrapTheSelection)));
+            var buttons = new ButtonExpander[3];
+            GameObject menu = null;
+            ButtonIndependence close = null;
+            Host.Build(() =>
+            {
+                Boot.CoreSystemObject(false);
+                menu = new GameObject("Menu", typeof(RectTransform));
+                var group = menu.AddComponent<ButtonExpanderGroup>();
+                var selector = menu.AddComponent<SelectedEventExpander>();
+                for (int i = 0; i < 3; i++)
+                {
+                    var go = Boot.Child(menu, "Button" + i);
+                    go.AddComponent<Image>();
+                    var button = go.AddComponent<Button>();
+                    var b = buttons[i] = go.AddComponent<ButtonExpander>();
+                    Host.SetField(b, "m_ButtonTarget", button);
+                    Host.SetField(b, "_CheckGroup", group);
+                    Host.SetField(b, "m_CheckTarget", Boot.Child(go, "Check"));
+                    b.buttonIndex = i;
+                    var r = go.AddComponent<SelectedEventReciever>();
+                    Host.SetField(r, "_reciever", selector);
+                    r.recieverIndex = i;
+                    b.AddClick(group.OnUpdateCheck);
+                }
+                Host.SetField(menu.AddComponent<NavigationSetExpander>(), "_select", buttons.Select(b => (Selectable)b.ButtonTarget).ToArray());
+                Host.SetField(menu.GetComponent<NavigationSetExpander>(), "_selectSide", NavigationSetExpander.PositionSides.Vertical);
+                Host.SetField(menu.GetComponent<NavigationSetExpander>(), "_loop", true);
+                var keys = menu.AddComponent<KeyExpander>();
+                Host.SetField(keys, "m_ParentControl", menu);
+                Host.SetField(keys, "m_OnDownKey", Event(selector.SetSelectIndexAdd));
+                Host.SetField(keys, "m_OnUpKey", Event(selector.SetSelectIndexSub));
+                close = Boot.Child(menu, "Close").AddComponent<ButtonIndependence>();
+            });
+            var clicks = new List<string>();
+            foreach (var b in buttons) b.AddClick(e => clicks.Add("button" + e.buttonIndex));
+            close.AddClick(e => clicks.Add("close"));
+
+            // a click reaches its handler once; a submit is a click; the right button and a disabled button do nothing
+            Send(buttons[1].gameObject, Pointer(), ExecuteEvents.pointerClickHandler);
+            Send(buttons[2].gameObject, Pointer(PointerEventData.InputButton.Right), ExecuteEvents.pointerClickHandler);
+            Send(buttons[2].gameObject, null, ExecuteEvents.submitHandler);
+            Send(close.gameObject, Pointer(), ExecuteEvents.pointerClickHandler);
+            buttons[0].interactable = false;
+            Send(buttons[0].gameObject, Pointer(), ExecuteEvents.pointerClickHandler);
+            buttons[0].interactable = true;
+            Assert.Equal(new[] { "button1", "button2", "close" }, clicks);
+            Assert.Equal(new[] { false, false, true }, buttons.Select(b => b.IsCheck));
+
+            // the arrow keys follow the navigation NavigationSetExpander laid, round the ends
+            EventSystem.current.SetSelectedGameObject(buttons[0].gameObject);
+            Move(MoveDirection.Up);
+            Assert.Same(buttons[2].gameObject, Selected);
+            Move(MoveDirection.Down);
+            Assert.Same(buttons[0].gameObject, Selected);
+
+            // with the menu itself selected, KeyExpander steps the selector's index round the ends
+            var selector = menu.GetComponent<SelectedEventExpander>();
+            EventSystem.current.SetSelectedGameObject(menu);
+            Assert.Equal((0, (Selectable)buttons[0].ButtonTarget), (selector.SelectIndex, selector.SelectSelectable));
+            PressVertical(1);
+            Assert.Equal((2, (Selectable)buttons[2].ButtonTarget), (selector.SelectIndex, selector.SelectSelectable));
+            PressVertical(-1);
+            Assert.Equal((0, (Selectable)buttons[0].ButtonTarget), (selector.SelectIndex, selector.SelectSelectable));
+        }
+
+        [Fact]
+        public void TheLogListPagesAtItsEdgeAndKeepsTheSelectionOnScreen()
+        {
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(TheLogListPagesAtItsEdgeAndKeepsTheSelectionOnScreen)));
+            SimpleListExpander list = null;
+            Host.Build(() =>
+            {
+                Boot.CoreSystemObject(false);
+                var row = new GameObject("LogPanel", typeof(RectTransform));
+                row.GetComponent<RectTransform>().sizeDelta = new Vector2(600, 80);
+                row.AddComponent<Image>();
+                row.AddComponent<Button>();
+                foreach (var t in new[] { "panel/NameText", "panel/Text" }) Boot.Child(row, t).AddComponent<TMPro.TextMeshProUGUI>();
+                Boot.Child(row, "panel/VoiceImage");
+                row.AddComponent<LogPanelHandler>();
+                var log = new GameObject("CanvasLog", typeof(RectTransform));
+                var panel = Boot.Child(log, "logObject/ListPanel");
+                panel.AddComponent<SelectedEventExpander>();
+                list = panel.AddComponent<SimpleListExpander>();
+                Host.SetField(list, "_Prefab", row);
+                Host.SetField(list, "_ListCounts", new Vector2(2, 2));
+                Host.SetField(list, "_slider", Boot.Child(log, "logObject/Slider").AddComponent<Slider>());
+            });
+            list.SetDatas(Enumerable.Range(0, 7).Select(i => (object)new LogControlData("", "line " + i, "", -1)).ToList(), true);
+            string Shown(int cell) => list.buff[cell].transform.Find("panel").gameObject.activeSelf ? list.buff[cell].transform.Find("panel/Text").GetComponent<TMPro.TextMeshProUGUI>().text : "";
+            Assert.Equal(new[] { "line 0", "line 1", "line 2", "line 3" }, Enumerable.Range(0, 4).Select(Shown));
+
+            // the keys move the selection down the cells; below the last row the list pages one line and takes the selection back
+            EventSystem.current.SetSelectedGameObject(list.buff[0]);
+            Move(MoveDirection.Down);
+            Assert.Same(list.buff[2], Selected);
+            Move(MoveDirection.Down);
+            Assert.Equal(1, list.viewLine);
+            Assert.Equal(new[] { "line 2", "line 3", "line 4", "line 5" }, Enumerable.Range(0, 4).Select(Shown));
+            Assert.Same(list.gameObject, Selected);
+            Assert.Same(list.buff[2], list.selectedEventExpander.SelectSelectable.gameObject);
+            Assert.Equal("line 4", ((LogControlData)list.ListData).text);
+
+            // the wheel pages on to the end and stops there, then back to the top; there, Up from the top row pages no further
+            for (int i = 0; i < 3; i++) Send(list.gameObject, Pointer(scroll: -1), ExecuteEvents.scrollHandler);
+            Assert.Equal((2, "line 6", "", "line 6"), (list.viewLine, Shown(2), Shown(3), ((LogControlData)list.ListData).text));
+            for (int i = 0; i < 2; i++) Send(list.gameObject, Pointer(scroll: 1), ExecuteEvents.scrollHandler);
+            EventSystem.current.SetSelectedGameObject(list.buff[1]);
+            Move(MoveDirection.Up);
+            Assert.Equal(0, list.viewLine);
+            Assert.Same(list.gameObject, Selected);
+        }
+
+        /// <summary>The screen's side of a ListExpander: draws nothing, lays the cells' navigation two to a line.</summary>
+        sealed class Cells : IListExpander
+        {
+            public void OnSetDrawData(GameObject g, int n, bool b) { }
+            public void OnSetNavigation(List<GameObject> g) { NavigationSetters.SetterSelectable(g, 2); }
+        }
+
+        [Fact]
+        public void KeysAndTheWheelPageAListALineAtATime()
+        {
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(KeysAndTheWheelPageAListALineAtATime)));
+            ListExpander list = null;
+            Host.Build(() =>
+            {
+                Boot.CoreSystemObject(false);
+                var cell = new GameObject("Cell", typeof(RectTransform));
+                cell.AddComponent<Image>();
+                cell.AddComponent<Button>();
+                var items = new GameObject("Items", typeof(RectTransform));
+                var view = Boot.Child(items, "View");
+                view.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 100);
+                list = items.AddComponent<ListExpander>();
+                foreach (var (f, v) in new (string, object)[] { ("_targetRect", view.transform), ("_targetList", Boot.Child(view, "List").transform), ("_Prefab", cell),
+                    ("_RowCount", 2), ("_ColumnCount", 2), ("preSize", new Vector2(100, 50)), ("lockMode", true) })
+                    Host.SetField(list, f, v);
+                var keys = items.AddComponent<KeyExpander>();
+                Host.SetField(keys, "m_ParentControl", items);
+                Host.SetField(keys, "m_OnDownKey", Event(list.OnReturnSelectDown));
+                Host.SetField(keys, "m_OnUpKey", Event(list.OnReturnSelectUp));
+                var wheel = items.AddComponent<WheelExpander>();
+                Host.SetField(wheel, "m_OnWheelUp", Event(list.OnReturnSelectDown));
+                Host.SetField(wheel, "m_OnWheelDown", Event(list.OnReturnSelectUp));
+            });
+            list.SetInit(new Cells());
+            list.SetDataCount(9);
+            string Shown() => string.Join(",", list.buff.Select(b => b.name));
+            Assert.Equal(("0,1,2,3", true), (Shown(), list.IsUpperLimit));
+
+            // with the list selected, each press of Down and each wheel step pages one line (two items) until the last line shows
+            EventSystem.current.SetSelectedGameObject(list.gameObject);
+            PressVertical(-1);
+            Assert.Equal((1, 2, "2,3,4,5"), (list.viewLine, list.viewCount, Shown()));
+            Send(list.gameObject, Pointer(scroll: -1), ExecuteEvents.scrollHandler);
+            PressVertical(-1);
+            Assert.Equal((3, 6, "6,7,8,", true), (list.viewLine, list.viewCount, Shown(), list.IsDownerLimit));
+            PressVertical(-1);
+            Assert.Equal(6, list.viewCount);
+            PressVertical(1);
+            Send(list.gameObject, Pointer(scroll: 1), ExecuteEvents.scrollHandler);
+            Assert.Equal((1, 2, "2,3,4,5"), (list.viewLine, list.viewCount, Shown()));
+        }
+    }
+}

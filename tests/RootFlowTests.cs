@@ -1,0 +1,54 @@
+using System.IO;
+using CoreSystem;
+using CoreSystem.RootManager;
+using CoreSystem.SoundManager;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The game's own node events: a flag read from the NCalc expressions of the nodes.</summary>
+    [RootManagerEvent]
+    public class FlowFlagEvents : RootManagerEvent
+    {
+        public int Flag(string key) { return _sFlg.GetValue(key, 0); }
+    }
+
+    public class RootFlowTests
+    {
+        /// <summary>The test data: node graphs and, under Standalone, the asset bundles.</summary>
+        internal static readonly string Data = Path.GetFullPath(Path.Combine(Boot.ResourcesFolder, "..", "..", "..", "tests", "data", "flow"));
+
+        /// <summary>A fresh engine whose Resources read the graph in folder first, with the test's asset bundles in place.</summary>
+        internal static void Setup(string name, string folder)
+        {
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", name));
+            Resources.Folders.Insert(0, folder);
+            var bundles = Path.Combine(Data, "Standalone");
+            foreach (var f in Directory.GetFiles(bundles, "*", SearchOption.AllDirectories))
+            {
+                var to = Path.Combine(AssetLoad.StandaloneDataPath(), Path.GetRelativePath(bundles, f));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(f, to, true);
+            }
+        }
+
+        [Fact]
+        public void FlowWalksTheGraphByTheFlagThroughTheSubroutineAndTheEndToTheTitle()
+        {
+            Setup(nameof(RootFlowTests), Data);
+            Boot.Start();
+            Host.Step(60 * 10, () => SoundManager5.Instance?.bgm?.Source.isPlaying == true);
+            Assert.Equal("rootnode/intro", Boot.CurrentNode);
+            Assert.Equal("musicaudio/bgm01", SoundManager5.Instance.bgm.file);
+            SystemDataSet.Save.Flg.SetValue("route", 1);
+            Assert.True(Boot.RunToTitle(60 * 60));
+            Assert.Equal(new[] {
+                "node rootnode.init", "node rootnode.intro", "scene SplashScene", "node rootnode.check", "node rootnode.call",
+                "node extra.start", "scene SplashScene", "node extra.ret", "node rootnode.skipped", "node rootnode.toend",
+                "node rootnode.end", "scene SplashScene", "node rootnode.totitle", "node rootnode.title", "scene TitleScene" }, Boot.Entered);
+            Assert.Empty(GameDataSaveSet.Instance.rootManagerSaveSet.recallList);
+        }
+    }
+}

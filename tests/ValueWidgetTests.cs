@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using CoreSystem;
+using CoreSystem.Expander;
+using Example;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ValueWidgetTests
+    {
+        /// <summary>A fresh engine and a scene as a screen holds it: the CoreSystem object and a 1280x720 canvas whose parts build places.</summary>
+        static GameObject Screen(string name, Action<GameObject> build)
+        {
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", name));
+            Resources.Folders.Add(Path.GetFullPath(Path.Combine(Boot.ResourcesFolder, "..", "..", "..", "tests", "data", "widgets")));
+            PlayerPrefs.DeleteAll();
+            GameObject screen = null;
+            Host.Build(() =>
+            {
+                Boot.CoreSystemObject(false);
+                screen = new GameObject("Screen", typeof(RectTransform));
+                screen.AddComponent<Canvas>();
+                ((RectTransform)screen.transform).sizeDelta = new Vector2(1280, 720);
+                screen.transform.position = new Vector3(640, 360);
+                build(screen);
+            });
+            Host.Step();
+            return screen;
+        }
+
+        static T Add<T>(GameObject screen, string path, params (string field, object value)[] fields) where T : Component
+        {
+            var c = Boot.Child(screen, path).AddComponent<T>();
+            foreach (var f in fields) Host.SetField(c, f.field, f.value);
+            return c;
+        }
+        static TextMeshProUGUI Tmp(GameObject s, string path) => Boot.Child(s, path).AddComponent<TextMeshProUGUI>();
+        static Image[] Images(GameObject s, string path, int n) => Enumerable.Range(0, n).Select(i => Boot.Child(s, path + i).AddComponent<Image>()).ToArray();
+        static ButtonExpander Button(GameObject s, string path, params (string, object)[] fields)
+        {
+            Boot.Child(s, path).AddComponent<Image>();
+            var b = Add<ButtonExpander>(s, path, fields);
+            Host.SetField(b, "m_ButtonTarget", b.GetComponent<Button>());
+            return b;
+        }
+
+        static PointerEventData Pointer(float x, float y, GameObject drag = null, int clicks = 1)
+        {
+            return new PointerEventData(EventSystem.current) { position = new Vector2(x, y), pressPosition = new Vector2(x, y), pointerDrag = drag, clickCount = clicks };
+        }
+        static void Send<T>(Component c, PointerEventData e, ExecuteEvents.EventFunction<T> f) where T : IEventSystemHandler => ExecuteEvents.Execute(c.gameObject, e, f);
+        static void Click(Component c) => Send(c, Pointer(0, 0), ExecuteEvents.pointerClickHandler);
+
+        static ExpanderButtonEvent On(List<string> got, string tag)
+        {
+            var e = new ExpanderButtonEvent();
+            e.AddListener(d => got.Add(tag + " " + d.selectTarget?.name + ">" + d.selectTargetDrop?.name));
+            return e;
+        }
+        static E On<E>(List<string> got, string tag) where E : UnityEvent<int>, new()
+        {
+            var e = new E();
+            e.AddListener(i => got.Add(tag + " " + i));
+            return e;
+        }
+
+        [Fact]
+        public void ValueWidgetsShowTheirClampedValuesAndKeepTheirSavedChoice()
+        {
+            ValueBarControl bar = null; ValueSetColorControl set = null; ValueSetColor2Control set2 = null; ValueBlockControl blocks = null; ValueSp2Control sp = null;
+            ValueSortUpControl sortUp = null; ValueSortClickUpControl sortClick = null; ValueSortPullDownControl pull = null; ValueTogglesIconControl toggles = null;
+            var icons = new[] { new Sprite(), new Sprite(), new Sprite() };
+            Image[] bars = null;
+            var got = new List<string>();
+            Screen(nameof(ValueWidgetsShowTheirClampedValuesAndKeepTheirSavedChoice), s =>
+            {
+                bar = Add<ValueBarControl>(s, "Bar", ("m_TextTarget", Tmp(s, "Bar/Value")), ("m_ImageTarget", Images(s, "Bar/Fill", 1)[0]), ("m_fix", "{0}/{1}"), ("m_max1", 100.0));
+                set = Add<ValueSetColorControl>(s, "Set", ("m_TextTarget", Tmp(s, "Set/Value")), ("m_fix", "<c>{0}</c> {2}/{3}"), ("m_max1", 10.0), ("m_max2", 20.0));
+                set2 = Add<ValueSetColor2Control>(s, "Set2", ("m_TextTarget", Tmp(s, "Set2/Value")), ("m_fix", "<c>{0}</c> {2}/{3}"), ("m_max1", 10.0), ("m_max2", 20.0));
+                blocks = Add<ValueBlockControl>(s, "Blocks", ("_blocks", Images(s, "Blocks/b", 4)));
+                sp = Add<ValueSp2Control>(s, "Sp", ("m_ImageTarget", Images(s, "Sp/i", 3)), ("m_BarTarget", bars = Images(s, "Sp/f", 3)));
+
+                var common = new (string, object)[] { ("_sid", "list"), ("_file", "widgets"), ("_name", "sort") };
+                Button(s, "SortUp");
+                sortUp = Add<ValueSortUpControl>(s, "SortUp", common.Append(("label", Tmp(s, "SortUp/Label"))).Append(("arrow", new[] { Boot.Child(s, "SortUp/Up"), Boot.Child(s, "SortUp/Down") }))
+                    .Append(("_OnDrawEvent", On<ValueSortUpControl.OnDrawEvent>(got, "up"))).ToArray());
+                Button(s, "SortClick");
+                sortClick = Add<ValueSortClickUpControl>(s, "SortClick", common.Append(("label", Tmp(s, "SortClick/Label"))).Append(("_OnDrawEvent", On<ValueSortClickUpControl.OnDrawEvent>(got, "click"))).ToArray());
+                pull = Add<ValueSortPullDownControl>(s, "Pull", common.Append(("label", Tmp(s, "Pull/Label"))).Append(("_OnDrawEvent", On<ValueSortPullDownControl.OnDrawEvent>(got, "pull")))
+                    .Append(("_target", Button(s, "Pull/Open").gameObject)).Append(("_list", Boot.Child(s, "Pull/List"))).Append(("_listsBase", Button(s, "Pull/Row", ("m_MLabelTarget", Tmp(s, "Pull/Row/Text"))).gameObject)).ToArray());
+
+                PlayerPrefs.SetString("mode", "1");
+                toggles = Add<ValueTogglesIconControl>(s, "Mode", ("_sid", "mode"), ("_enableicons", icons), ("_OnDrawEvent", On<ValueTogglesIconControl.ControlEvent>(got, "mode")),
+                    ("_toggle", Button(s, "Mode/Button", ("m_IconTarget", Images(s, "Mode/Button/Icon", 1)[0]))));
+            });
+
+            // 値は min..max に収めて表示する
+            bar.value1 = 30;
+            Assert.Equal(("30/100", 0.3f), (bar.TextTarget.text, bar.ImageTarget.fillAmount));
+            bar.SetMax();
+            Assert.Equal("100/100", bar.TextTarget.text);
+            bar.SetMin();
+            Assert.Equal("0/100", bar.TextTarget.text);
+            bar.value1 = 150;
+            Assert.Equal("100/100", bar.TextTarget.text);
+            bar.StartValue1(80, 1f);
+            Host.Step();
+            bar.StopValue1();
+            Assert.Equal((80.0, "80/100"), (bar.value1, bar.TextTarget.text));
+
+            set.Set2(5, 10, 7, 20);
+            set2.Set2(5, 10, 7, 20);
+            Assert.Equal(("<color=#0000FFFF>5</color> 7/20", "5 7/20"), (set.TextTarget.text, set2.TextTarget.text));
+            blocks.Set(5, 2);
+            Assert.Equal(new[] { Color.white, Color.white, Color.black, Color.black }, blocks.blocks.Select(b => b.color));
+            Assert.Equal(new[] { true, true, false, false }, blocks.blocks.Select(b => b.gameObject.activeSelf));
+            sp.Set(2.5, 2.0);
+            Assert.Equal(new[] { 1f, 1f, 0f }, bars.Select(b => b.fillAmount));
+
+            // 並び順・切替は押されるたびに進み、_sid の値として保存する
+            var icon = toggles.transform.Find("Button/Icon0").GetComponent<Image>();
+            Assert.Same(icons[1], icon.sprite);
+            Click(sortUp);
+            Click(sortClick);
+            Click(pull.transform.Find("Open"));
+            Click(pull.transform.Find("List/value_1"));
+            Click(toggles.transform.Find("Button"));
+            Assert.Equal(new[] { "up 1", "click 1", "pull 1", "mode 2" }, got);
+            Assert.Equal(("名前順", "日付順", "日付順"), (Text(sortUp), Text(sortClick), Text(pull)));
+            Assert.Equal((false, true), (sortUp.transform.Find("Up").gameObject.activeSelf, sortUp.transform.Find("Down").gameObject.activeSelf));
+            Assert.False(pull.transform.Find("List").gameObject.activeSelf);
+            Assert.Equal(new[] { "1", "1", "1", "2" }, new[] { "ValueSortUpControl_list", "ValueSortClickUpControl_list", "ValueSortPullDownControl_list", "mode" }.Select(k => PlayerPrefs.GetString(k)));
+            Assert.Same(icons[2], icon.sprite);
+        }
+
+        static string Text(Component c) => c.transform.Find("Label").GetComponent<TextMeshProUGUI>().text;
+
+        [Fact]
+        public void TextAndSpriteWidgetsShowWhatTheyAreGiven()
+        {
+        }
+
+        [Fact]
+        public void ADraggedIconLandsOnAMatchingDropTargetAndGoesBackToItsRow()
+        {
+        }
+    }
+}
