@@ -42,6 +42,13 @@ namespace Game.Tests
             Host.Step();
         }
 
+        /// <summary>A screen's scene after the boot: the CoreSystem object (whose cut-in reads the boot's save set each frame) and the screen's objects.</summary>
+        static void Scene(System.Action build)
+        {
+            new CoreSystem.GameDataSaveSet();
+            Host.Build(() => { Boot.CoreSystemObject(false); build(); });
+        }
+
         static UnityEvent Event(UnityAction a)
         {
             var e = new UnityEvent();
@@ -56,9 +63,8 @@ namespace Game.Tests
             var buttons = new ButtonExpander[3];
             GameObject menu = null;
             ButtonIndependence close = null;
-            Host.Build(() =>
+            Scene(() =>
             {
-                Boot.CoreSystemObject(false);
                 menu = new GameObject("Menu", typeof(RectTransform));
                 var group = menu.AddComponent<ButtonExpanderGroup>();
                 var selector = menu.AddComponent<SelectedEventExpander>();
@@ -123,9 +129,8 @@ namespace Game.Tests
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(TheLogListPagesAtItsEdgeAndKeepsTheSelectionOnScreen)));
             SimpleListExpander list = null;
-            Host.Build(() =>
+            Scene(() =>
             {
-                Boot.CoreSystemObject(false);
                 var row = new GameObject("LogPanel", typeof(RectTransform));
                 row.GetComponent<RectTransform>().sizeDelta = new Vector2(600, 80);
                 row.AddComponent<Image>();
@@ -178,9 +183,8 @@ namespace Game.Tests
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(KeysAndTheWheelPageAListALineAtATime)));
             ListExpander list = null;
-            Host.Build(() =>
+            Scene(() =>
             {
-                Boot.CoreSystemObject(false);
                 var cell = new GameObject("Cell", typeof(RectTransform));
                 cell.AddComponent<Image>();
                 cell.AddComponent<Button>();

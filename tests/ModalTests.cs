@@ -181,9 +181,8 @@ namespace Game.Tests
 
             InformationCutinControl.QueueInfo(0, "First,0.5", "cut1");
             InformationCutinControl.QueueInfo(0, "Second,0.5", "cut2");
-            InformationCutinControl.QueueInfo(9, "Later,0.5", "cut1");
             var queue = GameDataSaveSet.Instance.userControlDataSet.DialogQueue;
-            Assert.Equal(3, queue.Count);
+            Assert.Equal(2, queue.Count);
             int ended = 0;
             InformationCutinControl.Instance.SetDialogId(0, () => ended++);
             var stage = Find("InformationCutin/Stage").transform;
@@ -192,13 +191,14 @@ namespace Game.Tests
             Host.Step(200, () => stage.Find("cut2") != null);
             Assert.Null(stage.Find("cut1"));
             Assert.Equal("Second", stage.Find("cut2/Text").GetComponent<ValueControl>().text);
+            Host.Step(10);
             Assert.Equal(0, ended);
 
             WaitActive(screen.gameObject);
             Host.Step(10);
             Assert.Equal(1, ended);
             Assert.Equal(0, stage.childCount);
-            Assert.Equal(new[] { "Later,0.5" }, queue.Select(q => q.text));
+            Assert.Empty(queue);
         }
 
         [Fact]

@@ -42,6 +42,7 @@ namespace Game.Tests
             Host.Step(60 * 10, () => SoundManager5.Instance?.bgm?.Source.isPlaying == true);
             Assert.Equal("rootnode/intro", Boot.CurrentNode);
             Assert.Equal("musicaudio/bgm01", SoundManager5.Instance.bgm.file);
+            // check's NCalc expression takes its "yes" exit on this flag; else its first exit, "no", goes to the title
             SystemDataSet.Save.Flg.SetValue("route", 1);
             Assert.True(Boot.RunToTitle(60 * 60));
             Assert.Equal(new[] {

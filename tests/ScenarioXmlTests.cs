@@ -18,7 +18,7 @@ namespace Game.Tests
             var root = new XmlDecoder().GetDecodeExec(file, 0, 1);
 
             Assert.Equal(("test.event", 7), (root.fileEvent, root.count));
-            // 背景・立ち絵（<?BG?> <?Char?> マクロ）・BGM・話者（キャラ表からボイスチャンネルと顔）
+            // 背景・立ち絵（<?BG?> <?Char?> マクロ）・BGM・話者（キャラ表から名前とボイスチャンネル、顔は立ち絵から）
             var first = root.cuts[0];
             Assert.Equal(("第一話", 4), (first.subTitle, first.cutLine));
             Assert.Equal("backimage/classroom", first.bgimage.Single().image);
@@ -28,6 +28,7 @@ namespace Game.Tests
             Assert.Equal(("hero", "おはよう。", "01"), (first.window.tag, first.window.texts[0], first.window.face.image));
             Assert.Equal("ユウキ", new XmlDataBase().NameSetting(first.window.tag, first.window.name));
             Assert.Equal(("voiceaudio/hero_001", "hero", 1), (first.audio.voice.file, first.audio.voice.tag, first.audio.voice.channel));
+            // speed を書かなければ既定値のまま
             Assert.Equal((2, 3f, 1f), (first.effect.fixdis_type, first.effect.fixdis_time, first.effect.fixdis_speed));
             Assert.Contains("charheroimage@st_hero01:st_hero01", root.assets);
             // 選択肢：二つの飛び先、画面はそのまま

@@ -62,7 +62,7 @@ namespace Game.Tests
         static ExpanderButtonEvent On(List<string> got, string tag)
         {
             var e = new ExpanderButtonEvent();
-            e.AddListener(d => got.Add(tag + " " + d.selectTarget?.name + ">" + d.selectTargetDrop?.name));
+            e.AddListener(d => got.Add(tag + " " + d.selectTarget?.name + ">" + d.selectTargetDrop?.name + (d.expanderData?[0] == null ? "" : " " + string.Join(",", d.expanderData.Select(x => x.index)))));
             return e;
         }
         static E On<E>(List<string> got, string tag) where E : UnityEvent<int>, new()
@@ -146,11 +146,115 @@ namespace Game.Tests
         [Fact]
         public void TextAndSpriteWidgetsShowWhatTheyAreGiven()
         {
+            ValueTextControl info = null; TextFit fit = null; ShiftSpriteExpander shift = null; CountControlExpnder count = null; FlashObject flash = null;
+            var sprites = new[] { new Sprite(), new Sprite() };
+            var s = Screen(nameof(TextAndSpriteWidgetsShowWhatTheyAreGiven), s =>
+            {
+                Tmp(s, "Title");
+                Add<TextExpander>(s, "Title", ("_file", "system_system"), ("_name", "dialog_quit"));
+                info = Add<ValueTextControl>(s, "Info", ("m_TextTarget", Tmp(s, "Info/Value")), ("m_fix", "[{0}]"), ("m_text", "base"));
+                Add<TextValueOverride>(s, "Hint", ("_target", info), ("_text", "hint"));
+                Boot.Child(s, "Name").AddComponent<Text>();
+                fit = Add<TextFit>(s, "Name", ("HorizontalFit", true), ("target", Boot.Child(s, "Name").transform));
+                shift = Add<ShiftSpriteExpander>(s, "Shift", ("_image0", Images(s, "Shift/Image", 1)[0]), ("_sprite0", sprites));
+                for (int i = 0; i < 4; i++) Boot.Child(s, "Count/value" + i).AddComponent<Text>();
+                count = Add<CountControlExpnder>(s, "Count", ("valueLimit", 9999));
+                Button(s, "Count/Up2", ("buttonIndex", 2)).AddClick(count.OnUpDown);
+                flash = Add<FlashObject>(s, "Flash", ("_image", Images(s, "Flash/Image", 1)[0]));
+            });
+
+            Assert.Equal("ゲームを終了しますか？", s.transform.Find("Title").GetComponent<TextMeshProUGUI>().text);
+            Send(s.transform.Find("Hint"), Pointer(0, 0), ExecuteEvents.pointerEnterHandler);
+            Assert.Equal("[hint]", info.TextTarget.text);
+            Send(s.transform.Find("Hint"), Pointer(0, 0), ExecuteEvents.pointerExitHandler);
+            Assert.Equal("[base]", info.TextTarget.text);
+            fit.text = "abcd";
+            Assert.Equal(new Vector2(4 * 14, 100), ((RectTransform)fit.transform).sizeDelta);
+            var image = shift.transform.Find("Image0").GetComponent<Image>();
+            Assert.Same(sprites[0], image.sprite);
+            shift.Select = 1;
+            Assert.Same(sprites[1], image.sprite);
+
+            Click(count.transform.Find("Up2"));
+            Assert.Equal(10, count.value);
+            var digits = Enumerable.Range(0, 4).Select(i => count.transform.Find("value" + i).GetComponent<Text>()).ToArray();
+            Assert.Equal(new[] { "0", "1", "0", "0" }, digits.Select(d => d.text));
+            Assert.Equal(new[] { Color.white, Color.white, Color.gray, Color.gray }, digits.Select(d => d.color));
+
+            // 点滅: 1 秒で透明へ、止めると元の濃さ
+            var flashing = flash.transform.Find("Image0").GetComponent<Image>();
+            Host.Step(30);
+            Assert.InRange(flashing.color.a, 0.4f, 0.6f);
+            flash.SetEnabled(false);
+            Host.Step(10);
+            Assert.Equal(1f, flashing.color.a);
         }
 
         [Fact]
         public void ADraggedIconLandsOnAMatchingDropTargetAndGoesBackToItsRow()
         {
+            var got = new List<string>();
+            var errors = new List<string>();
+            LogCallback log = (m, st, t) => { if (t == LogType.Exception) errors.Add(m); };
+            DrugExpander grip = null; DropReciever slot = null, other = null; DropMasterReciever master = null; DropEventReciever bin = null;
+            var s = Screen(nameof(ADraggedIconLandsOnAMatchingDropTargetAndGoesBackToItsRow), s =>
+            {
+                // 行の中に絵柄とつまみ: つまみを引くと絵柄がキャンバス上を動く
+                Boot.Child(s, "List/Row/Icon").transform.parent.localPosition = new Vector3(-500, 200);
+                Boot.Child(s, "List/Row/Grip").transform.localPosition = new Vector3(60, 0);
+                grip = Add<DrugExpander>(s, "List/Row/Grip", ("_DrugingTarget", s.GetComponent<Canvas>()), ("_DrugTarget", Boot.Child(s, "List/Row/Icon")), ("id", "card"),
+                    ("_expanderData", Add<ExpanderData>(s, "List/Row/Grip", ("index", 7))), ("m_OnDrag", On(got, "drag")), ("m_OnEndDrag", On(got, "end")));
+                slot = Add<DropReciever>(s, "Slot", ("id", "card"), ("m_OnDrop", On(got, "drop")), ("_expanderData", Add<ExpanderData>(s, "Slot", ("index", 1))));
+                other = Add<DropReciever>(s, "Other", ("id", "weapon"), ("m_OnDrop", On(got, "other")));
+                master = Add<DropMasterReciever>(s, "Master");
+                bin = Add<DropEventReciever>(s, "Bin", ("_OnClick", On(got, "click")), ("_OnDoubleClick", On(got, "double")));
+                var item = Button(s, "Shelf/Item");
+                Add<ButtonDrugExpander>(s, "Shelf/Item", ("m_ButtonTarget", item), ("m_dragTarget", item.gameObject), ("m_enableDrag", true), ("m_OnEndDrag", On(got, "item")));
+            });
+            var row = s.transform.Find("List/Row");
+            var icon = (RectTransform)row.Find("Icon");
+
+            Send(grip, Pointer(150, 570), ExecuteEvents.beginDragHandler);
+            Send(grip, Pointer(700, 400), ExecuteEvents.dragHandler);
+            Assert.Equal((s.transform, new Vector3(690, 390)), (icon.parent, icon.position));
+            Send(grip, Pointer(2000, 400), ExecuteEvents.dragHandler);
+            Assert.Equal(new Vector3(1230, 390), icon.position);
+            Send(slot, Pointer(1230, 390, grip.gameObject), ExecuteEvents.dropHandler);
+            Assert.Equal((row, 0, Vector2.zero), (icon.parent, icon.GetSiblingIndex(), icon.anchoredPosition));
+            Send(other, Pointer(1230, 390, grip.gameObject), ExecuteEvents.dropHandler);
+            Application.logMessageReceived += log;
+            Send(slot, Pointer(1230, 390), ExecuteEvents.dropHandler);
+            Application.logMessageReceived -= log;
+            Assert.Empty(errors);
+            Send(grip, Pointer(1230, 390), ExecuteEvents.endDragHandler);
+            Assert.Equal(new[] { "drag Grip> 7", "drag Grip> 7", "drop Slot>Grip 1,7", "end Grip> 7" }, got);
+
+            // 離したのに落ちなかったつまみは、監視役が次のフレームで戻す
+            Send(grip, Pointer(150, 570), ExecuteEvents.beginDragHandler);
+            Send(grip, Pointer(700, 400), ExecuteEvents.dragHandler);
+            master.SetDrugTarget(grip.gameObject);
+            Host.Step();
+            Assert.Equal((row, false), (icon.parent, master.activeSelf));
+
+            // キャンバスの無いつまみは行の中で動かすだけ
+            Host.SetField(grip, "_DrugingTarget", null);
+            got.Clear();
+            Send(grip, Pointer(300, 300), ExecuteEvents.dragHandler);
+            Assert.Equal((row, new Vector3(290, 290)), (icon.parent, icon.position));
+
+            var shelfItem = s.transform.Find("Shelf/Item");
+            Send(shelfItem, Pointer(640, 360), ExecuteEvents.beginDragHandler);
+            Assert.Equal((shelfItem.gameObject, false), (ExpanderEventBase.selectTarget, shelfItem.GetComponent<CanvasGroup>().blocksRaycasts));
+            Send(shelfItem, Pointer(300, 200), ExecuteEvents.dragHandler);
+            Assert.Equal(new Vector3(300, 200), shelfItem.position);
+            var end = Pointer(300, 200);
+            end.pointerCurrentRaycast = new RaycastResult { gameObject = slot.gameObject };
+            Send(shelfItem, end, ExecuteEvents.endDragHandler);
+            Assert.Equal((null, true, new Vector3(640, 360)), (ExpanderEventBase.selectTarget, shelfItem.GetComponent<CanvasGroup>().blocksRaycasts, shelfItem.position));
+
+            Send(bin, Pointer(0, 0), ExecuteEvents.pointerClickHandler);
+            Send(bin, Pointer(0, 0, clicks: 2), ExecuteEvents.pointerClickHandler);
+            Assert.Equal(new[] { "drag Grip> 7", "item Item>Slot", "click Bin>", "double Bin>" }, got);
         }
     }
 }

@@ -69,7 +69,7 @@ namespace UnityEngine
 
         internal static void Write(LogType type, string text, string stackTrace = null)
         {
-            stackTrace ??= new StackTrace(2, false).ToString();
+            stackTrace ??= "";
             lock (s_Lock)
             {
                 var w = type == LogType.Log ? Console.Out : Console.Error;

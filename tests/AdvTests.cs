@@ -1,0 +1,347 @@
+using System;
+using System.IO;
+using System.Linq;
+using CoreSystem;
+using CoreSystem.AdvSystem;
+using CoreSystem.Expander;
+using CoreSystem.SoundManager;
+using Example;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Rendering.PostProcessing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class AdvTests
+    {
+        [Fact]
+        public void ScenarioPlaysLineByLineOnClicksThroughTheChoiceIntoItsBranchAndFile()
+        {
+            Start(nameof(ScenarioPlaysLineByLineOnClicksThroughTheChoiceIntoItsBranchAndFile));
+            var text = Window<TextMeshProUGUI>("windowImage/Text");
+            Host.Step(600, () => text.maxVisibleCharacters > 0 && text.maxVisibleCharacters < text.text.Length);
+            Assert.Equal("はじめまして。", text.text);
+            Assert.Equal(AdvStageStatus.execViewTxt, Control.stageStatus);
+            Assert.True(WaitClick());
+            Assert.Equal(("ユウキ", "はじめまして。"), Line());
+            Assert.Equal("bg01", Find("BackStageHandler/bg_Sprite0").GetComponent<SpriteRenderer>().sprite.name);
+            Assert.Equal("st_hero01", Find("CharsStageHandler/Sprite0").GetComponent<SpriteRenderer>().sprite.name);
+            Assert.Equal("bgm/bgm01", SoundManager5.Instance.bgm.file);
+            Host.Step(300);
+            Assert.Equal("はじめまして。", Line().Item2);
+
+            Click(Page);
+            Assert.True(WaitClick());
+            Assert.Equal(("ミサキ", "こちらこそ、よろしく。"), Line());
+            Click(Page);
+            Assert.Equal(new[] { "話す", "帰る" }, Choices());
+            Assert.Equal(Find("SelectHandler/BackPanel/Panel/selectButton0"), CoreModalControl.Instance.EventSystemTarget.currentSelectedGameObject);
+            Click("SelectHandler/BackPanel/Panel/selectButton0");
+            Assert.True(WaitClick());
+            Assert.Equal(("ユウキ", "少し話そう。"), Line());
+            Click(Page);
+            Assert.True(WaitClick());
+            Assert.Equal("adv_test2", Control.filename);
+            Assert.Equal(("ミサキ", "また明日。"), Line());
+
+            Click("UiControl/CanvasUIHandler/SystemButton/LogButton");
+            Host.Step(5);
+            var log = Find("CanvasLogControl3/logObject/ListPanel").GetComponentsInChildren<LogPanelHandler>();
+            Assert.Equal(new[] { "【ミサキ】また明日。", "【ユウキ】少し話そう。", "【ミサキ】こちらこそ、よろしく。", "【ユウキ】はじめまして。" },
+                log.Select(p => p.transform.Find("panel/NameText").GetComponent<TextMeshProUGUI>().text + p.transform.Find("panel/Text").GetComponent<TextMeshProUGUI>().text));
+            log[3].OnPlayVoice();
+            Host.Step(2);
+            Assert.True(SoundManager5.Instance.IsVoicePlay());
+        }
+
+        [Fact]
+        public void AutoAndSkipAdvanceWithoutClicks()
+        {
+            Start(nameof(AutoAndSkipAdvanceWithoutClicks));
+            var model = Find("AdvPlayer").GetComponent<AdventureDataModel>();
+            Assert.True(WaitClick());
+            Click("UiControl/CanvasUIHandler/ControlButton/AutoButton");
+            Assert.True(WaitClick());
+            Assert.True(model.IsAutoMode);
+            Host.Step(60);
+            Assert.Equal("こちらこそ、よろしく。", Line().Item2);
+            Assert.InRange(Find("UiControl/AutoBar").GetComponent<Image>().fillAmount, 0.4f, 0.6f);
+            Assert.Equal(new[] { "話す", "帰る" }, Choices());
+            Click("SelectHandler/BackPanel/Panel/selectButton1");
+            Assert.True(WaitClick());
+            Assert.Equal(("adv_test2", "また明日。"), (Control.filename, Line().Item2));
+
+            // 既読だけを飛ばす: 未読の行で止まる
+            Click(Skip);
+            Assert.True(WaitClick());
+            Assert.Equal("じゃあね。", Line().Item2);
+            Assert.False(model.IsSkipMode);
+            OptionSaveSet.Save.advOption.skipModeType = true;
+            Click(Skip);
+            Host.Step(600, () => model.LoopStatus == AdventureDataModel.MainLoopStatus.end);
+            Assert.Equal(AdventureDataModel.MainLoopStatus.end, model.LoopStatus);
+            Assert.Equal(("ミサキ", "うん、またね。"), Line());
+            Assert.True(SystemDataSet.Save.advDataControl.GetReadLog("adv_test2", 4));
+        }
+
+        [Fact]
+        public void StageHandlersApplyWhatTheCutAsks()
+        {
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(StageHandlersApplyWhatTheCutAsks)));
+            MoveHandler sprite = null;
+            Host.Build(() =>
+            {
+                sprite = Sprite(new GameObject("Stage", typeof(RectTransform)), "Sprite0");
+                sprite.spriteChild = Sprite(sprite.gameObject, "Sub").GetComponent<SpriteRenderer>();
+            });
+            // 灰色などの効果はインスペクタの切り替えに従う
+            var cut = new ViewImageData { image = "bg", enable = true };
+            Host.SetField(sprite, "_grayEnabled", true);
+            sprite.UpdateSpriteDataImage(cut, 0.5f, 0.5f, true, null);
+            Host.SetField(sprite, "_grayEnabled", false);
+            sprite.UpdateSpriteDataImage(cut, 0.5f, 0.5f, true, null);
+            var block = new MaterialPropertyBlock();
+            sprite.GetComponent<SpriteRenderer>().GetPropertyBlock(block);
+            Assert.Equal(0f, block.GetFloat("_GrayEnabled"));
+            // 消えた差分は子の画像だけを消す
+            sprite.GetComponent<SpriteRenderer>().sprite = sprite.spriteChild.sprite = UnityEngine.Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+            var chars = sprite.gameObject.AddComponent<CharsStageHandler>();
+            Host.SetField(chars, "m_Sprites", new[] { sprite });
+            chars.SetSubSprite(new System.Collections.Generic.List<ViewImageData> { new ViewImageData() }, false, true);
+            Assert.NotNull(sprite.GetComponent<SpriteRenderer>().sprite);
+            Assert.Null(sprite.spriteChild.sprite);
+            // 顔画像は呼び出し側が決めた位置と大きさに置く
+            var window = sprite.gameObject.AddComponent<WindowHandler>();
+            Host.SetField(window, "_FaceSprite", sprite);
+            var text = new ViewTextData();
+            text.face = new ViewImageData { image = "face" };
+            text.face.transform.position.Set(10, 120, 2);
+            text.face.transform.scale.Set(1.5f, 1.5f, 1);
+            window.SetAutoFaceImage(text);
+            Assert.Equal((new Vector3(20, 120, 1), new Vector3(1.5f, 1.5f, 1)), (sprite.transform.localPosition, sprite.transform.localScale));
+        }
+
+        [Fact]
+        public void SceneSkipDecidesOnEachTagOfTheCut()
+        {
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(SceneSkipDecidesOnEachTagOfTheCut)));
+            var log = new AdvDataControlSystem();
+            var options = new AdvOptionDataSet { sceneSkipH = 2 };
+            Assert.True(log.sceneSkipCheck("S_01;H_02;", options, "adv_test1", 0));
+            Assert.False(log.sceneSkipCheck("S_01;H_02;", options));
+            log.sceneSkipSave("saveTagControl;S_01;H_02;", options);
+            Assert.True(log.sceneSkipCheck("S_01;H_02;", options));
+            Assert.Equal(new[] { "S_01", "H_02" }, log.scenarioLog);
+        }
+
+        // ---- the host's part: the AdvViews scene and a click
+
+        static AdvDataControlUser Control => GameDataSaveSet.Instance.advDataControlUser;
+        /// <summary>The object at a path under AdvMain, shown or hidden.</summary>
+        static GameObject Find(string path) => GameObject.Find("AdvMain").transform.Find(path).gameObject;
+        const string Page = "UiControl/CanvasUIHandler/SystemButton/PageButton", Skip = "UiControl/CanvasUIHandler/ControlButton/SkipButton";
+        static T Window<T>(string path) => Find("UiControl/WindowHandler/" + path).GetComponent<T>();
+        static (string, string) Line() => (Window<TextMeshProUGUI>("windowImage/NameSize/NameImage/Name").text, Window<TextMeshProUGUI>("windowImage/Text").text);
+
+        /// <summary>Runs frames until the choices stand; their labels.</summary>
+        static string[] Choices()
+        {
+            var select = Find("SelectHandler").GetComponent<CanvasSelectHandler>();
+            Host.Step(600, () => select.IsShow && CoreModalControl.Instance.ModalState == CoreModalControl.State.Standby);
+            return Find("SelectHandler/BackPanel/Panel").GetComponentsInChildren<ButtonExpander>().Select(b => b.MLabelTarget.text).ToArray();
+        }
+
+        /// <summary>Boots to the title, then enters the ADV screen on the test's scenario as an Adv node does.</summary>
+        static void Start(string name)
+        {
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", name));
+            CopyDir(DataFolder, AssetLoad.StandaloneDataPath());
+            SceneManager.RegisterScene("AdvViews", AdvViews);
+            Boot.Start();
+            Assert.True(Boot.RunToTitle(60 * 30));
+            Control.filename = "adv_test1";
+            Control.indexNum = 0;
+            SceneManager.LoadScene("AdvViews");
+            Host.Step();
+        }
+
+        /// <summary>Runs frames until the text waits for a click.</summary>
+        static bool WaitClick(int frames = 600)
+        {
+            var model = Find("AdvPlayer").GetComponent<AdventureDataModel>();
+            Host.Step(frames, () => Control.stageStatus == AdvStageStatus.clickWaits && model.LoopStatus == AdventureDataModel.MainLoopStatus.standby);
+            return Control.stageStatus == AdvStageStatus.clickWaits;
+        }
+
+        static void Click(string path)
+        {
+            Input.SetKey(KeyCode.Mouse0, true);
+            ExecuteEvents.Execute(Find(path), new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            Host.Step();
+            Input.SetKey(KeyCode.Mouse0, false);
+        }
+
+        static string DataFolder
+        {
+            get
+            {
+                for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+                    if (Directory.Exists(Path.Combine(d.FullName, "tests", "data", "adv"))) return Path.Combine(d.FullName, "tests", "data", "adv");
+                throw new DirectoryNotFoundException("tests/data/adv");
+            }
+        }
+
+        static void CopyDir(string from, string to)
+        {
+            foreach (var f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                var dest = Path.Combine(to, Path.GetRelativePath(from, f));
+                Directory.CreateDirectory(Path.GetDirectoryName(dest));
+                File.Copy(f, dest, true);
+            }
+        }
+
+        static T Add<T>(GameObject parent, string path) where T : Component => Boot.Child(parent, path).AddComponent<T>();
+
+        static MoveHandler Sprite(GameObject parent, string path)
+        {
+            var go = Boot.Child(parent, path);
+            go.AddComponent<SpriteRenderer>();
+            return go.AddComponent<MoveHandler>();
+        }
+
+        static ButtonExpander Button(GameObject parent, string path)
+        {
+            var go = Boot.Child(parent, path);
+            go.AddComponent<Image>();
+            go.AddComponent<Button>();
+            return go.AddComponent<ButtonExpander>();
+        }
+
+        static MaterialHandler Material<T>(GameObject parent, string path) where T : MaskableGraphic
+        {
+            var h = Add<MaterialHandler>(parent, path);
+            Host.SetField(h, "_image", h.gameObject.AddComponent<T>());
+            return h;
+        }
+
+        /// <summary>The ADV screen's objects, as the AdvViews scene holds them.</summary>
+        static void AdvViews()
+        {
+            var core = Boot.CoreSystemObject(false).gameObject;
+            Add<TextMeshProUGUI>(core, "FrontCanvas/SkipImage/TextInfo");
+            var face = new GameObject("FaceCamera", typeof(RectTransform));
+            Host.SetField(face.AddComponent<FaceCameraHandler>(), "_spRenderer", face.AddComponent<SpriteRenderer>());
+            Sprite(face, "FaceSprite");
+
+            var main = new GameObject("AdvMain", typeof(RectTransform));
+            // ステージ
+            var back = Boot.Child(main, "BackStageHandler");
+            for (int i = 0; i < 8; i++) Sprite(back, "bg_Sprite" + i);
+            back.AddComponent<BackStageHandler>();
+            var chars = Boot.Child(main, "CharsStageHandler");
+            var sprites = new MoveHandler[10];
+            for (int i = 0; i < 10; i++)
+            {
+                sprites[i] = Sprite(chars, "Sprite" + i);
+                sprites[i].gameObject.AddComponent<SpriteBillboard>();
+                sprites[i].spriteChild = Sprite(sprites[i].gameObject, "Sub").GetComponent<SpriteRenderer>();
+            }
+            Host.SetField(chars.AddComponent<CharsStageHandler>(), "m_Sprites", sprites);
+            var cam = Boot.Child(main, "MainCameraHandler");
+            cam.tag = "MainCamera";
+            cam.AddComponent<Camera>();
+            cam.AddComponent<FollowCamera>();
+            Sprite(main, "MainCameraHandler");
+            var slide = Add<EffectSlide>(cam, "SlideEffect");
+            Host.SetField(slide, "parent", slide.gameObject.AddComponent<SpriteRenderer>());
+            slide.image = new Sprite[4];
+            var volume = cam.AddComponent<PostProcessVolume>();
+            volume.sharedProfile = ScriptableObject.CreateInstance<PostProcessProfile>();
+            volume.sharedProfile.AddSettings<Bloom>();
+            volume.sharedProfile.AddSettings<AdvEffects>();
+            Host.SetField(cam.AddComponent<MainCameraHandler>(), "_ppv", volume);
+            Add<RawImage>(main, "Stage/RawImage");
+            Add<RawImage>(main, "Stage/BackRawImage");
+            Material<RawImage>(main, "Stage/FrontRawImage");
+            Material<Image>(main, "Stage/FadeRawImage");
+
+            // メッセージウィンドウとボタン
+            var ui = Boot.Child(main, "UiControl");
+            ui.AddComponent<GraphicRaycaster>();
+            var window = Boot.Child(ui, "WindowHandler");
+            window.AddComponent<CanvasGroup>();
+            Add<Image>(window, "windowImage");
+            Add<Image>(window, "windowImage/NameSize/NameImage");
+            Add<TextMeshProUGUI>(window, "windowImage/NameSize/NameImage/Name");
+            Add<TextMeshProUGUI>(window, "windowImage/Text");
+            Add<Image>(window, "windowImage/MarkImage");
+            Add<CanvasGroup>(window, "windowImage/FaceImageAuto");
+            window.AddComponent<WindowHandler>();
+            Add<RawImage>(ui, "FixEffect");
+            Add<Image>(ui, "AutoBar");
+            Boot.Child(ui, "WindowOnButton");
+            var bar = Boot.Child(ui, "CanvasUIHandler");
+            Add<CanvasGroup>(bar, "ControlButton");
+            Add<CanvasGroup>(bar, "SystemButton");
+            foreach (var b in new[] { "ControlButton/SkipButton", "ControlButton/AutoButton", "ControlButton/JumpButton", "SystemButton/SaveButton", "SystemButton/LoadButton",
+                "SystemButton/QSaveButton", "SystemButton/QLoadButton", "SystemButton/PageButton", "SystemButton/WindowOffButton", "SystemButton/LogButton" })
+                Button(bar, b);
+            bar.AddComponent<CanvasUIHandler>();
+            var uiControl = ui.AddComponent<AdventureUiControl>();
+
+            // 選択肢
+            var select = Boot.Child(main, "SelectHandler");
+            select.AddComponent<GraphicRaycaster>();
+            Add<Image>(select, "BackPanel");
+            for (int i = 0; i < 7; i++)
+            {
+                var b = Button(select, "BackPanel/Panel/selectButton" + i);
+                b.buttonIndex = i;
+                b.gameObject.AddComponent<CanvasGroup>();
+                Add<TextMeshProUGUI>(b.gameObject, "Text");
+            }
+            var selectHandler = select.AddComponent<CanvasSelectHandler>();
+
+            // バックログ
+            var log = Boot.Child(main, "CanvasLogControl3");
+            log.AddComponent<GraphicRaycaster>();
+            var list = Boot.Child(log, "logObject/ListPanel");
+            list.AddComponent<SelectedEventExpander>();
+            var lines = list.AddComponent<SimpleListExpander>();
+            var panel = new GameObject("LogPanel", typeof(RectTransform));
+            Add<TextMeshProUGUI>(panel, "panel/NameText");
+            Add<TextMeshProUGUI>(panel, "panel/Text");
+            Boot.Child(panel, "panel/VoiceImage");
+            panel.AddComponent<Button>();
+            panel.AddComponent<LogPanelHandler>();
+            Host.SetField(lines, "_Prefab", panel);
+            Host.SetField(lines, "_ListCounts", new Vector2(1, 4));
+            log.AddComponent<CanvasLogControl3>();
+
+            Boot.Child(main, "AdvPlayer").AddComponent<AdventureDataModel>();
+            main.AddComponent<GraphicRaycaster>();
+            main.AddComponent<AdventureDataControl>();
+            var control = main.AddComponent<AdventureControl>();
+            Host.SetField(control, "_advImageObject", ScriptableObject.CreateInstance<AdvImageObject>());
+
+            // インスペクタで結ぶもの
+            var system = bar.AddComponent<SystemButtonHandler>();
+            Host.SetField(system, "_control", control);
+            Host.SetField(system, "_ui", uiControl);
+            var buttons = bar.AddComponent<ControlButtonHandler>();
+            Host.SetField(buttons, "_control", control);
+            foreach (var b in main.GetComponentsInChildren<ButtonExpander>(true)) b.SetControlComponents();
+            Find("UiControl/CanvasUIHandler/SystemButton/PageButton").GetComponent<ButtonExpander>().AddClick(system.OnClick);
+            Find("UiControl/CanvasUIHandler/SystemButton/LogButton").GetComponent<ButtonExpander>().AddClick(system.OnLogShow);
+            Find("UiControl/CanvasUIHandler/ControlButton/SkipButton").GetComponent<ButtonExpander>().AddClick(buttons.OnSkipMode);
+            Find("UiControl/CanvasUIHandler/ControlButton/AutoButton").GetComponent<ButtonExpander>().AddClick(buttons.OnAutoMode);
+            for (int i = 0; i < 7; i++)
+                Find("SelectHandler/BackPanel/Panel/selectButton" + i).GetComponent<ButtonExpander>().AddClick(selectHandler.OnSelected);
+        }
+    }
+}

@@ -1,0 +1,189 @@
+using System.IO;
+using System.Linq;
+using CoreSystem;
+using CoreSystem.Expander;
+using CoreSystem.SoundManager;
+using Example;
+using ExtraScene;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ExtraTests
+    {
+        static readonly string Data = Path.GetFullPath(Path.Combine(Boot.ResourcesFolder, "..", "..", "..", "tests", "data", "extra"));
+
+        static CoreModalControl Modal => CoreModalControl.Instance;
+        static GameObject Find(string path) => GameObject.Find("Extra/" + path);
+        static string Text(string path) => Find(path).GetComponent<TMPro.TextMeshProUGUI>().text;
+
+        static void Click(GameObject go)
+        {
+            ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left }, ExecuteEvents.pointerClickHandler);
+        }
+
+        /// <summary>Boots to the title, fills the read logs, and goes from the title to the extra node; returns once the extra screen has the input.</summary>
+        static void Open(string name, bool fullopen = false, string dataset = null)
+        {
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", name));
+            Resources.Folders.Insert(0, Data);
+            if (dataset != null)
+            {
+                var folder = Path.Combine(Application.temporaryCachePath, "Resources");
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, "extra_dataset.txt"), dataset);
+                Resources.Folders.Insert(0, folder);
+            }
+            foreach (var f in new[] { "extraimage/thcg01.png", "extraimage/thcg03.png", "extraimage/thsc01.png", "extraimage/thbgm01.png", "extraimage/thbgm02.png",
+                "mainimage/ev01a/ev01a.png", "mainimage/ev01c/ev01c.png" })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(AssetLoad.StandaloneDataPath(), f)));
+                File.WriteAllBytes(Path.Combine(AssetLoad.StandaloneDataPath(), f), new byte[0]);
+            }
+            foreach (var bgm in new[] { "bgm01", "bgm02" }) SoundTests.Wav(Path.Combine(AssetLoad.StandaloneDataPath(), "musicaudio", bgm, bgm + ".wav"), 4f);
+            var ui = ScriptableObject.CreateInstance<SoundResources>();
+            ui.Tick = AudioClip.Create("tick", 0.2f);
+            Resources.Register("SoundResources", ui);
+            SceneManager.RegisterScene("ExtraScene", () => ExtraScene(fullopen));
+            SceneManager.RegisterScene("AdvViews", () => Boot.CoreSystemObject(false));
+            Boot.Start();
+            Assert.True(Boot.RunToTitle(60 * 30));
+            var log = SystemDataSet.Save.advDataControl;
+            foreach (var seen in new[] { "ev01a", "ev01c", "ev03a" }) log.SetImageLog(seen);
+            log.SetSceneLog("s01");
+            log.SetBgmLog("bgm01");
+            log.SetBgmLog("bgm02");
+            Modal.RestorModalGoToNode(3, "rootnode");
+            Host.Step(300, () => GameObject.Find("Extra") != null && Modal.IsActiveInput(GameObject.Find("Extra")));
+            Assert.True(Modal.IsActiveInput(GameObject.Find("Extra")));
+        }
+
+        [Fact]
+        public void SeenEntriesOpenTheViewerTheirSceneAndTheirMusicAndTheRestAreLocked()
+        {
+            Open(nameof(SeenEntriesOpenTheViewerTheirSceneAndTheirMusicAndTheRestAreLocked));
+            var cells = new[] { 0, 1, 2, 3 }.Select(i => Find("Cg/panel/Select/item" + i)).ToArray();
+            Assert.Equal(new[] { "thcg01 2/3 True", " 0/1 False", "thcg03 1/1 True", " 0/0 False" }, cells.Select(c =>
+                c.transform.Find("Image").GetComponent<Image>().sprite?.name + " " + c.transform.Find("Count").GetComponent<ValueControl>().value1
+                + "/" + c.transform.Find("Count").GetComponent<ValueControl>().max1 + " " + c.GetComponent<ButtonExpander>().interactable));
+            Assert.Equal(60, Find("Cg/panel/Par").GetComponent<ValueControl>().value1);
+
+            // a locked cell does nothing; the viewer shows the seen images of a CG one by one and a right click closes it
+            var view = GameObject.Find("ViewCanvas");
+            var image = view.transform.Find("Panel/rawImage").GetComponent<RawImage>();
+            Click(cells[1]);
+            Click(cells[0]);
+            Host.Step(60, () => Modal.IsActiveInput(view));
+            Assert.Equal("ev01a", image.texture.name);
+            Assert.Equal("tick", SoundManager5.Instance.audios[0].Source.clip.name);
+            Click(view.transform.Find("Panel").gameObject);
+            Host.Step(60, () => image.texture.name == "ev01c" && Modal.isLockInput);
+            Assert.Equal("ev01c", image.texture.name);
+            Input.SetKey(KeyCode.Mouse1, true);
+            Host.Step();
+            Input.SetKey(KeyCode.Mouse1, false);
+            Host.Step(60, () => Modal.IsActiveInput(GameObject.Find("Extra")));
+            Assert.True(Modal.IsActiveInput(GameObject.Find("Extra")));
+
+            // the music room plays a heard track, follows its position and changes track
+            Click(Find("Buttons/panel/button3"));
+            Click(Find("Bgm/panel/BgmMode/Track/track0"));
+            Host.Step(30);
+            var bgm = SoundManager5.Instance.bgm.Source;
+            Assert.Equal(("bgm01", "朝", "朝"), (bgm.clip.name, Text("Bgm/panel/BgmMode/TrackText"), Text("Bgm/panel/BgmMode/Pages/PlayTrackText")));
+            Assert.InRange(Find("Bgm/panel/BgmMode/Pages/TrackSlider").GetComponent<Slider>().value, 0.45f / 4f, 0.55f / 4f);
+            Find("Bgm").GetComponent<ExtraBgmHandler>().BgmTrack(true);
+            Host.Step();
+            Assert.Equal(("bgm02", true, "夜", "夜"), (bgm.clip.name, bgm.isPlaying, Text("Bgm/panel/BgmMode/TrackText"), Text("Bgm/panel/BgmMode/Pages/PlayTrackText")));
+
+            // a seen scene starts its node again in recollection mode
+            Click(Find("Buttons/panel/button1"));
+            Assert.False(Find("All/panel/Select/item1").GetComponent<ButtonExpander>().interactable);
+            Click(Find("All/panel/Select/item0"));
+            Host.Step(120, () => SceneManager.GetActiveScene().name == "AdvViews");
+            Assert.Equal("node rootnode.scene01", Boot.Entered[^2]);
+            Assert.Equal((true, "scenario01"), (GameDataSaveSet.Instance.advDataControlUser.RecollectionMode, GameDataSaveSet.Instance.advDataControlUser.filename));
+        }
+
+        [Fact]
+        public void FullOpenShowsUnseenEntriesAndAnEmptyMusicRoomAndReturnsToTheTitle()
+        {
+            Open(nameof(FullOpenShowsUnseenEntriesAndAnEmptyMusicRoomAndReturnsToTheTitle), true,
+                "0,cg02,二枚目,Second,thcg01,,mainimage/ev02a" + new string(',', 19) + "\n");
+            Assert.True(Find("Cg/panel/Select/item0").GetComponent<ButtonExpander>().interactable);
+            Click(Find("Buttons/panel/button3"));
+            Assert.NotNull(Find("Bgm/panel"));
+            Assert.Equal("", Text("Bgm/panel/BgmMode/TrackText"));
+            Click(Find("Buttons/panel/return"));
+            Host.Step(120, () => Boot.CurrentNode == "rootnode/title");
+            Assert.Equal("rootnode/title", Boot.CurrentNode);
+        }
+
+        /// <summary>What the extra scene holds: the CoreSystem object, the extra screen with its tabs, and the image viewer.</summary>
+        static void ExtraScene(bool fullopen)
+        {
+            Boot.CoreSystemObject(false);
+            var go = new GameObject("Extra", typeof(RectTransform));
+            go.AddComponent<GraphicRaycaster>();
+            var extra = go.AddComponent<ExtraControl>();
+            Host.SetField(extra, "_fullopen", fullopen);
+            var tabs = Boot.Child(go, "Buttons").AddComponent<ExtraButtonHandler>();
+            for (int i = 0; i < 5; i++) Button(Boot.Child(tabs.gameObject, "panel/button" + i), i).AddClick(tabs.SetPages);
+            Button(Boot.Child(tabs.gameObject, "panel/return"), 0).AddClick(tabs.OnReturnTitle);
+            Host.SetField(tabs, "_extraCg", Tab<ExtraCgHandler>(go, "Cg", extra.OnViewShow));
+            Host.SetField(tabs, "_extraAll", Tab<ExtraAllHandler>(go, "All", extra.OnPlayShow));
+            Host.SetField(tabs, "_extraH", Tab<ExtraHHandler>(go, "H", extra.OnPlayShow));
+            var bgm = Boot.Child(go, "Bgm").AddComponent<ExtraBgmHandler>();
+            foreach (var t in new[] { "TrackText", "Pages/PlayTrackText" }) Boot.Child(bgm.gameObject, "panel/BgmMode/" + t).AddComponent<TMPro.TextMeshProUGUI>();
+            Boot.Child(bgm.gameObject, "panel/BgmMode/Pages/TrackSlider").AddComponent<Slider>();
+            Boot.Child(bgm.gameObject, "panel/BgmMode/Images/Image").AddComponent<Image>();
+            for (int i = 0; i < 70; i++) Button(Boot.Child(bgm.gameObject, "panel/BgmMode/Track/Button_" + i), i, true).AddClick(bgm.SelectTrack);
+            foreach (var b in new[] { "PlayButton", "StopButton" }) Button(Boot.Child(bgm.gameObject, "panel/BgmMode/Pages/" + b), 0);
+            Host.SetField(tabs, "_extraBgm", bgm);
+            Host.SetField(extra, "_ExtraButton", tabs);
+
+            var view = new GameObject("ViewCanvas", typeof(RectTransform));
+            view.AddComponent<GraphicRaycaster>();
+            foreach (var r in new[] { "Panel/backImage", "Panel/rawImage" }) Boot.Child(view, r).AddComponent<RawImage>();
+            Button(Boot.Child(view, "Panel"), 0).AddClick(view.AddComponent<ImageViewerControl>().OnPointerClick);
+        }
+
+        /// <summary>A tab of 36 cells (each a button with its data, thumbnail, count and text), page buttons, rate and title.</summary>
+        static T Tab<T>(GameObject parent, string name, UnityEngine.Events.UnityAction<ButtonEventData> click) where T : Component
+        {
+            var go = Boot.Child(parent, name);
+            var handler = go.AddComponent<T>();
+            go.AddComponent<ExtraEventHandler>();
+            for (int i = 0; i < 36; i++)
+            {
+                var cell = Boot.Child(go, "panel/Select/item" + i);
+                Button(cell, i).AddClick(click);
+                cell.AddComponent<ExpanderData>();
+                Boot.Child(cell, "Image").AddComponent<Image>();
+                var count = Boot.Child(cell, "Count");
+                Host.SetField(count.AddComponent<ValueControl>(), "m_TextTarget", count.AddComponent<TMPro.TextMeshProUGUI>());
+                Boot.Child(cell, "Text").AddComponent<TMPro.TextMeshProUGUI>();
+                cell.AddComponent<ExtraCgButtonHandler>();
+            }
+            for (int i = 0; i < 12; i++) Button(Boot.Child(go, "panel/Pages/Button" + i), i);
+            Boot.Child(go, "panel/Par").AddComponent<ValueControl>();
+            Boot.Child(go, "panel/Title").AddComponent<ValueControl>();
+            return handler;
+        }
+
+        static ButtonExpander Button(GameObject go, int index, bool label = false)
+        {
+            go.AddComponent<Image>();
+            var button = go.AddComponent<UnityEngine.UI.Button>();
+            var x = go.AddComponent<ButtonExpander>();
+            Host.SetField(x, "m_ButtonTarget", button);
+            if (label) Host.SetField(x, "m_MLabelTarget", Boot.Child(go, "Text").AddComponent<TMPro.TextMeshProUGUI>());
+            x.buttonIndex = index;
+            return x;
+        }
+    }
+}
