@@ -236,7 +236,6 @@ namespace Game.Tests
             Add<TextMeshProUGUI>(core, "FrontCanvas/SkipImage/TextInfo");
             var face = new GameObject("FaceCamera", typeof(RectTransform));
             Host.SetField(face.AddComponent<FaceCameraHandler>(), "_spRenderer", face.AddComponent<SpriteRenderer>());
-            Sprite(face, "FaceSprite");
 
             var main = new GameObject("AdvMain", typeof(RectTransform));
             // ステージ
@@ -249,13 +248,11 @@ namespace Game.Tests
             {
                 sprites[i] = Sprite(chars, "Sprite" + i);
                 sprites[i].gameObject.AddComponent<SpriteBillboard>();
-                sprites[i].spriteChild = Sprite(sprites[i].gameObject, "Sub").GetComponent<SpriteRenderer>();
             }
             Host.SetField(chars.AddComponent<CharsStageHandler>(), "m_Sprites", sprites);
             var cam = Boot.Child(main, "MainCameraHandler");
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
-            cam.AddComponent<FollowCamera>();
             Sprite(main, "MainCameraHandler");
             var slide = Add<EffectSlide>(cam, "SlideEffect");
             Host.SetField(slide, "parent", slide.gameObject.AddComponent<SpriteRenderer>());
@@ -272,7 +269,6 @@ namespace Game.Tests
 
             // メッセージウィンドウとボタン
             var ui = Boot.Child(main, "UiControl");
-            ui.AddComponent<GraphicRaycaster>();
             var window = Boot.Child(ui, "WindowHandler");
             window.AddComponent<CanvasGroup>();
             Add<Image>(window, "windowImage");
@@ -296,7 +292,6 @@ namespace Game.Tests
 
             // 選択肢
             var select = Boot.Child(main, "SelectHandler");
-            select.AddComponent<GraphicRaycaster>();
             Add<Image>(select, "BackPanel");
             for (int i = 0; i < 7; i++)
             {
@@ -309,7 +304,6 @@ namespace Game.Tests
 
             // バックログ
             var log = Boot.Child(main, "CanvasLogControl3");
-            log.AddComponent<GraphicRaycaster>();
             var list = Boot.Child(log, "logObject/ListPanel");
             list.AddComponent<SelectedEventExpander>();
             var lines = list.AddComponent<SimpleListExpander>();
@@ -324,7 +318,6 @@ namespace Game.Tests
             log.AddComponent<CanvasLogControl3>();
 
             Boot.Child(main, "AdvPlayer").AddComponent<AdventureDataModel>();
-            main.AddComponent<GraphicRaycaster>();
             main.AddComponent<AdventureDataControl>();
             var control = main.AddComponent<AdventureControl>();
             Host.SetField(control, "_advImageObject", ScriptableObject.CreateInstance<AdvImageObject>());

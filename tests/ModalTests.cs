@@ -30,8 +30,7 @@ namespace Game.Tests
             });
             Boot.Start();
             Assert.True(Boot.RunToTitle(60 * 30));
-            Host.Step(120, () => Modal.IsActiveInput(screen.gameObject));
-            Assert.True(Modal.IsActiveInput(screen.gameObject));
+            WaitActive(screen.gameObject);
             return screen;
         }
 

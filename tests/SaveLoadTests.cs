@@ -70,7 +70,7 @@ namespace Game.Tests
             }
         }
 
-        static void Values(GameObject parent, params string[] paths)
+        internal static void Values(GameObject parent, params string[] paths)
         {
             foreach (var p in paths)
             {
@@ -79,7 +79,7 @@ namespace Game.Tests
             }
         }
 
-        static void Button(GameObject go, int index, UnityAction<ButtonEventData> click)
+        internal static ButtonExpander Button(GameObject go, int index, UnityAction<ButtonEventData> click)
         {
             go.AddComponent<Image>();
             var button = go.AddComponent<Button>();
@@ -87,9 +87,10 @@ namespace Game.Tests
             Host.SetField(expander, "m_ButtonTarget", button);
             expander.buttonIndex = index;
             if (click != null) expander.AddClick(click);
+            return expander;
         }
 
-        static void WaitFor(string path)
+        internal static void WaitFor(string path)
         {
             Host.Step(60 * 20, () => GameObject.Find(path) != null && Modal.IsActiveInput(GameObject.Find(path)));
             Assert.True(GameObject.Find(path) != null && Modal.IsActiveInput(GameObject.Find(path)), path + " has no input");
@@ -103,13 +104,13 @@ namespace Game.Tests
             WaitFor("Launcher");
         }
 
-        static void Click(string path)
+        internal static void Click(string path)
         {
             ExecuteEvents.Execute(GameObject.Find(path), new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left }, ExecuteEvents.pointerClickHandler);
         }
 
         /// <summary>Answers the confirmation with its yes button.</summary>
-        static void Yes()
+        internal static void Yes()
         {
             WaitFor("CoreSystem/Dialog");
             Click("CoreSystem/Dialog/Panel/Frame/yesButton");
@@ -143,22 +144,22 @@ namespace Game.Tests
             Start(nameof(SlotsKeepTheirHeadersAndLoadBackTheNodeThePositionAndTheFlags));
             Play("scenario01", 5, 1);
             SaveTo(1);
-            Play("scenario01", 9, 2);
-            Saves.userGameData.chapter = 2;
-            SaveTo(2);
-            Assert.True(File.Exists(SlotFile(1)) && File.Exists(SlotFile(2)));
 
-            // the game moves on to node b
-            Play("scenario02", 3, 3);
+            // the game moves on to node b, saves there and goes on
             var launcher = GameObject.Find("Launcher");
             Modal.RestorModalGoNode();
             WaitForNewScene(launcher);
             Assert.Equal("rootnode/b", Boot.CurrentNode);
+            Play("scenario02", 3, 2);
+            Saves.userGameData.chapter = 2;
+            SaveTo(2);
+            Assert.True(File.Exists(SlotFile(1)) && File.Exists(SlotFile(2)));
+            Play("scenario02", 8, 3);
 
             SaveLoadMode.OnShow(SaveLoadControl.ModeType.Load);
             WaitFor("SaveloadScene");
             Assert.Equal(("No. 1", "プロローグ Chapter A"), (Row(1, "TextIndex"), Row(1, "TextTitle")));
-            Assert.Equal(("No. 2", "第2章 Chapter A"), (Row(2, "TextIndex"), Row(2, "TextTitle")));
+            Assert.Equal(("No. 2", "第2章 Chapter B"), (Row(2, "TextIndex"), Row(2, "TextTitle")));
             Assert.Matches(@"^\d{4}/\d\d/\d\d \d\d:\d\d$", Row(1, "TextDate"));
             Assert.Equal("NO DATA", Row(3, "TextTitle"));
             Assert.NotNull(GameObject.Find("SaveloadScene/Panel/ListPanel/saveload_1/RawImage").GetComponent<RawImage>().texture);
@@ -185,15 +186,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void QuickSaveAndQuickLoadRoundTrip()
+        public void QuickSlotAndTheKeptStateBringTheGameBack()
         {
-            Start(nameof(QuickSaveAndQuickLoadRoundTrip));
+            Start(nameof(QuickSlotAndTheKeptStateBringTheGameBack));
             Assert.False(Mode.QuickLoadCall());
             Play("scenario01", 7, 4);
             Mode.QuickSaveCall(true);
             Yes();
-            WaitFor("Launcher");
+            Host.Step(60, () => File.Exists(SlotFile(0)));
             Assert.True(File.Exists(SlotFile(0)));
+            WaitFor("Launcher");
 
             Play("scenario03", 1, 5);
             var launcher = GameObject.Find("Launcher");
@@ -201,6 +203,15 @@ namespace Game.Tests
             Yes();
             WaitForNewScene(launcher);
             Assert.Equal(("rootnode/a", "scenario01", 7, 4), (Boot.CurrentNode, Saves.advDataControlUser.filename, Saves.advDataControlUser.indexNum, Saves.userControlDataSet.Flg.GetValue("route", 0)));
+
+            // the state kept in memory (UserStorCall) is put back by RecallProcess
+            Play("scenario01", 9, 6);
+            Mode.UserStorCall();
+            Play("scenario04", 2, 7);
+            launcher = GameObject.Find("Launcher");
+            Mode.UserRestorLoadCall();
+            WaitForNewScene(launcher);
+            Assert.Equal(("rootnode/a", "scenario01", 9, 6), (Boot.CurrentNode, Saves.advDataControlUser.filename, Saves.advDataControlUser.indexNum, Saves.userControlDataSet.Flg.GetValue("route", 0)));
         }
     }
 }

@@ -58,6 +58,7 @@ namespace Game.Tests
         }
         static void Send<T>(Component c, PointerEventData e, ExecuteEvents.EventFunction<T> f) where T : IEventSystemHandler => ExecuteEvents.Execute(c.gameObject, e, f);
         static void Click(Component c) => Send(c, Pointer(0, 0), ExecuteEvents.pointerClickHandler);
+        static string Text(Component c) => c.transform.Find("Label").GetComponent<TextMeshProUGUI>().text;
 
         static ExpanderButtonEvent On(List<string> got, string tag)
         {
@@ -102,7 +103,7 @@ namespace Game.Tests
                     ("_toggle", Button(s, "Mode/Button", ("m_IconTarget", Images(s, "Mode/Button/Icon", 1)[0]))));
             });
 
-            // 値は min..max に収めて表示する
+            // values are shown held within min..max
             bar.value1 = 30;
             Assert.Equal(("30/100", 0.3f), (bar.TextTarget.text, bar.ImageTarget.fillAmount));
             bar.SetMax();
@@ -125,7 +126,7 @@ namespace Game.Tests
             sp.Set(2.5, 2.0);
             Assert.Equal(new[] { 1f, 1f, 0f }, bars.Select(b => b.fillAmount));
 
-            // 並び順・切替は押されるたびに進み、_sid の値として保存する
+            // sort orders and toggles step on at each press and are saved under their _sid
             var icon = toggles.transform.Find("Button/Icon0").GetComponent<Image>();
             Assert.Same(icons[1], icon.sprite);
             Click(sortUp);
@@ -140,8 +141,6 @@ namespace Game.Tests
             Assert.Equal(new[] { "1", "1", "1", "2" }, new[] { "ValueSortUpControl_list", "ValueSortClickUpControl_list", "ValueSortPullDownControl_list", "mode" }.Select(k => PlayerPrefs.GetString(k)));
             Assert.Same(icons[2], icon.sprite);
         }
-
-        static string Text(Component c) => c.transform.Find("Label").GetComponent<TextMeshProUGUI>().text;
 
         [Fact]
         public void TextAndSpriteWidgetsShowWhatTheyAreGiven()
@@ -181,7 +180,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "0", "1", "0", "0" }, digits.Select(d => d.text));
             Assert.Equal(new[] { Color.white, Color.white, Color.gray, Color.gray }, digits.Select(d => d.color));
 
-            // 点滅: 1 秒で透明へ、止めると元の濃さ
+            // flashing: fades out over a second; stopped, it is opaque again
             var flashing = flash.transform.Find("Image0").GetComponent<Image>();
             Host.Step(30);
             Assert.InRange(flashing.color.a, 0.4f, 0.6f);
@@ -199,7 +198,7 @@ namespace Game.Tests
             DrugExpander grip = null; DropReciever slot = null, other = null; DropMasterReciever master = null; DropEventReciever bin = null;
             var s = Screen(nameof(ADraggedIconLandsOnAMatchingDropTargetAndGoesBackToItsRow), s =>
             {
-                // 行の中に絵柄とつまみ: つまみを引くと絵柄がキャンバス上を動く
+                // a row holding an icon and a grip: pulling the grip moves the icon over the canvas
                 Boot.Child(s, "List/Row/Icon").transform.parent.localPosition = new Vector3(-500, 200);
                 Boot.Child(s, "List/Row/Grip").transform.localPosition = new Vector3(60, 0);
                 grip = Add<DrugExpander>(s, "List/Row/Grip", ("_DrugingTarget", s.GetComponent<Canvas>()), ("_DrugTarget", Boot.Child(s, "List/Row/Icon")), ("id", "card"),
@@ -229,14 +228,14 @@ namespace Game.Tests
             Send(grip, Pointer(1230, 390), ExecuteEvents.endDragHandler);
             Assert.Equal(new[] { "drag Grip> 7", "drag Grip> 7", "drop Slot>Grip 1,7", "end Grip> 7" }, got);
 
-            // 離したのに落ちなかったつまみは、監視役が次のフレームで戻す
+            // let go without a drop: the master receiver puts it back the next frame
             Send(grip, Pointer(150, 570), ExecuteEvents.beginDragHandler);
             Send(grip, Pointer(700, 400), ExecuteEvents.dragHandler);
             master.SetDrugTarget(grip.gameObject);
             Host.Step();
             Assert.Equal((row, false), (icon.parent, master.activeSelf));
 
-            // キャンバスの無いつまみは行の中で動かすだけ
+            // without a canvas the icon only moves within its row
             Host.SetField(grip, "_DrugingTarget", null);
             got.Clear();
             Send(grip, Pointer(300, 300), ExecuteEvents.dragHandler);

@@ -152,13 +152,13 @@ public class OptionVolumeControl : CoreMonoBehaviour, IOptionHandler
 
     public void inOptionValueSet()
     {
-        soundManager.SetMixerVolume("FxVolume", -80f);
-        soundManager.SetMixerVolume("VoiceVolume", -80f);
+        soundManager.SetMixerVolume("FxVolume", 0f);
+        soundManager.SetMixerVolume("VoiceVolume", 0f);
         
         for (int i = 0; i < _SubVoiceSlider.Length; i++)
         {
             string mixstr = string.Format("v{0:00}Volume",i);
-            soundManager.SetMixerVolume(mixstr, -80f);
+            soundManager.SetMixerVolume(mixstr, 0f);
         }
         SetOptionViewValue();
     }
