@@ -49,9 +49,10 @@ namespace Game.Tests
             SaveLoadTests.Button(Boot.Child(root, "BackPanel/ButtonPanels/TitleButton"), 0, control.OnTitleGoback);
             SaveLoadTests.Button(Boot.Child(root, "BackPanel/ButtonPanels/ResetButton"), 0, control.OnResetSetting);
             SaveLoadTests.Button(Boot.Child(root, "BackPanel/ButtonPanels/ReturnButton"), 0, e => control.Hide());
-            Tab<OptionSystemControl>(root, "OptionSystem", "", "FullScreen WindowSize:6 Qsetting Qsetting2:3");
+            var system = Tab<OptionSystemControl>(root, "OptionSystem", "", "FullScreen WindowSize:6 Qsetting Qsetting2:3");
             var confirmation = Boot.Child(root, "BackPanel/OptionSystem/Confirmation").AddComponent<TextToggleSelector>();
             confirmation.select = new bool[5];
+            Host.SetField(confirmation, "_OnChanged", Changed(system));
             Host.SetField(confirmation, "_button", Enumerable.Range(0, 5).Select(i => SaveLoadTests.Button(Boot.Child(confirmation.gameObject, "b" + i), i, confirmation.OnChanged)).ToArray());
             Tab<OptionAdvControl>(root, "OptionAdv", "TextAuto:10 TextSpeed:20 WindowAlpha",
                 "TextSkip TextColor TextSkipSelect TextSkipScene SceneJump SceneSkip SceneHSkip SceneHSkipEx BackVoice viceCut moveAction");
@@ -68,8 +69,8 @@ namespace Game.Tests
             Tab<OptionBattle2Control>(root, "OptionBattle", "WaitSpeed BattleSpeed", "ClickWait AutoType WarCry Particle Cutin Plate VsPanel Collective Script");
         }
 
-        /// <summary>A tab and its selectors ("name" or "name:slider maximum / button count"), whose changes go to the tab's OnSetParam.</summary>
-        static void Tab<T>(GameObject root, string name, string sliders, string sides) where T : MonoBehaviour
+        /// <summary>A tab and its selectors ("name" or "name:slider maximum / button count"), whose changes go to the tab's OnSetParam, which it gives back.</summary>
+        static UnityAction<string, float> Tab<T>(GameObject root, string name, string sliders, string sides) where T : MonoBehaviour
         {
             var tab = Boot.Child(root, "BackPanel/" + name);
             var set = (UnityAction<string, float>)Delegate.CreateDelegate(typeof(UnityAction<string, float>), tab.AddComponent<T>(), "OnSetParam");
@@ -94,6 +95,7 @@ namespace Game.Tests
                 Host.SetField(selector, "_buttonSelect", Enumerable.Range(0, count).Select(i => SaveLoadTests.Button(Boot.Child(go, "b" + i), i, selector.OnSelecter)).ToArray());
                 Host.SetField(selector, "_OnChanged", Changed(set));
             }
+            return set;
         }
 
         static ButtonSelectorEvent Changed(UnityAction<string, float> set)

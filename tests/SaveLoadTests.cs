@@ -179,6 +179,7 @@ namespace Game.Tests
             // load slot 1: back to node a, its scene built again
             launcher = GameObject.Find("Launcher");
             Click("SaveloadScene/Panel/ListPanel/saveload_1");
+            Assert.Equal("プロローグ Chapter A", GameObject.Find("SaveloadScene/Panel/InfoBack/Info/TextTitle").GetComponent<ValueControl>().text); // the info panel shows the slot chosen
             Yes();
             WaitForNewScene(launcher);
             Assert.Equal(("rootnode/a", "scenario01", 5, 1), (Boot.CurrentNode, Saves.advDataControlUser.filename, Saves.advDataControlUser.indexNum, Saves.userControlDataSet.Flg.GetValue("route", 0)));
