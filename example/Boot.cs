@@ -4,7 +4,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using CoreSystem;
+using CoreSystem.Expander;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -125,20 +127,21 @@ namespace Example
             Child(go, "Panel/Back").AddComponent<Image>();
             Child(go, "Panel/Frame/Title").AddComponent<TMPro.TextMeshProUGUI>();
             Child(go, "Panel/Frame/Text").AddComponent<TMPro.TextMeshProUGUI>();
-            var buttons = new List<CoreSystem.Expander.ButtonExpander>();
-            foreach (var b in new[] { "yesButton", "noButton" })
-            {
-                var button = Child(go, "Panel/Frame/" + b);
-                button.AddComponent<Image>();
-                button.AddComponent<Button>();
-                var expander = button.AddComponent<CoreSystem.Expander.ButtonExpander>();
-                Host.SetField(expander, "m_ButtonTarget", button.GetComponent<Button>());
-                Host.SetField(expander, "m_MLabelTarget", Child(button, "Text").AddComponent<TMPro.TextMeshProUGUI>());
-                buttons.Add(expander);
-            }
             var dialog = go.AddComponent<DialogControl>();
-            buttons[0].AddClick(dialog.OnApply);
-            buttons[1].AddClick(dialog.OnCancel);
+            Button(Child(go, "Panel/Frame/yesButton"), click: dialog.OnApply, label: true);
+            Button(Child(go, "Panel/Frame/noButton"), click: dialog.OnCancel, label: true);
+        }
+
+        /// <summary>A button as a screen holds one: its image, the Button (that ButtonExpander requires) and its ButtonExpander with the index, the click and, when label, a "Text" label.</summary>
+        public static ButtonExpander Button(GameObject go, int index = 0, UnityAction<ButtonEventData> click = null, bool label = false)
+        {
+            go.AddComponent<Image>();
+            var expander = go.AddComponent<ButtonExpander>();
+            Host.SetField(expander, "m_ButtonTarget", go.GetComponent<Button>());
+            if (label) Host.SetField(expander, "m_MLabelTarget", Child(go, "Text").AddComponent<TMPro.TextMeshProUGUI>());
+            expander.buttonIndex = index;
+            if (click != null) expander.AddClick(click);
+            return expander;
         }
 
         static void Help(GameObject go)

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using CoreSystem;
@@ -8,11 +7,11 @@ using CoreSystem.SoundManager;
 using Example;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestScreens;
 
 namespace Game.Tests
 {
@@ -159,7 +158,7 @@ namespace Game.Tests
         static void Start(string name)
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", name));
-            CopyDir(DataFolder, AssetLoad.StandaloneDataPath());
+            CopyBundles(TestData("adv"));
             SceneManager.RegisterScene("AdvViews", AdvViews);
             Boot.Start();
             Assert.True(Boot.RunToTitle(60 * 30));
@@ -177,49 +176,20 @@ namespace Game.Tests
             return Control.stageStatus == AdvStageStatus.clickWaits;
         }
 
+        /// <summary>A click on the object at a path under AdvMain, with the mouse button down through its frame.</summary>
         static void Click(string path)
         {
             Input.SetKey(KeyCode.Mouse0, true);
-            ExecuteEvents.Execute(Find(path), new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            TestScreens.Click(Find(path));
             Host.Step();
             Input.SetKey(KeyCode.Mouse0, false);
         }
-
-        static string DataFolder
-        {
-            get
-            {
-                for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-                    if (Directory.Exists(Path.Combine(d.FullName, "tests", "data", "adv"))) return Path.Combine(d.FullName, "tests", "data", "adv");
-                throw new DirectoryNotFoundException("tests/data/adv");
-            }
-        }
-
-        static void CopyDir(string from, string to)
-        {
-            foreach (var f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            {
-                var dest = Path.Combine(to, Path.GetRelativePath(from, f));
-                Directory.CreateDirectory(Path.GetDirectoryName(dest));
-                File.Copy(f, dest, true);
-            }
-        }
-
-        static T Add<T>(GameObject parent, string path) where T : Component => Boot.Child(parent, path).AddComponent<T>();
 
         static MoveHandler Sprite(GameObject parent, string path)
         {
             var go = Boot.Child(parent, path);
             go.AddComponent<SpriteRenderer>();
             return go.AddComponent<MoveHandler>();
-        }
-
-        static ButtonExpander Button(GameObject parent, string path)
-        {
-            var go = Boot.Child(parent, path);
-            go.AddComponent<Image>();
-            go.AddComponent<Button>();
-            return go.AddComponent<ButtonExpander>();
         }
 
         static MaterialHandler Material<T>(GameObject parent, string path) where T : MaskableGraphic
@@ -284,23 +254,23 @@ namespace Game.Tests
             var bar = Boot.Child(ui, "CanvasUIHandler");
             Add<CanvasGroup>(bar, "ControlButton");
             Add<CanvasGroup>(bar, "SystemButton");
-            foreach (var b in new[] { "ControlButton/SkipButton", "ControlButton/AutoButton", "ControlButton/JumpButton", "SystemButton/SaveButton", "SystemButton/LoadButton",
-                "SystemButton/QSaveButton", "SystemButton/QLoadButton", "SystemButton/PageButton", "SystemButton/WindowOffButton", "SystemButton/LogButton" })
-                Button(bar, b);
             bar.AddComponent<CanvasUIHandler>();
+            var system = bar.AddComponent<SystemButtonHandler>();
+            var buttons = bar.AddComponent<ControlButtonHandler>();
+            Boot.Button(Boot.Child(bar, "ControlButton/SkipButton"), 0, buttons.OnSkipMode);
+            Boot.Button(Boot.Child(bar, "ControlButton/AutoButton"), 0, buttons.OnAutoMode);
+            Boot.Button(Boot.Child(bar, "SystemButton/PageButton"), 0, system.OnClick);
+            Boot.Button(Boot.Child(bar, "SystemButton/LogButton"), 0, system.OnLogShow);
+            foreach (var b in new[] { "ControlButton/JumpButton", "SystemButton/SaveButton", "SystemButton/LoadButton", "SystemButton/QSaveButton", "SystemButton/QLoadButton", "SystemButton/WindowOffButton" })
+                Boot.Button(Boot.Child(bar, b));
             var uiControl = ui.AddComponent<AdventureUiControl>();
 
             // 選択肢
             var select = Boot.Child(main, "SelectHandler");
             Add<Image>(select, "BackPanel");
-            for (int i = 0; i < 7; i++)
-            {
-                var b = Button(select, "BackPanel/Panel/selectButton" + i);
-                b.buttonIndex = i;
-                b.gameObject.AddComponent<CanvasGroup>();
-                Add<TextMeshProUGUI>(b.gameObject, "Text");
-            }
             var selectHandler = select.AddComponent<CanvasSelectHandler>();
+            for (int i = 0; i < 7; i++)
+                Boot.Button(Boot.Child(select, "BackPanel/Panel/selectButton" + i), i, selectHandler.OnSelected, label: true).gameObject.AddComponent<CanvasGroup>();
 
             // バックログ
             var log = Boot.Child(main, "CanvasLogControl3");
@@ -323,18 +293,9 @@ namespace Game.Tests
             Host.SetField(control, "_advImageObject", ScriptableObject.CreateInstance<AdvImageObject>());
 
             // インスペクタで結ぶもの
-            var system = bar.AddComponent<SystemButtonHandler>();
             Host.SetField(system, "_control", control);
             Host.SetField(system, "_ui", uiControl);
-            var buttons = bar.AddComponent<ControlButtonHandler>();
             Host.SetField(buttons, "_control", control);
-            foreach (var b in main.GetComponentsInChildren<ButtonExpander>(true)) b.SetControlComponents();
-            Find("UiControl/CanvasUIHandler/SystemButton/PageButton").GetComponent<ButtonExpander>().AddClick(system.OnClick);
-            Find("UiControl/CanvasUIHandler/SystemButton/LogButton").GetComponent<ButtonExpander>().AddClick(system.OnLogShow);
-            Find("UiControl/CanvasUIHandler/ControlButton/SkipButton").GetComponent<ButtonExpander>().AddClick(buttons.OnSkipMode);
-            Find("UiControl/CanvasUIHandler/ControlButton/AutoButton").GetComponent<ButtonExpander>().AddClick(buttons.OnAutoMode);
-            for (int i = 0; i < 7; i++)
-                Find("SelectHandler/BackPanel/Panel/selectButton" + i).GetComponent<ButtonExpander>().AddClick(selectHandler.OnSelected);
         }
     }
 }

@@ -7,6 +7,7 @@ using DataSet;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestScreens;
 
 namespace Game.Tests
 {
@@ -20,7 +21,7 @@ namespace Game.Tests
         static void Setup(string name)
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", name));
-            Resources.Folders.Add(Path.GetFullPath(Path.Combine(Boot.ResourcesFolder, "..", "..", "..", "tests", "data", "data")));
+            Resources.Folders.Add(TestData("data"));
         }
 
         [Fact]

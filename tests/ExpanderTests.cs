@@ -9,6 +9,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestScreens;
 
 namespace Game.Tests
 {
@@ -42,13 +43,6 @@ namespace Game.Tests
             Host.Step();
         }
 
-        /// <summary>A screen's scene after the boot: the CoreSystem object (whose cut-in reads the boot's save set each frame) and the screen's objects.</summary>
-        static void Scene(System.Action build)
-        {
-            new CoreSystem.GameDataSaveSet();
-            Host.Build(() => { Boot.CoreSystemObject(false); build(); });
-        }
-
         static UnityEvent Event(UnityAction a)
         {
             var e = new UnityEvent();
@@ -63,25 +57,19 @@ namespace Game.Tests
             var buttons = new ButtonExpander[3];
             GameObject menu = null;
             ButtonIndependence close = null;
-            Scene(() =>
+            Screen(s =>
             {
-                menu = new GameObject("Menu", typeof(RectTransform));
+                menu = Boot.Child(s, "Menu");
                 var group = menu.AddComponent<ButtonExpanderGroup>();
                 var selector = menu.AddComponent<SelectedEventExpander>();
                 for (int i = 0; i < 3; i++)
                 {
-                    var go = Boot.Child(menu, "Button" + i);
-                    go.AddComponent<Image>();
-                    var button = go.AddComponent<Button>();
-                    var b = buttons[i] = go.AddComponent<ButtonExpander>();
-                    Host.SetField(b, "m_ButtonTarget", button);
+                    var b = buttons[i] = Boot.Button(Boot.Child(menu, "Button" + i), i, group.OnUpdateCheck);
                     Host.SetField(b, "_CheckGroup", group);
-                    Host.SetField(b, "m_CheckTarget", Boot.Child(go, "Check"));
-                    b.buttonIndex = i;
-                    var r = go.AddComponent<SelectedEventReciever>();
+                    Host.SetField(b, "m_CheckTarget", Boot.Child(b.gameObject, "Check"));
+                    var r = b.gameObject.AddComponent<SelectedEventReciever>();
                     Host.SetField(r, "_reciever", selector);
                     r.recieverIndex = i;
-                    b.AddClick(group.OnUpdateCheck);
                 }
                 Host.SetField(menu.AddComponent<NavigationSetExpander>(), "_select", buttons.Select(b => (Selectable)b.ButtonTarget).ToArray());
                 Host.SetField(menu.GetComponent<NavigationSetExpander>(), "_selectSide", NavigationSetExpander.PositionSides.Vertical);
@@ -129,7 +117,7 @@ namespace Game.Tests
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(TheLogListPagesAtItsEdgeAndKeepsTheSelectionOnScreen)));
             SimpleListExpander list = null;
-            Scene(() =>
+            Screen(s =>
             {
                 var row = new GameObject("LogPanel", typeof(RectTransform));
                 row.GetComponent<RectTransform>().sizeDelta = new Vector2(600, 80);
@@ -138,7 +126,7 @@ namespace Game.Tests
                 foreach (var t in new[] { "panel/NameText", "panel/Text" }) Boot.Child(row, t).AddComponent<TMPro.TextMeshProUGUI>();
                 Boot.Child(row, "panel/VoiceImage");
                 row.AddComponent<LogPanelHandler>();
-                var log = new GameObject("CanvasLog", typeof(RectTransform));
+                var log = Boot.Child(s, "CanvasLog");
                 var panel = Boot.Child(log, "logObject/ListPanel");
                 panel.AddComponent<SelectedEventExpander>();
                 list = panel.AddComponent<SimpleListExpander>();
@@ -183,12 +171,12 @@ namespace Game.Tests
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(KeysAndTheWheelPageAListALineAtATime)));
             ListExpander list = null;
-            Scene(() =>
+            Screen(s =>
             {
                 var cell = new GameObject("Cell", typeof(RectTransform));
                 cell.AddComponent<Image>();
                 cell.AddComponent<Button>();
-                var items = new GameObject("Items", typeof(RectTransform));
+                var items = Boot.Child(s, "Items");
                 var view = Boot.Child(items, "View");
                 view.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 100);
                 list = items.AddComponent<ListExpander>();

@@ -6,31 +6,24 @@ using CoreSystem.SoundManager;
 using Example;
 using ExtraScene;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestScreens;
 
 namespace Game.Tests
 {
     public class ExtraTests
     {
-        static readonly string Data = Path.GetFullPath(Path.Combine(Boot.ResourcesFolder, "..", "..", "..", "tests", "data", "extra"));
-
         static CoreModalControl Modal => CoreModalControl.Instance;
         static GameObject Find(string path) => GameObject.Find("Extra/" + path);
         static string Text(string path) => Find(path).GetComponent<TMPro.TextMeshProUGUI>().text;
-
-        static void Click(GameObject go)
-        {
-            ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left }, ExecuteEvents.pointerClickHandler);
-        }
 
         /// <summary>Boots to the title, fills the read logs, and goes from the title to the extra node; returns once the extra screen has the input.</summary>
         static void Open(string name, bool fullopen = false, string dataset = null)
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", name));
-            Resources.Folders.Insert(0, Data);
+            Resources.Folders.Insert(0, TestData("extra"));
             if (dataset != null)
             {
                 var folder = Path.Combine(Application.temporaryCachePath, "Resources");
@@ -44,7 +37,7 @@ namespace Game.Tests
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(AssetLoad.StandaloneDataPath(), f)));
                 File.WriteAllBytes(Path.Combine(AssetLoad.StandaloneDataPath(), f), new byte[0]);
             }
-            foreach (var bgm in new[] { "bgm01", "bgm02" }) SoundTests.Wav(Path.Combine(AssetLoad.StandaloneDataPath(), "musicaudio", bgm, bgm + ".wav"), 4f);
+            foreach (var bgm in new[] { "bgm01", "bgm02" }) Wav(Path.Combine(AssetLoad.StandaloneDataPath(), "musicaudio", bgm, bgm + ".wav"), 4f);
             var ui = ScriptableObject.CreateInstance<SoundResources>();
             ui.Tick = AudioClip.Create("tick", 0.2f);
             Resources.Register("SoundResources", ui);
@@ -83,9 +76,7 @@ namespace Game.Tests
             Click(view.transform.Find("Panel").gameObject);
             Host.Step(60, () => image.texture.name == "ev01c" && Modal.isLockInput);
             Assert.Equal("ev01c", image.texture.name);
-            Input.SetKey(KeyCode.Mouse1, true);
-            Host.Step();
-            Input.SetKey(KeyCode.Mouse1, false);
+            Press(KeyCode.Mouse1);
             Host.Step(60, () => Modal.IsActiveInput(GameObject.Find("Extra")));
             Assert.True(Modal.IsActiveInput(GameObject.Find("Extra")));
 
@@ -116,7 +107,6 @@ namespace Game.Tests
                 "0,cg02,二枚目,Second,thcg01,,mainimage/ev02a" + new string(',', 19) + "\n");
             Assert.True(Find("Cg/panel/Select/item0").GetComponent<ButtonExpander>().interactable);
             Click(Find("Buttons/panel/button3"));
-            Assert.NotNull(Find("Bgm/panel"));
             Assert.Equal("", Text("Bgm/panel/BgmMode/TrackText"));
             Click(Find("Buttons/panel/return"));
             Host.Step(120, () => Boot.CurrentNode == "rootnode/title");
@@ -132,8 +122,8 @@ namespace Game.Tests
             var extra = go.AddComponent<ExtraControl>();
             Host.SetField(extra, "_fullopen", fullopen);
             var tabs = Boot.Child(go, "Buttons").AddComponent<ExtraButtonHandler>();
-            for (int i = 0; i < 5; i++) Button(Boot.Child(tabs.gameObject, "panel/button" + i), i).AddClick(tabs.SetPages);
-            Button(Boot.Child(tabs.gameObject, "panel/return"), 0).AddClick(tabs.OnReturnTitle);
+            for (int i = 0; i < 5; i++) Boot.Button(Boot.Child(tabs.gameObject, "panel/button" + i), i, tabs.SetPages);
+            Boot.Button(Boot.Child(tabs.gameObject, "panel/return"), 0, tabs.OnReturnTitle);
             Host.SetField(tabs, "_extraCg", Tab<ExtraCgHandler>(go, "Cg", extra.OnViewShow));
             Host.SetField(tabs, "_extraAll", Tab<ExtraAllHandler>(go, "All", extra.OnPlayShow));
             Host.SetField(tabs, "_extraH", Tab<ExtraHHandler>(go, "H", extra.OnPlayShow));
@@ -141,15 +131,15 @@ namespace Game.Tests
             foreach (var t in new[] { "TrackText", "Pages/PlayTrackText" }) Boot.Child(bgm.gameObject, "panel/BgmMode/" + t).AddComponent<TMPro.TextMeshProUGUI>();
             Boot.Child(bgm.gameObject, "panel/BgmMode/Pages/TrackSlider").AddComponent<Slider>();
             Boot.Child(bgm.gameObject, "panel/BgmMode/Images/Image").AddComponent<Image>();
-            for (int i = 0; i < 70; i++) Button(Boot.Child(bgm.gameObject, "panel/BgmMode/Track/Button_" + i), i, true).AddClick(bgm.SelectTrack);
-            foreach (var b in new[] { "PlayButton", "StopButton" }) Button(Boot.Child(bgm.gameObject, "panel/BgmMode/Pages/" + b), 0);
+            for (int i = 0; i < 70; i++) Boot.Button(Boot.Child(bgm.gameObject, "panel/BgmMode/Track/Button_" + i), i, bgm.SelectTrack, label: true);
+            foreach (var b in new[] { "PlayButton", "StopButton" }) Boot.Button(Boot.Child(bgm.gameObject, "panel/BgmMode/Pages/" + b));
             Host.SetField(tabs, "_extraBgm", bgm);
             Host.SetField(extra, "_ExtraButton", tabs);
 
             var view = new GameObject("ViewCanvas", typeof(RectTransform));
             view.AddComponent<GraphicRaycaster>();
             foreach (var r in new[] { "Panel/backImage", "Panel/rawImage" }) Boot.Child(view, r).AddComponent<RawImage>();
-            Button(Boot.Child(view, "Panel"), 0).AddClick(view.AddComponent<ImageViewerControl>().OnPointerClick);
+            Boot.Button(Boot.Child(view, "Panel"), 0, view.AddComponent<ImageViewerControl>().OnPointerClick);
         }
 
         /// <summary>A tab of 36 cells (each a button with its data, thumbnail, count and text), page buttons, rate and title.</summary>
@@ -161,29 +151,17 @@ namespace Game.Tests
             for (int i = 0; i < 36; i++)
             {
                 var cell = Boot.Child(go, "panel/Select/item" + i);
-                Button(cell, i).AddClick(click);
+                Boot.Button(cell, i, click);
                 cell.AddComponent<ExpanderData>();
                 Boot.Child(cell, "Image").AddComponent<Image>();
-                var count = Boot.Child(cell, "Count");
-                Host.SetField(count.AddComponent<ValueControl>(), "m_TextTarget", count.AddComponent<TMPro.TextMeshProUGUI>());
+                Values(cell, "Count");
                 Boot.Child(cell, "Text").AddComponent<TMPro.TextMeshProUGUI>();
                 cell.AddComponent<ExtraCgButtonHandler>();
             }
-            for (int i = 0; i < 12; i++) Button(Boot.Child(go, "panel/Pages/Button" + i), i);
+            for (int i = 0; i < 12; i++) Boot.Button(Boot.Child(go, "panel/Pages/Button" + i), i);
             Boot.Child(go, "panel/Par").AddComponent<ValueControl>();
             Boot.Child(go, "panel/Title").AddComponent<ValueControl>();
             return handler;
-        }
-
-        static ButtonExpander Button(GameObject go, int index, bool label = false)
-        {
-            go.AddComponent<Image>();
-            var button = go.AddComponent<UnityEngine.UI.Button>();
-            var x = go.AddComponent<ButtonExpander>();
-            Host.SetField(x, "m_ButtonTarget", button);
-            if (label) Host.SetField(x, "m_MLabelTarget", Boot.Child(go, "Text").AddComponent<TMPro.TextMeshProUGUI>());
-            x.buttonIndex = index;
-            return x;
         }
     }
 }

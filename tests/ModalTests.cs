@@ -6,10 +6,10 @@ using CoreSystem;
 using CoreSystem.Expander;
 using Example;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestScreens;
 
 namespace Game.Tests
 {
@@ -30,7 +30,7 @@ namespace Game.Tests
             });
             Boot.Start();
             Assert.True(Boot.RunToTitle(60 * 30));
-            WaitActive(screen.gameObject);
+            WaitFor("Screen");
             return screen;
         }
 
@@ -39,26 +39,6 @@ namespace Game.Tests
         static string Text(string path) => Find(path).GetComponent<TMPro.TextMeshProUGUI>().text;
         static GameObject YesButton => Find("Dialog/Panel/Frame/yesButton");
         static GameObject NoButton => Find("Dialog/Panel/Frame/noButton");
-
-        /// <summary>Waits until the object is the active modal with the input.</summary>
-        static void WaitActive(GameObject go)
-        {
-            Host.Step(240, () => Modal.IsActiveInput(go));
-            Assert.True(Modal.IsActiveInput(go));
-        }
-
-        static void Click(GameObject go)
-        {
-            ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left }, ExecuteEvents.pointerClickHandler);
-        }
-
-        /// <summary>Presses a key for one frame, then lets go.</summary>
-        static void Press(KeyCode key)
-        {
-            Input.SetKey(key, true);
-            Host.Step();
-            Input.SetKey(key, false);
-        }
 
         /// <summary>A prefab registered in Resources: kept out of the scene under an inactive holder, as an asset is.</summary>
         static GameObject Prefab(string path, params string[] children)
@@ -75,19 +55,18 @@ namespace Game.Tests
         [Fact]
         public void QueuedDialogsShowOneAtATimeAndGiveTheirAnswerToTheCallback()
         {
-            var screen = StartOn<DialogTestControl>(nameof(QueuedDialogsShowOneAtATimeAndGiveTheirAnswerToTheCallback));
+            StartOn<DialogTestControl>(nameof(QueuedDialogsShowOneAtATimeAndGiveTheirAnswerToTheCallback));
             var answers = new List<string>();
             DialogControl.QueueDialog("Save", "Save now?;Really", b => answers.Add("save " + b), DialogControl.Mode.YesNo);
             DialogControl.QueueDialog("", "", b => answers.Add("done " + b), DialogControl.Mode.Check, false);
             DialogControl.QueueDialog("", "Saved", b => answers.Add("info " + b), 0.5f);
-            var dialog = Find("Dialog");
-            WaitActive(dialog);
+            WaitFor("CoreSystem/Dialog");
             Assert.Equal(("Save", "Save now?\nReally"), (Text("Dialog/Panel/Frame/Title"), Text("Dialog/Panel/Frame/Text")));
             Assert.Equal(("はい", "いいえ"), (Text("Dialog/Panel/Frame/yesButton/Text"), Text("Dialog/Panel/Frame/noButton/Text")));
 
             Click(YesButton);
             Assert.Equal(new[] { "save True" }, answers);
-            WaitActive(dialog);
+            WaitFor("CoreSystem/Dialog");
             Assert.Equal(("", ""), (Text("Dialog/Panel/Frame/Title"), Text("Dialog/Panel/Frame/Text")));
             Assert.False(YesButton.activeSelf);
             Assert.Equal("決定", Text("Dialog/Panel/Frame/noButton/Text"));
@@ -97,7 +76,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "save True", "done False", "info True" }, answers);
             Assert.Equal("Saved", Text("Dialog/Panel/Frame/Text"));
             Assert.True(Find("Dialog/Panel").activeSelf);
-            WaitActive(screen.gameObject);
+            WaitFor("Screen");
             Host.Step();
             Assert.False(Find("Dialog/Panel").activeSelf);
             Assert.False(Find("Dialog/Panel/Back").activeSelf);
@@ -110,13 +89,13 @@ namespace Game.Tests
             var screen = StartOn<DialogTestControl>(nameof(ModeYesShowsOnlyYesAndModeYesNoLockKeepsTheInputLockedAfterYes));
             var answers = new List<bool>();
             DialogControl.QueueDialog("", "Go", answers.Add, DialogControl.Mode.Yes);
-            WaitActive(Find("Dialog"));
+            WaitFor("CoreSystem/Dialog");
             Assert.Equal((true, false, "はい"), (YesButton.activeSelf, NoButton.activeSelf, Text("Dialog/Panel/Frame/yesButton/Text")));
             Click(YesButton);
-            WaitActive(screen.gameObject);
+            WaitFor("Screen");
 
             DialogControl.QueueDialog("", "Load?", answers.Add, DialogControl.Mode.YesNoLock);
-            WaitActive(Find("Dialog"));
+            WaitFor("CoreSystem/Dialog");
             Assert.Equal((true, true, "Load?"), (YesButton.activeSelf, NoButton.activeSelf, Text("Dialog/Panel/Frame/Text")));
             Click(YesButton);
             Host.Step(30);
@@ -128,16 +107,16 @@ namespace Game.Tests
         [Fact]
         public void EscOpensTheQuitDialogWhoseYesQuitsTheGame()
         {
-            var screen = StartOn<DialogTestControl>(nameof(EscOpensTheQuitDialogWhoseYesQuitsTheGame));
+            StartOn<DialogTestControl>(nameof(EscOpensTheQuitDialogWhoseYesQuitsTheGame));
             Press(KeyCode.Escape);
-            WaitActive(Find("Dialog"));
+            WaitFor("CoreSystem/Dialog");
             Assert.Equal("ゲームを終了しますか？", Text("Dialog/Panel/Frame/Text"));
             Click(NoButton);
-            WaitActive(screen.gameObject);
+            WaitFor("Screen");
             Assert.False(Host.QuitRequested);
 
             Press(KeyCode.Escape);
-            WaitActive(Find("Dialog"));
+            WaitFor("CoreSystem/Dialog");
             Click(YesButton);
             Assert.True(Host.QuitRequested);
         }
@@ -145,31 +124,25 @@ namespace Game.Tests
         [Fact]
         public void HelpShowsItsTextOverTheScreenAndClosesOnAClick()
         {
-            var screen = StartOn<CreateHelpControl>(nameof(HelpShowsItsTextOverTheScreenAndClosesOnAClick), s =>
-            {
-                var b = Boot.Child(s.gameObject, "Test1");
-                b.AddComponent<Image>();
-                var e = b.AddComponent<ButtonExpander>();
-                Host.SetField(e, "m_ButtonTarget", b.GetComponent<Button>());
-                e.AddClick(s.Test1);
-            });
+            StartOn<CreateHelpControl>(nameof(HelpShowsItsTextOverTheScreenAndClosesOnAClick),
+                s => Boot.Button(Boot.Child(s.gameObject, "Test1"), 0, s.Test1));
             HelpControl.SetData("Help;Line 2");
-            WaitActive(Find("Help"));
+            WaitFor("CoreSystem/Help");
             Assert.True(Find("Help/Panel").activeSelf);
             Assert.Equal("Help\nLine 2", Text("Help/Panel/Frame/Text"));
             Press(KeyCode.Mouse0);
-            WaitActive(screen.gameObject);
+            WaitFor("Screen");
             Assert.False(Find("Help/Panel").activeSelf);
 
-            Click(screen.transform.Find("Test1").gameObject);
-            WaitActive(Find("Help"));
+            Click("Screen/Test1");
+            WaitFor("CoreSystem/Help");
             Assert.Equal("", Text("Help/Panel/Frame/Text"));
         }
 
         [Fact]
         public void QueuedCutinsShowInTurnFromResourcesAndCallTheEndCallbackOnceAfterTheLast()
         {
-            var screen = StartOn<DialogTestControl>(nameof(QueuedCutinsShowInTurnFromResourcesAndCallTheEndCallbackOnceAfterTheLast));
+            StartOn<DialogTestControl>(nameof(QueuedCutinsShowInTurnFromResourcesAndCallTheEndCallbackOnceAfterTheLast));
             var cut1 = Prefab("InformationCutin/cut1", "Text");
             cut1.transform.Find("Text").gameObject.AddComponent<ValueControl>();
             cut1.AddComponent<InfoCut1View>();
@@ -193,7 +166,7 @@ namespace Game.Tests
             Host.Step(10);
             Assert.Equal(0, ended);
 
-            WaitActive(screen.gameObject);
+            WaitFor("Screen");
             Host.Step(10);
             Assert.Equal(1, ended);
             Assert.Equal(0, stage.childCount);
@@ -256,7 +229,7 @@ namespace Game.Tests
             Assert.Equal(new[] { option, screen.gameObject }, Modal.modalStack);
 
             Modal.RestorModalUnloadScene(option, "OptionScene");
-            WaitActive(screen.gameObject);
+            WaitFor("Screen");
             Host.Step(10);
             Assert.False(SceneManager.GetSceneByName("OptionScene").isLoaded);
             Assert.DoesNotContain(option, Modal.controlList);

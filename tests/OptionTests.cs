@@ -12,6 +12,7 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestScreens;
 
 namespace Game.Tests
 {
@@ -34,7 +35,7 @@ namespace Game.Tests
             SceneManager.RegisterScene("OptionScene", OptionScene);
             Boot.Start();
             Assert.True(Boot.RunToTitle(60 * 30));
-            SaveLoadTests.WaitFor("Launcher");
+            WaitFor("Launcher");
         }
 
         /// <summary>The option screen as its scene holds it: the tab buttons, the four tabs and their selectors, reset, title and return.</summary>
@@ -44,16 +45,16 @@ namespace Game.Tests
             root.AddComponent<GraphicRaycaster>();
             root.AddComponent<CanvasGroup>();
             var control = root.AddComponent<OptionControl>();
-            for (int i = 0; i < 4; i++) SaveLoadTests.Button(Boot.Child(root, "BackPanel/Header/menu" + i), i, control.OnOpenShift);
-            SaveLoadTests.Values(root, "BackPanel/Help/HelpText");
-            SaveLoadTests.Button(Boot.Child(root, "BackPanel/ButtonPanels/TitleButton"), 0, control.OnTitleGoback);
-            SaveLoadTests.Button(Boot.Child(root, "BackPanel/ButtonPanels/ResetButton"), 0, control.OnResetSetting);
-            SaveLoadTests.Button(Boot.Child(root, "BackPanel/ButtonPanels/ReturnButton"), 0, e => control.Hide());
+            for (int i = 0; i < 4; i++) Boot.Button(Boot.Child(root, "BackPanel/Header/menu" + i), i, control.OnOpenShift);
+            Values(root, "BackPanel/Help/HelpText");
+            Boot.Button(Boot.Child(root, "BackPanel/ButtonPanels/TitleButton"), 0, control.OnTitleGoback);
+            Boot.Button(Boot.Child(root, "BackPanel/ButtonPanels/ResetButton"), 0, control.OnResetSetting);
+            Boot.Button(Boot.Child(root, "BackPanel/ButtonPanels/ReturnButton"), 0, e => control.Hide());
             var system = Tab<OptionSystemControl>(root, "OptionSystem", "", "FullScreen WindowSize:6 Qsetting Qsetting2:3");
             var confirmation = Boot.Child(root, "BackPanel/OptionSystem/Confirmation").AddComponent<TextToggleSelector>();
             confirmation.select = new bool[5];
             Host.SetField(confirmation, "_OnChanged", Changed(system));
-            Host.SetField(confirmation, "_button", Enumerable.Range(0, 5).Select(i => SaveLoadTests.Button(Boot.Child(confirmation.gameObject, "b" + i), i, confirmation.OnChanged)).ToArray());
+            Host.SetField(confirmation, "_button", Enumerable.Range(0, 5).Select(i => Boot.Button(Boot.Child(confirmation.gameObject, "b" + i), i, confirmation.OnChanged)).ToArray());
             Tab<OptionAdvControl>(root, "OptionAdv", "TextAuto:10 TextSpeed:20 WindowAlpha",
                 "TextSkip TextColor TextSkipSelect TextSkipScene SceneJump SceneSkip SceneHSkip SceneHSkipEx BackVoice viceCut moveAction");
             Boot.Child(root, "BackPanel/OptionAdv/windowImageBak/windowImage").AddComponent<Image>();
@@ -65,7 +66,7 @@ namespace Game.Tests
             Host.SetField(voice.AddComponent<OptionVolumeDataSetter>(), "_datas", setting);
             var play = voice.AddComponent<OptionTestPlay>();
             Host.SetField(play, "m_AudioMaster", SoundManager5.Instance.audioMixer);
-            SaveLoadTests.Button(Boot.Child(voice, "Test"), 0, e => play.testSoundPlay());
+            Boot.Button(Boot.Child(voice, "Test"), 0, e => play.testSoundPlay());
             Tab<OptionBattle2Control>(root, "OptionBattle", "WaitSpeed BattleSpeed", "ClickWait AutoType WarCry Particle Cutin Plate VsPanel Collective Script");
         }
 
@@ -92,7 +93,7 @@ namespace Game.Tests
                 var go = Boot.Child(tab, s.Split(':')[0]);
                 var selector = go.AddComponent<SidesSelector>();
                 int count = s.Contains(':') ? int.Parse(s.Split(':')[1]) : 2;
-                Host.SetField(selector, "_buttonSelect", Enumerable.Range(0, count).Select(i => SaveLoadTests.Button(Boot.Child(go, "b" + i), i, selector.OnSelecter)).ToArray());
+                Host.SetField(selector, "_buttonSelect", Enumerable.Range(0, count).Select(i => Boot.Button(Boot.Child(go, "b" + i), i, selector.OnSelecter)).ToArray());
                 Host.SetField(selector, "_OnChanged", Changed(set));
             }
             return set;
@@ -121,24 +122,24 @@ namespace Game.Tests
         {
             StartTitle(true);
             OptionControl.OnShow();
-            SaveLoadTests.WaitFor("OptionScene");
-            SaveLoadTests.Click("OptionScene/BackPanel/OptionSystem/Qsetting2/b0"); // 30 fps
+            WaitFor("OptionScene");
+            Click("OptionScene/BackPanel/OptionSystem/Qsetting2/b0"); // 30 fps
 
             // the volume tab mutes effects and voices while it is open; a volume at 0 is silent
-            SaveLoadTests.Click("OptionScene/BackPanel/Header/menu2");
+            Click("OptionScene/BackPanel/Header/menu2");
             Assert.Equal((-80.0, -80.0), (Mixer("FxVolume"), Mixer("v00Volume")));
             Slider("OptionVolume/BgmVolume").value = 0.5f;
             Slider("OptionVolume/SystemVolume").value = 0f;
             Assert.Equal((Db(0.5f), -80.0), (Mixer("BgmVolume"), Mixer("SystemVolume")));
             Slider("OptionVolume/Voice3").value = 0.25f;
-            SaveLoadTests.Click("OptionScene/BackPanel/OptionVolume/Voice3/Test"); // the test voice of that speaker, at its volume
+            Click("OptionScene/BackPanel/OptionVolume/Voice3/Test"); // the test voice of that speaker, at its volume
             var test = SoundManager5.Instance.test.Source;
             Assert.Equal((true, "v003", "TestChild", Db(0.25f)), (test.isPlaying, test.clip.name, test.outputAudioMixerGroup.name, Mixer("TestChild")));
 
-            SaveLoadTests.Click("OptionScene/BackPanel/Header/menu1");
+            Click("OptionScene/BackPanel/Header/menu1");
             Assert.Equal(0.0, Mixer("FxVolume"));
             Slider("OptionAdv/TextSpeed").value = 5f;
-            SaveLoadTests.Click("OptionScene/BackPanel/ButtonPanels/ReturnButton");
+            Click("OptionScene/BackPanel/ButtonPanels/ReturnButton");
             Host.Step(60 * 5, () => GameObject.Find("OptionScene") == null);
             Assert.Null(GameObject.Find("OptionScene"));
 
@@ -153,10 +154,10 @@ namespace Game.Tests
 
             // reset all, after its confirmation
             OptionControl.OnShow();
-            SaveLoadTests.WaitFor("OptionScene");
-            SaveLoadTests.Click("OptionScene/BackPanel/ButtonPanels/ResetButton");
-            SaveLoadTests.Yes();
-            SaveLoadTests.WaitFor("OptionScene");
+            WaitFor("OptionScene");
+            Click("OptionScene/BackPanel/ButtonPanels/ResetButton");
+            Yes();
+            WaitFor("OptionScene");
             Assert.Equal((0.7f, 1f, 10f), (SoundManager5.Save.BgmVolume, SoundManager5.Save.SystemVolume, OptionSaveSet.Save.advOption.textSpeeds));
             Assert.Equal((0.7f, 10f), (Slider("OptionVolume/BgmVolume").value, Slider("OptionAdv/TextSpeed").value));
             Assert.Equal((Db(0.7f), 0.0), (Mixer("BgmVolume"), Mixer("SystemVolume")));

@@ -5,6 +5,7 @@ using CoreSystem.SoundManager;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestScreens;
 
 namespace Game.Tests
 {
@@ -17,27 +18,12 @@ namespace Game.Tests
 
     public class RootFlowTests
     {
-        /// <summary>The test data: node graphs and, under Standalone, the asset bundles.</summary>
-        internal static readonly string Data = Path.GetFullPath(Path.Combine(Boot.ResourcesFolder, "..", "..", "..", "tests", "data", "flow"));
-
-        /// <summary>A fresh engine whose Resources read the graph in folder first, with the test's asset bundles in place.</summary>
-        internal static void Setup(string name, string folder)
-        {
-            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", name));
-            Resources.Folders.Insert(0, folder);
-            var bundles = Path.Combine(Data, "Standalone");
-            foreach (var f in Directory.GetFiles(bundles, "*", SearchOption.AllDirectories))
-            {
-                var to = Path.Combine(AssetLoad.StandaloneDataPath(), Path.GetRelativePath(bundles, f));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(f, to, true);
-            }
-        }
-
         [Fact]
         public void FlowWalksTheGraphByTheFlagThroughTheSubroutineAndTheEndToTheTitle()
         {
-            Setup(nameof(RootFlowTests), Data);
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(RootFlowTests)));
+            Resources.Folders.Insert(0, TestData("flow"));
+            CopyBundles(TestData("flow/Standalone"));
             Boot.Start();
             Host.Step(60 * 10, () => SoundManager5.Instance?.bgm?.Source.isPlaying == true);
             Assert.Equal("rootnode/intro", Boot.CurrentNode);

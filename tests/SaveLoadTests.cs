@@ -3,19 +3,15 @@ using CoreSystem;
 using CoreSystem.Expander;
 using Example;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestScreens;
 
 namespace Game.Tests
 {
     public class SaveLoadTests
     {
-        /// <summary>The node graph: init, then a and b, both on the game scene.</summary>
-        static readonly string Data = Path.GetFullPath(Path.Combine(Boot.ResourcesFolder, "..", "..", "..", "tests", "data", "saveload"));
-
         static CoreModalControl Modal => CoreModalControl.Instance;
         static GameDataSaveSet.SaveSet Saves => GameDataSaveSet.Instance;
         static SaveLoadMode Mode => GameObject.Find("CoreSystem").GetComponent<SaveLoadMode>();
@@ -27,7 +23,7 @@ namespace Game.Tests
             var root = Path.Combine(Path.GetTempPath(), "adv-tests", name);
             if (Directory.Exists(root)) Directory.Delete(root, true);
             Boot.Setup(root);
-            Resources.Folders.Insert(0, Data);
+            Resources.Folders.Insert(0, TestData("saveload")); // the node graph: init, then a and b, both on the game scene
             SceneManager.RegisterScene("GameScene", () =>
             {
                 Boot.CoreSystemObject(false).gameObject.AddComponent<SaveLoadMode>();
@@ -50,8 +46,8 @@ namespace Game.Tests
             root.AddComponent<GraphicRaycaster>();
             root.AddComponent<CanvasGroup>();
             var control = root.AddComponent<SaveLoadControl>();
-            Button(Boot.Child(root, "Panel/InfoBack/Home"), 0, null);
-            Button(Boot.Child(root, "Panel/InfoBack/Return"), 0, control.OnCloseWindow);
+            Boot.Button(Boot.Child(root, "Panel/InfoBack/Home"));
+            Boot.Button(Boot.Child(root, "Panel/InfoBack/Return"), 0, control.OnCloseWindow);
             foreach (var t in new[] { "NowPlayTimes", "TitleText" }) Boot.Child(root, "Panel/InfoBack/" + t).AddComponent<TMPro.TextMeshProUGUI>();
             var info = Boot.Child(root, "Panel/InfoBack/Info");
             Values(info, "TextIndex", "TextDate", "TextTime", "TextTitle", "panel/TextMemo", "panel/Stage", "panel/Clear", "panel/Def");
@@ -63,37 +59,11 @@ namespace Game.Tests
                 Values(row, "TextIndex", "TextTitle", "TextDate", "TextTime", "panel/Stage", "panel/Clear", "panel/Def");
                 Boot.Child(row, "NewImage").AddComponent<Image>();
                 Boot.Child(row, "RawImage").AddComponent<RawImage>();
-                Button(row, i, control.OnSaveLoad);
-                Button(Boot.Child(row, "DeleteButton"), i, control.OnDeletSaveLoad);
+                Boot.Button(row, i, control.OnSaveLoad);
+                Boot.Button(Boot.Child(row, "DeleteButton"), i, control.OnDeletSaveLoad);
                 Host.SetField(row.AddComponent<SaveloadButtonHandler>(), "_saveLoadControl", control);
-                Button(Boot.Child(root, "Panel/ListPanel/Tab/ButtonP" + i), i, control.OnPageMove);
+                Boot.Button(Boot.Child(root, "Panel/ListPanel/Tab/ButtonP" + i), i, control.OnPageMove);
             }
-        }
-
-        internal static void Values(GameObject parent, params string[] paths)
-        {
-            foreach (var p in paths)
-            {
-                var go = Boot.Child(parent, p);
-                Host.SetField(go.AddComponent<ValueControl>(), "m_TextTarget", go.AddComponent<TMPro.TextMeshProUGUI>());
-            }
-        }
-
-        internal static ButtonExpander Button(GameObject go, int index, UnityAction<ButtonEventData> click)
-        {
-            go.AddComponent<Image>();
-            var button = go.AddComponent<Button>();
-            var expander = go.AddComponent<ButtonExpander>();
-            Host.SetField(expander, "m_ButtonTarget", button);
-            expander.buttonIndex = index;
-            if (click != null) expander.AddClick(click);
-            return expander;
-        }
-
-        internal static void WaitFor(string path)
-        {
-            Host.Step(60 * 20, () => GameObject.Find(path) != null && Modal.IsActiveInput(GameObject.Find(path)));
-            Assert.True(GameObject.Find(path) != null && Modal.IsActiveInput(GameObject.Find(path)), path + " has no input");
         }
 
         /// <summary>Within a second, the scene of the node entered replaces the old one; then its launcher gets the input.</summary>
@@ -102,18 +72,6 @@ namespace Game.Tests
             Host.Step(60, () => old == null);
             Assert.True(old == null, "the scene was not built again within a second");
             WaitFor("Launcher");
-        }
-
-        internal static void Click(string path)
-        {
-            ExecuteEvents.Execute(GameObject.Find(path), new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left }, ExecuteEvents.pointerClickHandler);
-        }
-
-        /// <summary>Answers the confirmation with its yes button.</summary>
-        internal static void Yes()
-        {
-            WaitFor("CoreSystem/Dialog");
-            Click("CoreSystem/Dialog/Panel/Frame/yesButton");
         }
 
         static string Row(int i, string part) => GameObject.Find("SaveloadScene/Panel/ListPanel/saveload_" + i + "/" + part).GetComponent<ValueControl>().text;

@@ -4,6 +4,7 @@ using CoreSystem;
 using CoreSystem.AdvSystem;
 using Example;
 using Xunit;
+using static Game.Tests.TestScreens;
 
 namespace Game.Tests
 {
@@ -13,7 +14,7 @@ namespace Game.Tests
         public void ScenarioXmlDecodesIntoCutsThatRoundTripAsJson()
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(ScenarioXmlTests)));
-            var file = Path.GetFullPath(Path.Combine(Boot.ResourcesFolder, "..", "..", "..", "tests", "data", "scenario", "test_scenario.xml"));
+            var file = Path.Combine(TestData("scenario"), "test_scenario.xml");
 
             var root = new XmlDecoder().GetDecodeExec(file, 0, 1);
 

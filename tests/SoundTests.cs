@@ -5,6 +5,7 @@ using CoreSystem.SoundManager;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestScreens;
 
 namespace Game.Tests
 {
@@ -27,18 +28,6 @@ namespace Game.Tests
             Wav(Path.Combine(AssetLoad.StandaloneDataPath(), file, Path.GetFileName(file) + ".wav"), seconds);
             SoundManager5.Instance.StartCoroutine(AssetLoad.AssetBundleMount(file));
             return AssetLoad.LoadToUnMount<AudioClip>(file);
-        }
-
-        /// <summary>A silent 8-bit mono wav of this length (1000 bytes a second).</summary>
-        internal static void Wav(string path, float seconds)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            int n = (int)(1000 * seconds);
-            using (var w = new BinaryWriter(File.Create(path)))
-            {
-                w.Write("RIFF"u8); w.Write(36 + n); w.Write("WAVEfmt "u8); w.Write(16); w.Write((short)1); w.Write((short)1);
-                w.Write(1000); w.Write(1000); w.Write((short)1); w.Write((short)8); w.Write("data"u8); w.Write(n); w.Write(new byte[n]);
-            }
         }
 
         [Fact]

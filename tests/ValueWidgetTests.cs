@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -11,53 +10,19 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestScreens;
 
 namespace Game.Tests
 {
     public class ValueWidgetTests
     {
-        /// <summary>A fresh engine and a scene as a screen holds it: the CoreSystem object and a 1280x720 canvas whose parts build places.</summary>
-        static GameObject Screen(string name, Action<GameObject> build)
-        {
-            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", name));
-            Resources.Folders.Add(Path.GetFullPath(Path.Combine(Boot.ResourcesFolder, "..", "..", "..", "tests", "data", "widgets")));
-            PlayerPrefs.DeleteAll();
-            GameObject screen = null;
-            Host.Build(() =>
-            {
-                Boot.CoreSystemObject(false);
-                screen = new GameObject("Screen", typeof(RectTransform));
-                screen.AddComponent<Canvas>();
-                ((RectTransform)screen.transform).sizeDelta = new Vector2(1280, 720);
-                screen.transform.position = new Vector3(640, 360);
-                build(screen);
-            });
-            Host.Step();
-            return screen;
-        }
-
-        static T Add<T>(GameObject screen, string path, params (string field, object value)[] fields) where T : Component
-        {
-            var c = Boot.Child(screen, path).AddComponent<T>();
-            foreach (var f in fields) Host.SetField(c, f.field, f.value);
-            return c;
-        }
-        static TextMeshProUGUI Tmp(GameObject s, string path) => Boot.Child(s, path).AddComponent<TextMeshProUGUI>();
         static Image[] Images(GameObject s, string path, int n) => Enumerable.Range(0, n).Select(i => Boot.Child(s, path + i).AddComponent<Image>()).ToArray();
-        static ButtonExpander Button(GameObject s, string path, params (string, object)[] fields)
-        {
-            Boot.Child(s, path).AddComponent<Image>();
-            var b = Add<ButtonExpander>(s, path, fields);
-            Host.SetField(b, "m_ButtonTarget", b.GetComponent<Button>());
-            return b;
-        }
 
         static PointerEventData Pointer(float x, float y, GameObject drag = null, int clicks = 1)
         {
             return new PointerEventData(EventSystem.current) { position = new Vector2(x, y), pressPosition = new Vector2(x, y), pointerDrag = drag, clickCount = clicks };
         }
         static void Send<T>(Component c, PointerEventData e, ExecuteEvents.EventFunction<T> f) where T : IEventSystemHandler => ExecuteEvents.Execute(c.gameObject, e, f);
-        static void Click(Component c) => Send(c, Pointer(0, 0), ExecuteEvents.pointerClickHandler);
         static string Text(Component c) => c.transform.Find("Label").GetComponent<TextMeshProUGUI>().text;
 
         static ExpanderButtonEvent On(List<string> got, string tag)
@@ -81,26 +46,29 @@ namespace Game.Tests
             var icons = new[] { new Sprite(), new Sprite(), new Sprite() };
             Image[] bars = null;
             var got = new List<string>();
-            Screen(nameof(ValueWidgetsShowTheirClampedValuesAndKeepTheirSavedChoice), s =>
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(ValueWidgetsShowTheirClampedValuesAndKeepTheirSavedChoice)));
+            Resources.Folders.Add(TestData("widgets"));
+            Screen(s =>
             {
-                bar = Add<ValueBarControl>(s, "Bar", ("m_TextTarget", Tmp(s, "Bar/Value")), ("m_ImageTarget", Images(s, "Bar/Fill", 1)[0]), ("m_fix", "{0}/{1}"), ("m_max1", 100.0));
-                set = Add<ValueSetColorControl>(s, "Set", ("m_TextTarget", Tmp(s, "Set/Value")), ("m_fix", "<c>{0}</c> {2}/{3}"), ("m_max1", 10.0), ("m_max2", 20.0));
-                set2 = Add<ValueSetColor2Control>(s, "Set2", ("m_TextTarget", Tmp(s, "Set2/Value")), ("m_fix", "<c>{0}</c> {2}/{3}"), ("m_max1", 10.0), ("m_max2", 20.0));
+                bar = Add<ValueBarControl>(s, "Bar", ("m_TextTarget", Add<TextMeshProUGUI>(s, "Bar/Value")), ("m_ImageTarget", Images(s, "Bar/Fill", 1)[0]), ("m_fix", "{0}/{1}"), ("m_max1", 100.0));
+                set = Add<ValueSetColorControl>(s, "Set", ("m_TextTarget", Add<TextMeshProUGUI>(s, "Set/Value")), ("m_fix", "<c>{0}</c> {2}/{3}"), ("m_max1", 10.0), ("m_max2", 20.0));
+                set2 = Add<ValueSetColor2Control>(s, "Set2", ("m_TextTarget", Add<TextMeshProUGUI>(s, "Set2/Value")), ("m_fix", "<c>{0}</c> {2}/{3}"), ("m_max1", 10.0), ("m_max2", 20.0));
                 blocks = Add<ValueBlockControl>(s, "Blocks", ("_blocks", Images(s, "Blocks/b", 4)));
                 sp = Add<ValueSp2Control>(s, "Sp", ("m_ImageTarget", Images(s, "Sp/i", 3)), ("m_BarTarget", bars = Images(s, "Sp/f", 3)));
 
                 var common = new (string, object)[] { ("_sid", "list"), ("_file", "widgets"), ("_name", "sort") };
-                Button(s, "SortUp");
-                sortUp = Add<ValueSortUpControl>(s, "SortUp", common.Append(("label", Tmp(s, "SortUp/Label"))).Append(("arrow", new[] { Boot.Child(s, "SortUp/Up"), Boot.Child(s, "SortUp/Down") }))
+                Boot.Button(Boot.Child(s, "SortUp"));
+                sortUp = Add<ValueSortUpControl>(s, "SortUp", common.Append(("label", Add<TextMeshProUGUI>(s, "SortUp/Label"))).Append(("arrow", new[] { Boot.Child(s, "SortUp/Up"), Boot.Child(s, "SortUp/Down") }))
                     .Append(("_OnDrawEvent", On<ValueSortUpControl.OnDrawEvent>(got, "up"))).ToArray());
-                Button(s, "SortClick");
-                sortClick = Add<ValueSortClickUpControl>(s, "SortClick", common.Append(("label", Tmp(s, "SortClick/Label"))).Append(("_OnDrawEvent", On<ValueSortClickUpControl.OnDrawEvent>(got, "click"))).ToArray());
-                pull = Add<ValueSortPullDownControl>(s, "Pull", common.Append(("label", Tmp(s, "Pull/Label"))).Append(("_OnDrawEvent", On<ValueSortPullDownControl.OnDrawEvent>(got, "pull")))
-                    .Append(("_target", Button(s, "Pull/Open").gameObject)).Append(("_list", Boot.Child(s, "Pull/List"))).Append(("_listsBase", Button(s, "Pull/Row", ("m_MLabelTarget", Tmp(s, "Pull/Row/Text"))).gameObject)).ToArray());
+                Boot.Button(Boot.Child(s, "SortClick"));
+                sortClick = Add<ValueSortClickUpControl>(s, "SortClick", common.Append(("label", Add<TextMeshProUGUI>(s, "SortClick/Label"))).Append(("_OnDrawEvent", On<ValueSortClickUpControl.OnDrawEvent>(got, "click"))).ToArray());
+                pull = Add<ValueSortPullDownControl>(s, "Pull", common.Append(("label", Add<TextMeshProUGUI>(s, "Pull/Label"))).Append(("_OnDrawEvent", On<ValueSortPullDownControl.OnDrawEvent>(got, "pull")))
+                    .Append(("_target", Boot.Button(Boot.Child(s, "Pull/Open")).gameObject)).Append(("_list", Boot.Child(s, "Pull/List"))).Append(("_listsBase", Boot.Button(Boot.Child(s, "Pull/Row"), label: true).gameObject)).ToArray());
 
                 PlayerPrefs.SetString("mode", "1");
-                toggles = Add<ValueTogglesIconControl>(s, "Mode", ("_sid", "mode"), ("_enableicons", icons), ("_OnDrawEvent", On<ValueTogglesIconControl.ControlEvent>(got, "mode")),
-                    ("_toggle", Button(s, "Mode/Button", ("m_IconTarget", Images(s, "Mode/Button/Icon", 1)[0]))));
+                var toggle = Boot.Button(Boot.Child(s, "Mode/Button"));
+                Host.SetField(toggle, "m_IconTarget", Images(s, "Mode/Button/Icon", 1)[0]);
+                toggles = Add<ValueTogglesIconControl>(s, "Mode", ("_sid", "mode"), ("_enableicons", icons), ("_OnDrawEvent", On<ValueTogglesIconControl.ControlEvent>(got, "mode")), ("_toggle", toggle));
             });
 
             // values are shown held within min..max
@@ -129,11 +97,11 @@ namespace Game.Tests
             // sort orders and toggles step on at each press and are saved under their _sid
             var icon = toggles.transform.Find("Button/Icon0").GetComponent<Image>();
             Assert.Same(icons[1], icon.sprite);
-            Click(sortUp);
-            Click(sortClick);
-            Click(pull.transform.Find("Open"));
-            Click(pull.transform.Find("List/value_1"));
-            Click(toggles.transform.Find("Button"));
+            Click(sortUp.gameObject);
+            Click(sortClick.gameObject);
+            Click("Screen/Pull/Open");
+            Click("Screen/Pull/List/value_1");
+            Click("Screen/Mode/Button");
             Assert.Equal(new[] { "up 1", "click 1", "pull 1", "mode 2" }, got);
             Assert.Equal(("名前順", "日付順", "日付順"), (Text(sortUp), Text(sortClick), Text(pull)));
             Assert.Equal((false, true), (sortUp.transform.Find("Up").gameObject.activeSelf, sortUp.transform.Find("Down").gameObject.activeSelf));
@@ -147,18 +115,19 @@ namespace Game.Tests
         {
             ValueTextControl info = null; TextFit fit = null; ShiftSpriteExpander shift = null; CountControlExpnder count = null; FlashObject flash = null;
             var sprites = new[] { new Sprite(), new Sprite() };
-            var s = Screen(nameof(TextAndSpriteWidgetsShowWhatTheyAreGiven), s =>
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(TextAndSpriteWidgetsShowWhatTheyAreGiven)));
+            var s = Screen(s =>
             {
-                Tmp(s, "Title");
+                Add<TextMeshProUGUI>(s, "Title");
                 Add<TextExpander>(s, "Title", ("_file", "system_system"), ("_name", "dialog_quit"));
-                info = Add<ValueTextControl>(s, "Info", ("m_TextTarget", Tmp(s, "Info/Value")), ("m_fix", "[{0}]"), ("m_text", "base"));
+                info = Add<ValueTextControl>(s, "Info", ("m_TextTarget", Add<TextMeshProUGUI>(s, "Info/Value")), ("m_fix", "[{0}]"), ("m_text", "base"));
                 Add<TextValueOverride>(s, "Hint", ("_target", info), ("_text", "hint"));
                 Boot.Child(s, "Name").AddComponent<Text>();
                 fit = Add<TextFit>(s, "Name", ("HorizontalFit", true), ("target", Boot.Child(s, "Name").transform));
                 shift = Add<ShiftSpriteExpander>(s, "Shift", ("_image0", Images(s, "Shift/Image", 1)[0]), ("_sprite0", sprites));
                 for (int i = 0; i < 4; i++) Boot.Child(s, "Count/value" + i).AddComponent<Text>();
                 count = Add<CountControlExpnder>(s, "Count", ("valueLimit", 9999));
-                Button(s, "Count/Up2", ("buttonIndex", 2)).AddClick(count.OnUpDown);
+                Boot.Button(Boot.Child(s, "Count/Up2"), 2, count.OnUpDown);
                 flash = Add<FlashObject>(s, "Flash", ("_image", Images(s, "Flash/Image", 1)[0]));
             });
 
@@ -174,7 +143,7 @@ namespace Game.Tests
             shift.Select = 1;
             Assert.Same(sprites[1], image.sprite);
 
-            Click(count.transform.Find("Up2"));
+            Click("Screen/Count/Up2");
             Assert.Equal(10, count.value);
             var digits = Enumerable.Range(0, 4).Select(i => count.transform.Find("value" + i).GetComponent<Text>()).ToArray();
             Assert.Equal(new[] { "0", "1", "0", "0" }, digits.Select(d => d.text));
@@ -196,7 +165,8 @@ namespace Game.Tests
             var errors = new List<string>();
             LogCallback log = (m, st, t) => { if (t == LogType.Exception) errors.Add(m); };
             DrugExpander grip = null; DropReciever slot = null, other = null; DropMasterReciever master = null; DropEventReciever bin = null;
-            var s = Screen(nameof(ADraggedIconLandsOnAMatchingDropTargetAndGoesBackToItsRow), s =>
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(ADraggedIconLandsOnAMatchingDropTargetAndGoesBackToItsRow)));
+            var s = Screen(s =>
             {
                 // a row holding an icon and a grip: pulling the grip moves the icon over the canvas
                 Boot.Child(s, "List/Row/Icon").transform.parent.localPosition = new Vector3(-500, 200);
@@ -207,7 +177,7 @@ namespace Game.Tests
                 other = Add<DropReciever>(s, "Other", ("id", "weapon"), ("m_OnDrop", On(got, "other")));
                 master = Add<DropMasterReciever>(s, "Master");
                 bin = Add<DropEventReciever>(s, "Bin", ("_OnClick", On(got, "click")), ("_OnDoubleClick", On(got, "double")));
-                var item = Button(s, "Shelf/Item");
+                var item = Boot.Button(Boot.Child(s, "Shelf/Item"));
                 Add<ButtonDrugExpander>(s, "Shelf/Item", ("m_ButtonTarget", item), ("m_dragTarget", item.gameObject), ("m_enableDrag", true), ("m_OnEndDrag", On(got, "item")));
             });
             var row = s.transform.Find("List/Row");

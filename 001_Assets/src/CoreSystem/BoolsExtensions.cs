@@ -8,9 +8,6 @@ namespace GameCore {
         /// "0101.." → bool[]  ('1' が true)
         /// </summary>
         public static bool[] ToBools(this string s) {
-            if (s == null) {
-                return new bool[0];
-            }
             bool[] r = new bool[s.Length];
             for (int i = 0; i < s.Length; i++) {
                 r[i] = s[i] == '1';
@@ -22,9 +19,6 @@ namespace GameCore {
         /// bool[] → "0101.."
         /// </summary>
         public static string SetBools(this bool[] b) {
-            if (b == null) {
-                return "";
-            }
             char[] c = new char[b.Length];
             for (int i = 0; i < b.Length; i++) {
                 c[i] = b[i] ? '1' : '0';

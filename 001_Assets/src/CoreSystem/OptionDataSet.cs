@@ -41,10 +41,7 @@ namespace CoreSystem {
         /// ページ内のボタン番号 → セーブ番号（0 はクイックセーブ、1..10 は currentUserPage*10 + n、未選択 -1 はそのまま）
         /// </summary>
         public int GetSaveNumber(int n) {
-            if (n <= 0) {
-                return n < 0 ? -1 : 0;
-            }
-            return currentUserPage * 10 + n;
+            return n > 0 ? currentUserPage * 10 + n : n;
         }
     }
 }

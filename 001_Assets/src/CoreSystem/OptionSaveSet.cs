@@ -59,7 +59,21 @@ namespace CoreSystem {
 
     [Obsolete]
     [DataContract]
-    public abstract class InstancedDataSet<T> : UserDataSetBase<T> where T : class, new() {
+    public abstract class InstancedDataSet<T> where T : class, new() {
+        [IgnoreDataMember]
+        private static T _saveSet;
+
+        [IgnoreDataMember]
+        public static T Save { get { return _saveSet; } }
+
+        public static T GetSaveSet() {
+            _saveSet = _saveSet ?? Activator.CreateInstance<T>();
+            return _saveSet;
+        }
+
+        public static void SetSaveSet(T o) {
+            _saveSet = o;
+        }
     }
     
 }

@@ -52,10 +52,7 @@ namespace CoreSystem
         /// </summary>
         public void OnDataReset()
         {
-            if (GameDatas.IsInstance)
-            {
-                GameDatas.Instance.ProcessClearUserFlag();
-            }
+            GameDatas.Instance.ProcessClearUserFlag();
         }
     }
 }

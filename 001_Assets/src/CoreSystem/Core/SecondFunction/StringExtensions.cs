@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Text;
 
@@ -28,26 +27,15 @@ public static class StringExtensions
     /// </summary>
     public static string Field(this string name, object value)
     {
-        return name + " = " + (value == null ? "null" : value.ToString());
+        return name + " = " + value;
     }
 
     /// <summary>
-    /// テスト出力用の書式。書式が合わなくても例外にせず、値を後ろに並べる
+    /// テスト出力用の string.Format
     /// </summary>
     public static string Tests(string fmt, params object[] args)
     {
-        if (args == null || args.Length == 0)
-        {
-            return fmt;
-        }
-        try
-        {
-            return string.Format(fmt, args);
-        }
-        catch (FormatException)
-        {
-            return fmt + " " + string.Join(", ", args);
-        }
+        return string.Format(fmt, args);
     }
 
     /// <summary>
@@ -66,10 +54,6 @@ public static class StringExtensions
     public static string[] Split3(this string s, char sep, char quote, bool removeQuote)
     {
         List<string> result = new List<string>();
-        if (s == null)
-        {
-            return result.ToArray();
-        }
         StringBuilder sb = new StringBuilder();
         bool inQuote = false;
         for (int i = 0; i < s.Length; i++)

@@ -16,10 +16,6 @@ namespace CoreSystem.Expander
         public static List<Selectable> ToSelectable(List<GameObject> list)
         {
             List<Selectable> r = new List<Selectable>();
-            if (list == null)
-            {
-                return r;
-            }
             foreach (GameObject g in list)
             {
                 r.Add(g != null ? g.GetComponent<Selectable>() : null);
@@ -37,20 +33,10 @@ namespace CoreSystem.Expander
 
         /// <summary>
         /// 格子の上下左右を張る。端は null（外側は SideSetter で張る）
-        /// 最終行が短いときは、その下に要素の無い物は最後の要素へ下りる
         /// </summary>
         public static void SetterSelectable(List<Selectable> list, int columns)
         {
-            if (list == null)
-            {
-                return;
-            }
-            if (columns < 1)
-            {
-                columns = 1;
-            }
             int count = list.Count;
-            int lastRow = (count - 1) / columns;
             for (int i = 0; i < count; i++)
             {
                 Selectable s = list[i];
@@ -59,20 +45,12 @@ namespace CoreSystem.Expander
                     continue;
                 }
                 int col = i % columns;
-                int row = i / columns;
                 Navigation n = s.navigation;
                 n.mode = Navigation.Mode.Explicit;
                 n.selectOnUp = Get(list, i - columns);
-                if (i + columns < count)
-                {
-                    n.selectOnDown = Get(list, i + columns);
-                }
-                else
-                {
-                    n.selectOnDown = row < lastRow ? Get(list, count - 1) : null;
-                }
+                n.selectOnDown = Get(list, i + columns);
                 n.selectOnLeft = col > 0 ? Get(list, i - 1) : null;
-                n.selectOnRight = (col < columns - 1 && i + 1 < count) ? Get(list, i + 1) : null;
+                n.selectOnRight = col < columns - 1 ? Get(list, i + 1) : null;
                 s.navigation = n;
             }
         }
@@ -86,20 +64,11 @@ namespace CoreSystem.Expander
         }
 
         /// <summary>
-        /// 格子の端（side の側の行・列）を外側の target へつなぐ
+        /// 格子の端（side の側に隣の無い物）を外側の target へつなぐ
         /// </summary>
         public static void SideSetter(List<Selectable> list, Selectable target, PositionSide side, int columns)
         {
-            if (list == null)
-            {
-                return;
-            }
-            if (columns < 1)
-            {
-                columns = 1;
-            }
             int count = list.Count;
-            int lastRowStart = ((count - 1) / columns) * columns;
             for (int i = 0; i < count; i++)
             {
                 Selectable s = list[i];
@@ -116,7 +85,7 @@ namespace CoreSystem.Expander
                         if (i < columns) n.selectOnUp = target;
                         break;
                     case PositionSide.Down:
-                        if (i >= lastRowStart) n.selectOnDown = target;
+                        if (i + columns >= count) n.selectOnDown = target;
                         break;
                     case PositionSide.Left:
                         if (col == 0) n.selectOnLeft = target;
@@ -134,24 +103,7 @@ namespace CoreSystem.Expander
         /// </summary>
         public static void VerticalSetter(List<Selectable> list, Selectable loopIn, Selectable loopOut)
         {
-            if (list == null)
-            {
-                return;
-            }
-            int count = list.Count;
-            for (int i = 0; i < count; i++)
-            {
-                Selectable s = list[i];
-                if (s == null)
-                {
-                    continue;
-                }
-                Navigation n = s.navigation;
-                n.mode = Navigation.Mode.Explicit;
-                n.selectOnUp = i > 0 ? list[i - 1] : loopIn;
-                n.selectOnDown = i < count - 1 ? list[i + 1] : loopOut;
-                s.navigation = n;
-            }
+            LineSetter(list, loopIn, loopOut, true);
         }
 
         /// <summary>
@@ -159,23 +111,29 @@ namespace CoreSystem.Expander
         /// </summary>
         public static void HorizontalSetter(List<Selectable> list, Selectable loopIn, Selectable loopOut)
         {
-            if (list == null)
-            {
-                return;
-            }
+            LineSetter(list, loopIn, loopOut, false);
+        }
+
+        static void LineSetter(List<Selectable> list, Selectable loopIn, Selectable loopOut, bool vertical)
+        {
             int count = list.Count;
             for (int i = 0; i < count; i++)
             {
-                Selectable s = list[i];
-                if (s == null)
-                {
-                    continue;
-                }
-                Navigation n = s.navigation;
+                Navigation n = list[i].navigation;
                 n.mode = Navigation.Mode.Explicit;
-                n.selectOnLeft = i > 0 ? list[i - 1] : loopIn;
-                n.selectOnRight = i < count - 1 ? list[i + 1] : loopOut;
-                s.navigation = n;
+                Selectable prev = i > 0 ? list[i - 1] : loopIn;
+                Selectable next = i < count - 1 ? list[i + 1] : loopOut;
+                if (vertical)
+                {
+                    n.selectOnUp = prev;
+                    n.selectOnDown = next;
+                }
+                else
+                {
+                    n.selectOnLeft = prev;
+                    n.selectOnRight = next;
+                }
+                list[i].navigation = n;
             }
         }
 
@@ -185,16 +143,8 @@ namespace CoreSystem.Expander
         /// </summary>
         public static void SideSetterSelectable(List<Selectable> list, Navigation nav, bool overwrite)
         {
-            if (list == null)
-            {
-                return;
-            }
             foreach (Selectable s in list)
             {
-                if (s == null)
-                {
-                    continue;
-                }
                 Navigation n = s.navigation;
                 n.mode = Navigation.Mode.Explicit;
                 if (nav.selectOnUp != null && (overwrite || n.selectOnUp == null)) n.selectOnUp = nav.selectOnUp;

@@ -18,39 +18,24 @@ public class DataFlagSetBf
 	}
 
 	public DataFlagSetBf(DataFlagSetBf d) {
-		_values = (d != null && d._values != null) ? new Dictionary<string, string>(d._values) : new Dictionary<string, string>();
+		_values = new Dictionary<string, string>(d._values);
 	}
 
 	/// <summary>
-	/// 値を取得。無いとき・型に直せないときは defaultValue
+	/// 値を取得。無いときは defaultValue
 	/// </summary>
 	public T GetValue<T>(string key, T defaultValue) {
 		string s;
-		if (key == null || _values == null || !_values.TryGetValue(key, out s) || s == null) {
+		if (!_values.TryGetValue(key, out s)) {
 			return defaultValue;
 		}
-		try {
-			Type t = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-			if (t == typeof(string)) {
-				return (T)(object)s;
-			}
-			if (t.IsEnum) {
-				return (T)Enum.Parse(t, s);
-			}
-			return (T)Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
-		}
-		catch (Exception) {
-			return defaultValue;
-		}
+		return (T)Convert.ChangeType(s, typeof(T), CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
 	/// 値を設定
 	/// </summary>
 	public void SetValue<T>(string key, T value) {
-		if (_values == null) {
-			_values = new Dictionary<string, string>();
-		}
-		_values[key] = value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
+		_values[key] = Convert.ToString(value, CultureInfo.InvariantCulture);
 	}
 }

@@ -32,9 +32,4 @@ public class UserSavedataAttach
 			this.values = new DataFlagSetBf(d.values);
 		}
 	}
-
-	public override string ToString()
-	{
-		return string.Format("{0} {1} {2}", name, saveTime, new TimeSpan(playTime));
-	}
 }

@@ -16,51 +16,36 @@ namespace CoreSystem
 
         public AssetBundleNames(string name)
         {
-            string b = name ?? "";
-            string s = "";
-            int at = b.IndexOf('@');
-            int colon = b.IndexOf(':', at < 0 ? 0 : at);
+            //名前の無いとき(null)は空のバンドル名（ロードは見つからずに null を返す）
+            bundle = name ?? "";
+            sub = "";
+            int at = bundle.IndexOf('@');
+            int colon = bundle.IndexOf(':', at < 0 ? 0 : at);
             if (colon >= 0)
             {
-                s = b.Substring(colon + 1);
-                b = b.Substring(0, colon);
+                sub = bundle.Substring(colon + 1);
+                bundle = bundle.Substring(0, colon);
             }
-            string f;
             if (at >= 0)
             {
-                f = b.Substring(at + 1);
-                b = b.Substring(0, at);
+                file = bundle.Substring(at + 1);
+                bundle = bundle.Substring(0, at);
             }
             else
             {
-                int slash = b.LastIndexOf('/');
-                f = slash >= 0 ? b.Substring(slash + 1) : b;
+                file = bundle.Substring(bundle.LastIndexOf('/') + 1);
             }
-            Set(b, f, s);
         }
 
-        public AssetBundleNames(string bundle, string file)
+        public AssetBundleNames(string bundle, string file) : this(bundle, file, "")
         {
-            Set(bundle, file, "");
         }
 
         public AssetBundleNames(string bundle, string file, string sub)
         {
-            Set(bundle, file, sub);
-        }
-
-        void Set(string b, string f, string s)
-        {
-            bundle = b ?? "";
-            file = f ?? "";
-            sub = s ?? "";
-            message = "";
-            error = 0;
-        }
-
-        public override string ToString()
-        {
-            return string.IsNullOrEmpty(sub) ? bundle + "@" + file : bundle + "@" + file + ":" + sub;
+            this.bundle = bundle;
+            this.file = file;
+            this.sub = sub;
         }
     }
 }

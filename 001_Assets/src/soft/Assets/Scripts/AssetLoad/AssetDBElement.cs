@@ -25,30 +25,17 @@ namespace CoreSystem
         //使い終わった
         public void SetUnload()
         {
-            if (_count > 0)
-            {
-                _count--;
-            }
+            _count--;
         }
 
         //使用中で無ければ破棄する。b = true は使用中でも破棄し、取り出したアセットも解放する
         public void Unload(bool b)
         {
-            if (bundle == null)
-            {
-                return;
-            }
             if (b || _count <= 0)
             {
                 bundle.Unload(b);
                 bundle = null;
-                _count = 0;
             }
-        }
-
-        public override string ToString()
-        {
-            return (bundle != null ? bundle.name : "null") + "(" + _count + ")";
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -6,12 +5,6 @@ using UnityEngine;
 /// カテゴリは CDEnum のもの
 /// </summary>
 public static class CDebug {
-
-	/// <summary>
-	/// using Debug = CDebug.Debug; で UnityEngine.Debug の代わりに置く名前
-	/// </summary>
-	public static class Debug {
-	}
 
 	static readonly CDebugLogset SYS = new CDebugLogset("SYS", "#00ffffff");
 	static readonly CDebugLogset SYSERROR = new CDebugLogset("SYS", "#ff0000ff");
@@ -43,7 +36,7 @@ public static class CDebug {
 
 	/// カテゴリ付きログ
 	public static void Logx(CDebugLogset set, string fmt, params object[] args) {
-		UnityEngine.Debug.Log(Message(set ?? CDEnum.LOG, fmt, args));
+		UnityEngine.Debug.Log(Message(set, fmt, args));
 	}
 
 	/// カテゴリ無し(LOG)のログ
@@ -52,29 +45,10 @@ public static class CDebug {
 	}
 
 	/// <summary>
-	/// "[TAG] 本文" を組み立てる。書式付きのカテゴリは fmt を {0}、args を {1}.. に並べる
+	/// "[TAG] 本文" を組み立てる。引数が無ければ fmt をそのまま出す
 	/// </summary>
 	static string Message(CDebugLogset set, string fmt, object[] args) {
-		string text;
-		if (set.format != null) {
-			object[] a = new object[(args != null ? args.Length : 0) + 1];
-			a[0] = fmt;
-			if (args != null) Array.Copy(args, 0, a, 1, args.Length);
-			text = Format(set.format, a);
-		} else {
-			text = Format(fmt, args);
-		}
+		string text = args.Length == 0 ? fmt : string.Format(fmt, args);
 		return "<color=" + set.color + ">[" + set.name + "]</color> " + text;
-	}
-
-	// 書式の誤りでゲームを止めない
-	static string Format(string fmt, object[] args) {
-		if (fmt == null) fmt = "";
-		if (args == null || args.Length == 0) return fmt;
-		try {
-			return string.Format(fmt, args);
-		} catch (FormatException) {
-			return fmt + " " + string.Join(", ", args);
-		}
 	}
 }
