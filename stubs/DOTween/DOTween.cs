@@ -1,8 +1,8 @@
 // Stand-in for DOTween's static DOTween class (not the real library): keeps the tweens that run on their own
 // (tweens put in a sequence are run by it), makes generic tweens (To) and sequences, kills and completes by
-// target or id, and ManualUpdate, which the Host calls once a frame to move every tween
-// (SetUpdate(true) tweens by the unscaled time). As in DOTween's safe mode, a tween whose target was destroyed
-// is killed, and an exception inside a tween is logged as a warning and kills that tween.
+// target or id, and ManualUpdate, which the Host calls once a frame to move every tween. As in DOTween's safe
+// mode, a tween whose target was destroyed is killed, and an exception inside a tween is logged as a warning and
+// kills that tween.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,11 +54,6 @@ namespace DG.Tweening
                 && (Equals(targetOrId, t.target) || Equals(targetOrId, t.id))).ToList();
         }
         static List<Tween> Running() { return s_Tweens.Where(t => t.active && !t.isSequenced).ToList(); }
-
-        public static TweenerCore<float, float, FloatOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-        {
-            return Register(TweenValues.Float(getter, setter, endValue, duration, false), null);
-        }
 
         public static TweenerCore<double, double, NoOptions> To(DOGetter<double> getter, DOSetter<double> setter, double endValue, float duration)
         {

@@ -28,7 +28,7 @@ namespace DG.Tweening
         public object target;
         public object id;
         public float timeScale = 1f;
-        public TweenCallback onPlay, onPause, onRewind, onUpdate, onStepComplete, onComplete, onKill;
+        public TweenCallback onPlay, onUpdate, onStepComplete, onComplete, onKill;
         internal TweenCallback onStart;
 
         internal float duration;
@@ -190,14 +190,6 @@ namespace DG.Tweening
             if (atPosition > duration) duration = atPosition;
         }
 
-        /// <summary>Moves everything already in the sequence later by this much.</summary>
-        internal void Shift(float by)
-        {
-            foreach (var i in items) i.start += by;
-            duration += by;
-            lastTweenInsertTime += by;
-        }
-
         internal override bool Startup()
         {
             var sorted = items.OrderBy(i => i.start).ToList();
@@ -265,15 +257,6 @@ namespace DG.Tweening
                     i.tween.GotoFull(Math.Max(0f, to - i.start), false);
                 }
             }
-        }
-
-        /// <summary>Back to the start of the timeline, without callbacks.</summary>
-        internal void RewindTimeline()
-        {
-            MoveTimeline(m_LocalPos, 0f, false, false);
-            m_LocalPos = 0f;
-            m_LastLoop = -1;
-            m_FromLoopStart = true;
         }
 
         internal void KillNested()

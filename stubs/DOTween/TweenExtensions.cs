@@ -1,6 +1,6 @@
 // Stand-in for DOTween's TweenSettingsExtensions and TweenExtensions (not the real library): the chained
-// settings (SetEase, SetDelay, SetLoops, SetUpdate, SetId, OnComplete...), the building of sequences (Append,
-// Join, Insert...) and the controls (Play, Pause, Kill, Complete, Restart, Rewind, Goto, WaitForCompletion).
+// settings (SetEase, SetDelay, SetLoops, OnComplete), the building of sequences (Append, Join, AppendInterval,
+// AppendCallback) and the controls (Play, Kill, Complete, WaitForCompletion).
 // As in DOTween, a tween put in a sequence is run by that sequence and cannot be controlled on its own.
 using DG.Tweening.Core;
 
@@ -43,52 +43,7 @@ namespace DG.Tweening
             return t;
         }
 
-        /// <summary>isIndependentUpdate true: the tween runs on unscaled time (Time.timeScale is ignored).</summary>
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            if (Settable(t)) t.isIndependentUpdate = isIndependentUpdate;
-            return t;
-        }
-
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
-        {
-            if (Settable(t)) t.autoKill = autoKillOnCompletion;
-            return t;
-        }
-
-        /// <summary>The end value is taken as an offset from the start value.</summary>
-        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween
-        {
-            if (Settable(t) && !t.startupDone) t.isRelative = isRelative;
-            return t;
-        }
-
-        public static T SetId<T>(this T t, object id) where T : Tween
-        {
-            if (t != null && t.active) t.id = id;
-            return t;
-        }
-
-        public static T SetTarget<T>(this T t, object target) where T : Tween
-        {
-            if (t != null && t.active) t.target = target;
-            return t;
-        }
-
-        /// <summary>The tween is killed when this GameObject is destroyed.</summary>
-        public static T SetLink<T>(this T t, UnityEngine.GameObject gameObject) where T : Tween
-        {
-            if (t != null && t.active) t.linkTarget = gameObject;
-            return t;
-        }
-
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onStart = action; return t; }
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onPlay = action; return t; }
-        public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onPause = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onUpdate = action; return t; }
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onStepComplete = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onComplete = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onKill = action; return t; }
 
         // ---- Sequences ----
 
@@ -107,43 +62,15 @@ namespace DG.Tweening
             return s;
         }
 
-        public static Sequence Insert(this Sequence s, float atPosition, Tween t)
-        {
-            if (Open(s)) s.Insert(atPosition, t);
-            return s;
-        }
-
-        public static Sequence Prepend(this Sequence s, Tween t)
-        {
-            if (Open(s) && t != null && t.active && !t.isSequenced)
-            {
-                s.Shift(t.delay + t.FullDuration);
-                s.Insert(0f, t);
-            }
-            return s;
-        }
-
         public static Sequence AppendInterval(this Sequence s, float interval)
         {
             if (Open(s) && interval > 0f) s.duration += interval;
             return s;
         }
 
-        public static Sequence PrependInterval(this Sequence s, float interval)
-        {
-            if (Open(s) && interval > 0f) s.Shift(interval);
-            return s;
-        }
-
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
         {
             if (Open(s)) s.InsertCallback(s.duration, callback);
-            return s;
-        }
-
-        public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback)
-        {
-            if (Open(s)) s.InsertCallback(atPosition, callback);
             return s;
         }
     }
@@ -160,22 +87,6 @@ namespace DG.Tweening
                 t.onPlay?.Invoke();
             }
             return t;
-        }
-
-        public static T Pause<T>(this T t) where T : Tween
-        {
-            if (Controllable(t) && t.isPlaying)
-            {
-                t.isPlaying = false;
-                t.onPause?.Invoke();
-            }
-            return t;
-        }
-
-        public static void TogglePause(this Tween t)
-        {
-            if (!Controllable(t)) return;
-            if (t.isPlaying) t.Pause(); else t.Play();
         }
 
         /// <summary>Kills the tween; with complete true it is first sent to its end.</summary>
@@ -198,59 +109,6 @@ namespace DG.Tweening
             t.elapsedDelay = t.delay;
             t.GotoFull(t.FullDuration, withCallbacks);
             return true;
-        }
-
-        /// <summary>Sends the tween to this time (loops included, delay not), paused unless andPlay.</summary>
-        public static void Goto(this Tween t, float to, bool andPlay = false)
-        {
-            if (!Controllable(t)) return;
-            t.delayComplete = true;
-            t.elapsedDelay = t.delay;
-            if (t is Sequence s && to < t.fullPosition && t.startupDone) s.RewindTimeline();
-            t.GotoFull(to, false);
-            if (!t.active) return;
-            t.isPlaying = andPlay && !t.isComplete;
-        }
-
-        /// <summary>Back to the start, paused.</summary>
-        public static void Rewind(this Tween t, bool includeDelay = true)
-        {
-            if (!Controllable(t)) return;
-            ToStart(t, includeDelay);
-            t.isPlaying = false;
-            t.onRewind?.Invoke();
-        }
-
-        /// <summary>Back to the start, and plays again.</summary>
-        public static void Restart(this Tween t, bool includeDelay = true)
-        {
-            if (!Controllable(t)) return;
-            ToStart(t, includeDelay);
-            t.isPlaying = true;
-        }
-
-        static void ToStart(Tween t, bool includeDelay)
-        {
-            if (t.startupDone)
-            {
-                if (t is Sequence s) s.RewindTimeline();
-                else t.GotoFull(0f, false);
-            }
-            t.fullPosition = 0f;
-            t.completedLoops = 0;
-            t.isComplete = false;
-            t.elapsedDelay = includeDelay ? 0f : t.delay;
-            t.delayComplete = !includeDelay || t.delay <= 0f;
-        }
-
-        public static bool IsActive(this Tween t) { return t != null && t.active; }
-        public static bool IsPlaying(this Tween t) { return t != null && t.active && t.isPlaying; }
-        public static bool IsComplete(this Tween t) { return t != null && t.active && t.isComplete; }
-        public static float Duration(this Tween t, bool includeLoops = true) { return t == null ? 0f : includeLoops ? t.FullDuration : t.duration; }
-        public static float Elapsed(this Tween t, bool includeLoops = true)
-        {
-            if (t == null) return 0f;
-            return includeLoops || t.duration <= 0f ? t.fullPosition : t.fullPosition - t.completedLoops * t.duration;
         }
 
         /// <summary>Waits (in a coroutine) until the tween is complete or killed.</summary>

@@ -26,15 +26,7 @@ public class HelpControl : ControlBase
         get
         {
             HelpControl itr = null;
-            GameObject d = null;
-            if (CoreModalControl.Instance != null)
-            {
-                d = CoreModalControl.Instance.HelpObject;
-            }
-            if (d == null)
-            {
-                d = GameObject.Find("CoreSystem/Help");
-            }
+            GameObject d = GameObject.Find("CoreSystem/Help");
             if (d != null) { itr = d.GetComponent<HelpControl>(); }
             return itr;
         }
@@ -45,12 +37,8 @@ public class HelpControl : ControlBase
     /// </summary>
     public static void SetData(string text)
     {
-        _helpText = text ?? "";
-        HelpControl itr = Instance;
-        if (itr != null)
-        {
-            itr.Show();
-        }
+        _helpText = text;
+        Instance.Show();
     }
 
     private void Awake()

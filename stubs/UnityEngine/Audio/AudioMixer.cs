@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Audio.AudioMixer and AudioMixerGroup (not the real engine): nothing is mixed.
-// A mixer keeps the exposed parameters set on it (SetFloat/GetFloat/ClearFloat) and its groups by path
+// A mixer keeps the exposed parameters set on it (SetFloat/GetFloat) and its groups by path
 // ("Master/Voice/v01"). The groups are those the host adds (AddGroup, host side) or that a mixer loaded from a
 // .json file lists in "groupPaths"; FindMatchingGroups gives those whose path holds the text asked for, and
 // makes one under that name when none does.
@@ -30,8 +30,6 @@ namespace UnityEngine.Audio
             value = 0f;
             return false;
         }
-
-        public bool ClearFloat(string name) { return name != null && m_Parameters.Remove(name); }
 
         public AudioMixerGroup[] FindMatchingGroups(string subPath)
         {

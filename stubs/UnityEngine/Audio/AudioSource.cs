@@ -2,8 +2,7 @@
 // Unity keeps it. While it plays, its time goes on with the unscaled frame time (sound is not slowed by
 // Time.timeScale) times the pitch, from Update, which the Host sends each frame; at the clip's end it stops and
 // goes back to 0, or starts over when loop is set. PlayDelayed waits first; Pause keeps the time, Stop and a new
-// clip put it back to 0. A PlayOneShot sound counts as playing for its clip's length. Disabling the component
-// stops it; enabling it plays the clip when playOnAwake is set.
+// clip put it back to 0. Disabling the component stops it; enabling it plays the clip when playOnAwake is set.
 using System.Collections.Generic;
 using UnityEngine.Audio;
 
@@ -36,7 +35,6 @@ namespace UnityEngine
         }
 
         public float volume { get { return m_Volume; } set { m_Volume = value < 0f ? 0f : value > 1f ? 1f : value; } }
-        public float pitch { get { return m_Pitch; } set { m_Pitch = value < -3f ? -3f : value > 3f ? 3f : value; } }
 
         /// <summary>The playing position in seconds (0..clip.length).</summary>
         public float time
@@ -68,15 +66,7 @@ namespace UnityEngine
             if (m_Playing) m_DelayLeft = delay > 0f ? delay : 0f;
         }
 
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null || clip.length <= 0f) return;
-            m_OneShotsLeft.Add(clip.length);
-        }
-
         public void Pause() { if (m_Playing) m_Paused = true; }
-        public void UnPause() { m_Paused = false; }
 
         public void Stop()
         {

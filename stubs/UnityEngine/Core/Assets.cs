@@ -31,12 +31,9 @@ namespace UnityEngine
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode;
-        public TextureWrapMode wrapMode;
     }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
 
     public class Texture2D : Texture
     {
@@ -56,22 +53,14 @@ namespace UnityEngine
             m_Pixels = Enumerable.Repeat(new Color(1f, 1f, 1f, 1f), Math.Max(0, width * height)).ToArray();
             return true;
         }
-        public bool Resize(int width, int height) { return Reinitialize(width, height); }
         public Color[] GetPixels() { return (Color[])m_Pixels.Clone(); }
         public void SetPixels(Color[] colors)
         {
             if (colors.Length != m_Pixels.Length) throw new ArgumentException("Array size must be at least width*height");
             m_Pixels = (Color[])colors.Clone();
         }
-        public Color GetPixel(int x, int y)
-        {
-            x = Math.Max(0, Math.Min(x, width - 1)); y = Math.Max(0, Math.Min(y, height - 1));
-            return m_Pixels[y * width + x];
-        }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = c; }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
         /// <summary>Reads the screen: nothing is drawn here, so the pixels read are the screen's clear colour (black).</summary>
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
         {
@@ -85,7 +74,6 @@ namespace UnityEngine
     public static class ImageConversion
     {
         public static byte[] EncodeToJPG(this Texture2D tex) { return EncodeToPNG(tex); }
-        public static byte[] EncodeToJPG(this Texture2D tex, int quality) { return EncodeToPNG(tex); }
         public static byte[] EncodeToPNG(this Texture2D tex)
         {
             var raw = new MemoryStream();
@@ -189,13 +177,11 @@ namespace UnityEngine
         {
             return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
         }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
     }
 
     public class Shader : Object
     {
         public static Shader Find(string name) { return new Shader { name = name }; }
-        public static int PropertyToID(string name) { return name.GetHashCode(); }
     }
 
     /// <summary>Keeps the values set on it; nothing is rendered.</summary>
@@ -205,53 +191,26 @@ namespace UnityEngine
         public Shader shader;
         public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
         public Material(Material source) { shader = source.shader; name = source.name; foreach (var p in source.m_Values) m_Values[p.Key] = p.Value; }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public void SetFloat(string n, float v) { m_Values[n] = v; }
         public float GetFloat(string n) { return m_Values.TryGetValue(n, out var v) && v is float f ? f : 0f; }
-        public void SetInt(string n, int v) { m_Values[n] = (float)v; }
-        public int GetInt(string n) { return (int)GetFloat(n); }
-        public void SetColor(string n, Color v) { m_Values[n] = v; }
-        public Color GetColor(string n) { return m_Values.TryGetValue(n, out var v) && v is Color c ? c : new Color(1f, 1f, 1f, 1f); }
         public void SetTexture(string n, Texture v) { m_Values[n] = v; }
-        public Texture GetTexture(string n) { return m_Values.TryGetValue(n, out var v) ? v as Texture : null; }
-        public void SetVector(string n, Vector4 v) { m_Values[n] = v; }
-        public Vector4 GetVector(string n) { return m_Values.TryGetValue(n, out var v) && v is Vector4 x ? x : Vector4.zero; }
-        public bool HasProperty(string n) { return m_Values.ContainsKey(n); }
-        public void EnableKeyword(string k) { m_Values["keyword:" + k] = 1f; }
-        public void DisableKeyword(string k) { m_Values.Remove("keyword:" + k); }
     }
 
     public sealed class MaterialPropertyBlock
     {
         readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
         internal void CopyTo(MaterialPropertyBlock o) { o.m_Values.Clear(); foreach (var p in m_Values) o.m_Values[p.Key] = p.Value; }
-        public void Clear() { m_Values.Clear(); }
         public void SetFloat(string n, float v) { m_Values[n] = v; }
         public float GetFloat(string n) { return m_Values.TryGetValue(n, out var v) && v is float f ? f : 0f; }
-        public void SetInt(string n, int v) { m_Values[n] = (float)v; }
-        public void SetColor(string n, Color v) { m_Values[n] = v; }
-        public Color GetColor(string n) { return m_Values.TryGetValue(n, out var v) && v is Color c ? c : default(Color); }
         public void SetTexture(string n, Texture v) { m_Values[n] = v; }
         public void SetVector(string n, Vector4 v) { m_Values[n] = v; }
-        public Vector4 GetVector(string n) { return m_Values.TryGetValue(n, out var v) && v is Vector4 x ? x : Vector4.zero; }
     }
 
     public class Renderer : Component
     {
         readonly MaterialPropertyBlock m_Block = new MaterialPropertyBlock();
-        Material m_Material;
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
-        /// <summary>The renderer's own copy, made on first use as Unity does.</summary>
-        public Material material
-        {
-            get { if (m_Material != null && !m_Material.name.EndsWith(" (Instance)")) { m_Material = new Material(m_Material); m_Material.name += " (Instance)"; } return m_Material; }
-            set { m_Material = value; }
-        }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public void GetPropertyBlock(MaterialPropertyBlock properties) { m_Block.CopyTo(properties); }
         public void SetPropertyBlock(MaterialPropertyBlock properties) { properties.CopyTo(m_Block); }
     }
@@ -260,26 +219,15 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = new Color(1f, 1f, 1f, 1f);
-        public bool flipX, flipY;
-        public Vector2 size;
     }
-
-    public class MeshRenderer : Renderer { }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
         public bool orthographic;
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
         public float aspect = 16f / 9f;
-        public float depth;
-        public int cullingMask = -1;
         public Color backgroundColor = new Color(0f, 0f, 0f, 1f);
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public RenderTexture targetTexture;
 
         /// <summary>The enabled camera tagged MainCamera.</summary>
         public static Camera main { get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); } }
@@ -294,23 +242,11 @@ namespace UnityEngine
             var local = new Vector3((v.x - 0.5f) * w, (v.y - 0.5f) * h, v.z);
             return transform.position + transform.rotation * local;
         }
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            var local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-            float h = orthographic ? orthographicSize * 2f : 2f * local.z * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
-            float w = h * aspect;
-            return new Vector3(w == 0 ? 0 : local.x / w + 0.5f, h == 0 ? 0 : local.y / h + 0.5f, local.z);
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z)); }
-        public Vector3 WorldToScreenPoint(Vector3 p) { var v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
-        public void Render() { }
     }
 
     public class RenderTexture : Texture
     {
         internal Color[] m_Pixels = new Color[0];
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-        public static RenderTexture active;
     }
 
     /// <summary>No shader runs: Blit copies the source's pixels into the target.</summary>

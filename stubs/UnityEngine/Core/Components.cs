@@ -20,16 +20,15 @@ namespace UnityEngine
     public class AnimationState
     {
         public AnimationClip clip;
-        public string name;
         public float length { get { return clip.length; } }
     }
 
-    /// <summary>Clips by name (added by the host); Play runs one for its length.</summary>
+    /// <summary>Clips by name; Play runs one for its length.</summary>
     public class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
         float m_Left;
-        public void AddClip(AnimationClip clip, string newName) { m_States[newName] = new AnimationState { clip = clip, name = newName }; }
+        public void AddClip(AnimationClip clip, string newName) { m_States[newName] = new AnimationState { clip = clip }; }
         public AnimationState this[string name] { get { return m_States.TryGetValue(name ?? "", out var s) ? s : null; } }
         public bool isPlaying { get { return m_Left > 0f; } }
         public bool Play(string animation)
@@ -50,8 +49,6 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
-        public Vector3 size = Vector3.one;
     }
 
     public static class Caching

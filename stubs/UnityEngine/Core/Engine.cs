@@ -33,15 +33,13 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
-        public Vector2 position;
         public TouchPhase phase;
     }
 
     /// <summary>The player's input, as the host sets it (Set*): a key or button is "down" in the frame it is pressed.</summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         static readonly HashSet<string> s_Buttons = new HashSet<string>();
         static readonly List<Touch> s_Touches = new List<Touch>();
@@ -53,7 +51,7 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool pressed)
         {
             if (pressed && s_Keys.Add(key)) s_Down.Add(key);
-            if (!pressed && s_Keys.Remove(key)) s_Up.Add(key);
+            if (!pressed) s_Keys.Remove(key);
         }
         public static void SetAxis(string axis, float value) { s_Axes[axis] = value; }
         public static void SetButton(string button, bool pressed) { if (pressed) s_Buttons.Add(button); else s_Buttons.Remove(button); }
@@ -61,20 +59,18 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetButton(string name) { return s_Buttons.Contains(name); }
         public static float GetAxisRaw(string name) { return s_Axes.TryGetValue(name, out var v) ? Math.Sign(v) : 0f; }
-        public static float GetAxis(string name) { return s_Axes.TryGetValue(name, out var v) ? v : 0f; }
         public static bool anyKey { get { return s_Keys.Count > 0 || s_Buttons.Count > 0; } }
         public static bool anyKeyDown { get { return s_Down.Count > 0; } }
         public static int touchCount { get { return s_Touches.Count; } }
         public static Touch GetTouch(int index) { return s_Touches[index]; }
         public static void ResetInputAxes() { s_Keys.Clear(); s_Down.Clear(); s_Axes.Clear(); s_Buttons.Clear(); }
 
-        internal static void EndFrame() { s_Down.Clear(); s_Up.Clear(); mouseScrollDelta = Vector2.zero; }
-        internal static void Reset() { ResetInputAxes(); s_Up.Clear(); s_Touches.Clear(); mousePosition = Vector3.zero; mouseScrollDelta = Vector2.zero; }
+        internal static void EndFrame() { s_Down.Clear(); mouseScrollDelta = Vector2.zero; }
+        internal static void Reset() { ResetInputAxes(); s_Touches.Clear(); mousePosition = Vector3.zero; mouseScrollDelta = Vector2.zero; }
     }
 
     public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -143,12 +139,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue; }
-        public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
-        }
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);

@@ -87,14 +87,5 @@ namespace UnityEngine
         public static void LogError(object message) => unityLogger.Log(LogType.Error, message);
 
         public static void LogException(Exception exception) => unityLogger.LogException(exception);
-
-        public static void Assert(bool condition)
-        {
-            if (!condition) unityLogger.Log(LogType.Assert, "Assertion failed");
-        }
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition) unityLogger.Log(LogType.Assert, message);
-        }
     }
 }

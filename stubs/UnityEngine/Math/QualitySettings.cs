@@ -9,12 +9,9 @@ namespace UnityEngine
         static readonly string[] s_Names = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
         static int s_Level = s_Names.Length - 1;
 
-        public static string[] names => (string[])s_Names.Clone();
-
         public static int GetQualityLevel() => s_Level;
 
         // applyExpensiveChanges matters only with a real renderer.
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => s_Level = Math.Clamp(index, 0, s_Names.Length - 1);
-        public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
     }
 }

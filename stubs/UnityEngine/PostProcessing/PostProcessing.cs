@@ -1,7 +1,7 @@
 // Stand-in for Unity's Post Processing Stack v2 (UnityEngine.Rendering.PostProcessing), not the real package:
-// the settings side only. Effect settings, their overridable parameters, profiles (GetSetting, TryGetSettings,
-// AddSettings) and volumes keep their values as the package does; nothing is rendered: no renderer runs the
-// effects, and RuntimeUtilities.BlitFullscreenTriangle does nothing (rendering is not rebuilt here).
+// the settings side only. Effect settings, their overridable parameters, profiles (GetSetting, AddSettings) and
+// volumes keep their values as the package does; nothing is rendered: no renderer runs the effects, and
+// RuntimeUtilities.BlitFullscreenTriangle does nothing (rendering is not rebuilt here).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,7 +41,6 @@ namespace UnityEngine.Rendering.PostProcessing
         public T value;
 
         public ParameterOverride() : this(default(T), false) { }
-        public ParameterOverride(T value) : this(value, false) { }
         public ParameterOverride(T value, bool overrideState) { this.value = value; this.overrideState = overrideState; }
 
         /// <summary>Sets the value and marks it as overridden.</summary>
@@ -131,12 +130,6 @@ namespace UnityEngine.Rendering.PostProcessing
             return settings.OfType<T>().FirstOrDefault();
         }
 
-        public bool TryGetSettings<T>(out T outSetting) where T : PostProcessEffectSettings
-        {
-            outSetting = GetSetting<T>();
-            return outSetting != null;
-        }
-
         public bool HasSettings<T>() where T : PostProcessEffectSettings { return GetSetting<T>() != null; }
 
         /// <summary>Adds new settings of this type (an error if the profile has them already).</summary>
@@ -158,8 +151,6 @@ namespace UnityEngine.Rendering.PostProcessing
     public sealed class PostProcessVolume : MonoBehaviour
     {
         public PostProcessProfile sharedProfile;
-        public bool isGlobal;
-        public float weight = 1f;
         PostProcessProfile m_InternalProfile;
 
         public PostProcessProfile profile
@@ -194,8 +185,6 @@ namespace UnityEngine.Rendering
     public struct RenderTargetIdentifier
     {
         readonly Texture m_Texture;
-        public RenderTargetIdentifier(Texture tex) { m_Texture = tex; }
-        public static implicit operator RenderTargetIdentifier(Texture tex) { return new RenderTargetIdentifier(tex); }
         public override string ToString() { return m_Texture == null ? "RenderTargetIdentifier(none)" : "RenderTargetIdentifier(" + m_Texture.name + ")"; }
     }
 }

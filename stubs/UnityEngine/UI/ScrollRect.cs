@@ -26,13 +26,6 @@ namespace UnityEngine.UI
 
         protected ScrollRect() { }
 
-        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-        public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
-        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
         RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
 
         // The view's and the content's extents on an axis, in the view's local space.

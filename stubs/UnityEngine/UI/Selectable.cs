@@ -35,16 +35,8 @@ namespace UnityEngine.UI
     public struct ColorBlock
     {
         [SerializeField] Color m_NormalColor;
-        [SerializeField] Color m_HighlightedColor;
-        [SerializeField] Color m_PressedColor;
-        [SerializeField] Color m_SelectedColor;
-        [SerializeField] Color m_DisabledColor;
 
         public Color normalColor { get { return m_NormalColor; } set { m_NormalColor = value; } }
-        public Color highlightedColor { get { return m_HighlightedColor; } set { m_HighlightedColor = value; } }
-        public Color pressedColor { get { return m_PressedColor; } set { m_PressedColor = value; } }
-        public Color selectedColor { get { return m_SelectedColor; } set { m_SelectedColor = value; } }
-        public Color disabledColor { get { return m_DisabledColor; } set { m_DisabledColor = value; } }
 
         public static ColorBlock defaultColorBlock
         {
@@ -53,10 +45,6 @@ namespace UnityEngine.UI
                 return new ColorBlock
                 {
                     m_NormalColor = new Color(1f, 1f, 1f, 1f),
-                    m_HighlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f),
-                    m_PressedColor = new Color(0.7843137f, 0.7843137f, 0.7843137f, 1f),
-                    m_SelectedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f),
-                    m_DisabledColor = new Color(0.7843137f, 0.7843137f, 0.7843137f, 0.5019608f),
                 };
             }
         }

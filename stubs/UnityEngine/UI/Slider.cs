@@ -24,26 +24,13 @@ namespace UnityEngine.UI
 
         protected Slider() { }
 
-        public Direction direction { get { return m_Direction; } set { m_Direction = value; } }
         public float minValue { get { return m_MinValue; } set { if (m_MinValue == value) return; m_MinValue = value; Set(m_Value); } }
         public float maxValue { get { return m_MaxValue; } set { if (m_MaxValue == value) return; m_MaxValue = value; Set(m_Value); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { if (m_WholeNumbers == value) return; m_WholeNumbers = value; Set(m_Value); } }
 
         public virtual float value
         {
             get { return m_WholeNumbers ? (float)Math.Round(m_Value, MidpointRounding.ToEven) : m_Value; }
             set { Set(value); }
-        }
-
-        public float normalizedValue
-        {
-            get
-            {
-                if (m_MinValue == m_MaxValue) return 0f;
-                float t = (value - m_MinValue) / (m_MaxValue - m_MinValue);
-                return t < 0f ? 0f : t > 1f ? 1f : t;
-            }
-            set { this.value = m_MinValue + (m_MaxValue - m_MinValue) * (value < 0f ? 0f : value > 1f ? 1f : value); }
         }
 
         public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }

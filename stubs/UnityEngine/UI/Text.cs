@@ -13,7 +13,6 @@ namespace UnityEngine.UI
         [SerializeField] bool m_RichText = true;
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
-        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
 
         string[] Lines()
         {

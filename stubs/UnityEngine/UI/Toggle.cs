@@ -19,8 +19,6 @@ namespace UnityEngine.UI
 
         protected Toggle() { }
 
-        public ToggleEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
         public ToggleGroup group
         {
             get { return m_Group; }

@@ -79,14 +79,11 @@ namespace UnityEngine.Video
         }
 
         public bool isPlaying { get { return m_Playing; } }
-        public bool isPrepared { get { return m_Prepared; } }
 
         public void EnableAudioTrack(ushort trackIndex, bool enabled) { m_AudioTracks[trackIndex] = enabled; }
-        public bool IsAudioTrackEnabled(ushort trackIndex) { return m_AudioTracks.TryGetValue(trackIndex, out var on) && on; }
         public void SetTargetAudioSource(ushort trackIndex, AudioSource source) { m_AudioTargets[trackIndex] = source; }
-        public AudioSource GetTargetAudioSource(ushort trackIndex) { return m_AudioTargets.TryGetValue(trackIndex, out var s) ? s : null; }
 
-        /// <summary>Readies the video; isPrepared and prepareCompleted come on the next Update.</summary>
+        /// <summary>Readies the video; it is prepared, and prepareCompleted fired, on the next Update.</summary>
         public void Prepare()
         {
             if (m_Prepared || !HasContent) return;

@@ -5,16 +5,11 @@ namespace CoreSystem
 {
     /// <summary>
     /// セーブ枠ごとのユーザーデータ（GameDataSaveSet.SaveSet.userDataSet）
-    /// 作られた時・起動・ロードの度に UserDataSetBase&lt;UserDataSet&gt;.Save へ自身を登録する
+    /// 起動・ロードの度に UserDataSetBase&lt;UserDataSet&gt;.Save へ自身を登録する
     /// </summary>
     [DataContract]
     public class UserDataSet : UserDataSetBase<UserDataSet>
     {
-        public UserDataSet()
-        {
-            SetSaveSet(this);
-        }
-
         /// <summary>
         /// 起動時（GameDatas 初期化の前）
         /// </summary>

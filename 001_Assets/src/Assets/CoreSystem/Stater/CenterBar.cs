@@ -34,7 +34,7 @@ namespace CoreSystem
                 return;
             }
             _elapsed += Time.deltaTime;
-            float rate = _time > 0f ? Mathf.Clamp01(_elapsed / _time) : 1f;
+            float rate = Mathf.Clamp01(_elapsed / _time);
             SetRate(rate);
             if (rate >= 1f)
             {
@@ -44,13 +44,9 @@ namespace CoreSystem
 
         void SetRate(float rate)
         {
-            RectTransform t = _bar != null ? _bar : transform as RectTransform;
-            if (t != null)
-            {
-                Vector3 s = t.localScale;
-                s.x = rate;
-                t.localScale = s;
-            }
+            Vector3 s = _bar.localScale;
+            s.x = rate;
+            _bar.localScale = s;
         }
     }
 }
