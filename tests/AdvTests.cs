@@ -158,6 +158,7 @@ namespace Game.Tests
         static void Start(string name)
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", name));
+            Resources.Folders.Insert(0, TestData("data")); // the character table
             CopyBundles(TestData("adv"));
             SceneManager.RegisterScene("AdvViews", AdvViews);
             Boot.Start();

@@ -21,7 +21,7 @@ namespace Game.Tests
         static void Setup(string name)
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", name));
-            Resources.Folders.Add(TestData("data"));
+            Resources.Folders.Insert(0, TestData("data"));
         }
 
         [Fact]

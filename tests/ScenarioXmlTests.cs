@@ -14,6 +14,7 @@ namespace Game.Tests
         public void ScenarioXmlDecodesIntoCutsThatRoundTripAsJson()
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(ScenarioXmlTests)));
+            UnityEngine.Resources.Folders.Insert(0, TestData("data")); // the character table
             var file = Path.Combine(TestData("scenario"), "test_scenario.xml");
 
             var root = new XmlDecoder().GetDecodeExec(file, 0, 1);
