@@ -22,8 +22,8 @@ namespace CoreSystem {
           var sc = f.GetCustomAttribute<SetComponentAttribute>();
           if (sc == null) continue;
           var now = f.GetValue(c);
-          // 既に埋まっているものはそのまま
-          if (now != null && !(now is UnityEngine.Object o && o == null) && !(now is IList l && IsEmpty(l))) continue;
+          // 既に埋まっているものは force の時だけ上書き
+          if (!sc.force && now != null && !(now is UnityEngine.Object o && o == null) && !(now is IList l && IsEmpty(l))) continue;
           if (f.FieldType.IsArray) {
             var et = f.FieldType.GetElementType();
             var arr = Array.CreateInstance(et, sc.count);
