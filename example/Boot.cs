@@ -132,12 +132,13 @@ namespace Example
             Button(Child(go, "Panel/Frame/noButton"), click: dialog.OnCancel, label: true);
         }
 
-        /// <summary>A button as a screen holds one: its image, the Button (that ButtonExpander requires) and its ButtonExpander with the index, the click and, when label, a "Text" label.</summary>
+        /// <summary>A button as a screen holds one: its image (the Button's target graphic), the Button (that ButtonExpander requires) and its ButtonExpander with the index, the click and, when label, a "Text" label.</summary>
         public static ButtonExpander Button(GameObject go, int index = 0, UnityAction<ButtonEventData> click = null, bool label = false)
         {
-            go.AddComponent<Image>();
+            var image = go.AddComponent<Image>();
             var expander = go.AddComponent<ButtonExpander>();
             Host.SetField(expander, "m_ButtonTarget", go.GetComponent<Button>());
+            expander.ButtonTarget.targetGraphic = image;
             if (label) Host.SetField(expander, "m_MLabelTarget", Child(go, "Text").AddComponent<TMPro.TextMeshProUGUI>());
             expander.buttonIndex = index;
             if (click != null) expander.AddClick(click);

@@ -32,6 +32,7 @@ namespace Game.Tests
             Assert.Equal("Hello", TextResource.Get("test_text", "greet"));
             Assert.Equal("Bye\nSee you", TextResource.Get("test_text", "bye", true));
             Assert.Equal("日本語だけ", TextResource.Get("test_text", "only_jp"));
+            Assert.Equal("Start", TextResource.Get("menu_words", "start"));
             Assert.Equal("", TextResource.Get("test_text", "missing"));
             Assert.Equal("No", TextResource.Get("system_system", "no_label"));
             TextResource.SetMode("jp");

@@ -166,6 +166,39 @@ namespace Game.Tests
             public void OnSetNavigation(List<GameObject> g) { NavigationSetters.SetterSelectable(g, 2); }
         }
 
+        /// <summary>A ListExpander under Screen/Items of lines of two 100x50 cells, in a view two lines high.</summary>
+        static ListExpander List(GameObject s, int lines, bool lockMode)
+        {
+            var cell = new GameObject("Cell", typeof(RectTransform));
+            cell.AddComponent<Image>();
+            cell.AddComponent<Button>();
+            var items = Boot.Child(s, "Items");
+            var view = Boot.Child(items, "View");
+            view.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 100);
+            var list = items.AddComponent<ListExpander>();
+            foreach (var (f, v) in new (string, object)[] { ("_targetRect", view.transform), ("_targetList", Boot.Child(view, "List").transform), ("_Prefab", cell),
+                ("_RowCount", 2), ("_ColumnCount", lines), ("preSize", new Vector2(100, 50)), ("lockMode", lockMode) })
+                Host.SetField(list, f, v);
+            return list;
+        }
+
+        [Fact]
+        public void SelectingTheEdgeLineOfAListOutOfLockModeScrollsItALine()
+        {
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(SelectingTheEdgeLineOfAListOutOfLockModeScrollsItALine)));
+            ListExpander list = null;
+            Screen(s => list = List(s, 4, false));
+            list.SetInit(new Cells());
+            list.SetDataCount(20);
+            string Shown() => string.Join(",", list.buff.Select(b => b.name));
+            Assert.Equal((-1, ",,0,1,2,3,4,5"), (list.viewLine, Shown()));
+
+            // the line below the view is selected by the keys: the list scrolls down a line
+            EventSystem.current.SetSelectedGameObject(list.buff[6]);
+            Host.Step();
+            Assert.Equal((0, "0,1,2,3,4,5,6,7"), (list.viewLine, Shown()));
+        }
+
         [Fact]
         public void KeysAndTheWheelPageAListALineAtATime()
         {
@@ -173,16 +206,8 @@ namespace Game.Tests
             ListExpander list = null;
             Screen(s =>
             {
-                var cell = new GameObject("Cell", typeof(RectTransform));
-                cell.AddComponent<Image>();
-                cell.AddComponent<Button>();
-                var items = Boot.Child(s, "Items");
-                var view = Boot.Child(items, "View");
-                view.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 100);
-                list = items.AddComponent<ListExpander>();
-                foreach (var (f, v) in new (string, object)[] { ("_targetRect", view.transform), ("_targetList", Boot.Child(view, "List").transform), ("_Prefab", cell),
-                    ("_RowCount", 2), ("_ColumnCount", 2), ("preSize", new Vector2(100, 50)), ("lockMode", true) })
-                    Host.SetField(list, f, v);
+                list = List(s, 2, true);
+                var items = list.gameObject;
                 var keys = items.AddComponent<KeyExpander>();
                 Host.SetField(keys, "m_ParentControl", items);
                 Host.SetField(keys, "m_OnDownKey", Event(list.OnReturnSelectDown));

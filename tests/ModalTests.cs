@@ -108,9 +108,14 @@ namespace Game.Tests
         public void EscOpensTheQuitDialogWhoseYesQuitsTheGame()
         {
             StartOn<DialogTestControl>(nameof(EscOpensTheQuitDialogWhoseYesQuitsTheGame));
+            DialogControl.QueueDialog("", "", null, DialogControl.Mode.Check);
+            WaitFor("CoreSystem/Dialog");
+            Click(NoButton);
+            WaitFor("Screen");
             Press(KeyCode.Escape);
             WaitFor("CoreSystem/Dialog");
             Assert.Equal("ゲームを終了しますか？", Text("Dialog/Panel/Frame/Text"));
+            Assert.Equal(("はい", "いいえ"), (Text("Dialog/Panel/Frame/yesButton/Text"), Text("Dialog/Panel/Frame/noButton/Text")));
             Click(NoButton);
             WaitFor("Screen");
             Assert.False(Host.QuitRequested);
@@ -151,10 +156,12 @@ namespace Game.Tests
             cut2.transform.Find("Image").gameObject.AddComponent<Image>();
             cut2.AddComponent<InfoCut2View>();
 
+            // a cut-in whose prefab is not found is passed over
+            InformationCutinControl.QueueInfo(0, "Lost,0.5", "missing");
             InformationCutinControl.QueueInfo(0, "First,0.5", "cut1");
             InformationCutinControl.QueueInfo(0, "Second,0.5", "cut2");
             var queue = GameDataSaveSet.Instance.userControlDataSet.DialogQueue;
-            Assert.Equal(2, queue.Count);
+            Assert.Equal(3, queue.Count);
             int ended = 0;
             InformationCutinControl.Instance.SetDialogId(0, () => ended++);
             var stage = Find("InformationCutin/Stage").transform;
@@ -259,9 +266,9 @@ namespace Game.Tests
 
         public class DebugSet
         {
-            public static int Calls;
-            [CoreDebugEventSet("Count")]
-            public void Count(DebugSwitchFunction d) { Calls++; }
+            public static bool Muted;
+            [CoreDebugEventSet("Mute {0}", true)]
+            public bool Mute(DebugSwitchFunction d, bool set) { if (set) Muted = !Muted; return Muted; }
         }
 
         [Fact]
@@ -284,7 +291,7 @@ namespace Game.Tests
                 Boot.Start();
                 var overlay = GameObject.Find("LoadScreen");
                 Assert.True(LoadScreen.IsLoaded);
-                DebugSwitchFunction.Instance.GetMethodtlist().Add(new DebugSwitchFunction.Methodtlists { Title = "Count", Format = "Count", Name = "Count", Class = typeof(DebugSet), Method = typeof(DebugSet).GetMethod("Count") });
+                DebugSwitchFunction.Instance.GetMethodtlist().Add(new DebugSwitchFunction.Methodtlists { Title = "Mute False", Format = "Mute {0}", Name = "Mute", Class = typeof(DebugSet), Method = typeof(DebugSet).GetMethod("Mute"), Switch = true });
                 Host.Step(40);
                 Assert.Equal("60", overlay.transform.Find("Fps").GetComponent<TMPro.TextMeshProUGUI>().text);
                 Assert.False(overlay.transform.Find("Panel").gameObject.activeSelf);
@@ -293,10 +300,11 @@ namespace Game.Tests
                 ls.SwitchOutShow();
                 var button = overlay.transform.Find("Panel/Button0");
                 Assert.Equal((true, false), (button.gameObject.activeSelf, overlay.transform.Find("Panel/Button1").gameObject.activeSelf));
-                Assert.Equal("Count", button.Find("Text").GetComponent<TMPro.TextMeshProUGUI>().text);
+                Assert.Equal("Mute False", button.Find("Text").GetComponent<TMPro.TextMeshProUGUI>().text);
                 button.GetComponent<Button>().onClick.AddListener(() => ls.OnDebugEvent(0));
                 Click(button.gameObject);
-                Assert.Equal(1, DebugSet.Calls);
+                Assert.True(DebugSet.Muted);
+                Assert.Equal("Mute True", button.Find("Text").GetComponent<TMPro.TextMeshProUGUI>().text);
 
                 ls.LogOutShow();
                 Debug.Log("hello overlay");

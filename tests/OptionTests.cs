@@ -124,6 +124,7 @@ namespace Game.Tests
             OptionControl.OnShow();
             WaitFor("OptionScene");
             Click("OptionScene/BackPanel/OptionSystem/Qsetting2/b0"); // 30 fps
+            Click("OptionScene/BackPanel/OptionSystem/Confirmation/b0"); // no confirmation of the quick load
 
             // the volume tab mutes effects and voices while it is open; a volume at 0 is silent
             Click("OptionScene/BackPanel/Header/menu2");
@@ -150,7 +151,7 @@ namespace Game.Tests
             var adv = new GameObject("AdvModel");
             adv.SetActive(false);
             Assert.Equal(5f, adv.AddComponent<AdventureDataModel>().options.textSpeeds);
-            Assert.Equal(30, Application.targetFrameRate);
+            Assert.Equal((30, false), (Application.targetFrameRate, OptionSaveSet.Save.defaultOption.quickLoadDialog));
 
             // reset all, after its confirmation
             OptionControl.OnShow();
@@ -158,7 +159,7 @@ namespace Game.Tests
             Click("OptionScene/BackPanel/ButtonPanels/ResetButton");
             Yes();
             WaitFor("OptionScene");
-            Assert.Equal((0.7f, 1f, 10f), (SoundManager5.Save.BgmVolume, SoundManager5.Save.SystemVolume, OptionSaveSet.Save.advOption.textSpeeds));
+            Assert.Equal((0.7f, 1f, 10f, true), (SoundManager5.Save.BgmVolume, SoundManager5.Save.SystemVolume, OptionSaveSet.Save.advOption.textSpeeds, OptionSaveSet.Save.defaultOption.quickLoadDialog));
             Assert.Equal((0.7f, 10f), (Slider("OptionVolume/BgmVolume").value, Slider("OptionAdv/TextSpeed").value));
             Assert.Equal((Db(0.7f), 0.0), (Mixer("BgmVolume"), Mixer("SystemVolume")));
         }

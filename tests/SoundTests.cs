@@ -95,6 +95,11 @@ namespace Game.Tests
             Assert.Equal(("v0001", true, "v01"), (sm.voice.Source.clip.name, sm.voice.Source.isPlaying, sm.voice.Source.outputAudioMixerGroup.name));
             sm.audioMixer.GetFloat("v01Volume", out db);
             Assert.Equal(sm.par2db(0.25f), db);
+            // the same voice asked again with the check plays on
+            Host.Step(30);
+            sm.PlayVoice(sm.voice.Source.clip, "voiceaudio02/v0001", true, 2);
+            Host.Step();
+            Assert.InRange(sm.voice.Source.time, 0.5f, 0.6f);
         }
 
         [Fact]

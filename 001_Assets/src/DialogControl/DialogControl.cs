@@ -152,6 +152,8 @@ public class DialogControl : ControlBase, IDialogControl
                 ShowTextSetter(execQueue.title, execQueue.text);
                 break;
             case Mode.Quit:
+                _yesButton.MLabelTarget.text = TextResource.Get("system_system", "yes_label");
+                _noButton.MLabelTarget.text = TextResource.Get("system_system", "no_label");
                 _yesButton.gameObject.SetActive(true);
                 _noButton.gameObject.SetActive(true);
                 execQueue.callback = (b) =>

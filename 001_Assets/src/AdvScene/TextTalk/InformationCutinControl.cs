@@ -290,6 +290,8 @@ public class InformationCutinControl : ControlBase
 			CoreModalControl.Instance.ActiveModal(gameObject);
 
 		}
+		else
+			IsShow = false;
 	}
 
 	private GameObject _infomationObject;

@@ -52,6 +52,7 @@ namespace CoreSystem
             if (i < _methodtlist.Count)
             {
                 EventCall(_methodtlist[i]);
+                UpdateEventCall(_methodtlist[i]);
             }
         }
 

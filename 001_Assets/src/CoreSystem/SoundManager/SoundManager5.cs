@@ -899,7 +899,7 @@ public AudioSource bgmAudio;
 
 		if(!string.IsNullOrEmpty(fn) && ac != null){
 
-			if(voice.file != fn || ck == false){
+			if(voice.file != ac.name || ck == false){
 				playVoiceExec(null, ac, ck, nt, Save);
 				return;
 			}

@@ -28,6 +28,10 @@ namespace CoreSystem.Expander
 			{
 				Selectable s = GetComponent<Selectable>();
 				_reciever.SetSelect(s);
+				if (selectDirection != ListExpander.SelectDirect.none)
+				{
+					StartCoroutine(ThrowEventInvoke(s));
+				}
 			}
 		}
 

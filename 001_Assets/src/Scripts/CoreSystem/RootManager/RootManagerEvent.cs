@@ -255,7 +255,7 @@ namespace CoreSystem.RootManager
         public int SetMovieStarter()
         {
             //ムービー再生
-            if (_option.Length > 0)
+            if (_option != null && _option.Length > 0)
             {
                 if (_option[0] != "")
                 {
@@ -272,7 +272,7 @@ namespace CoreSystem.RootManager
 
 
             //スプラッシュ再生
-            if (_option.Length > 1)
+            if (_option != null && _option.Length > 1)
             {
                 if (_option[0] != "" && _option[1] != "")
                 {
@@ -280,7 +280,7 @@ namespace CoreSystem.RootManager
                     SplashSceneControl.duration = float.Parse(_option[1]);
                 }
             }
-            if (_option.Length > 2)
+            if (_option != null && _option.Length > 2)
             {
                 if (_option[2] != "")
                 {

@@ -137,11 +137,12 @@ namespace CoreSystem
                             {
                                 argList.Add(args.Parameters[i].Evaluate());
                             }
+                            argList.AddRange(mi.GetParameters().Skip(argList.Count).Select(p => Type.Missing));
                             args.Result = mi.Invoke(this, argList.ToArray());
                         }
                         else
                         {
-                            args.Result = mi.Invoke(this, null);
+                            args.Result = mi.Invoke(this, mi.GetParameters().Select(p => Type.Missing).ToArray());
                         }
                     }
                 }
