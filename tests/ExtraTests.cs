@@ -19,18 +19,13 @@ namespace Game.Tests
         static GameObject Find(string path) => GameObject.Find("Extra/" + path);
         static string Text(string path) => Find(path).GetComponent<TMPro.TextMeshProUGUI>().text;
 
-        /// <summary>Boots to the title, fills the read logs, and goes from the title to the extra node; returns once the extra screen has the input.</summary>
-        static void Open(string name, bool fullopen = false, string dataset = null)
+        /// <summary>Boots to the title, fills the read logs, and goes from the title to the extra node; returns once the extra screen has the input.
+        /// The gallery's entries are those of tests/data/extra/gallery, or the shipped ones when it is null.</summary>
+        static void Open(string name, string gallery, bool fullopen = false)
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", name));
             Resources.Folders.Insert(0, TestData("extra"));
-            if (dataset != null)
-            {
-                var folder = Path.Combine(Application.temporaryCachePath, "Resources");
-                Directory.CreateDirectory(folder);
-                File.WriteAllText(Path.Combine(folder, "extra_dataset.txt"), dataset);
-                Resources.Folders.Insert(0, folder);
-            }
+            if (gallery != null) Resources.Folders.Insert(0, TestData("extra/" + gallery));
             foreach (var f in new[] { "extraimage/thcg01.png", "extraimage/thcg03.png", "extraimage/thsc01.png", "extraimage/thbgm01.png", "extraimage/thbgm02.png",
                 "mainimage/ev01a/ev01a.png", "mainimage/ev01c/ev01c.png" })
             {
@@ -58,7 +53,7 @@ namespace Game.Tests
         [Fact]
         public void SeenEntriesOpenTheViewerTheirSceneAndTheirMusicAndTheRestAreLocked()
         {
-            Open(nameof(SeenEntriesOpenTheViewerTheirSceneAndTheirMusicAndTheRestAreLocked));
+            Open(nameof(SeenEntriesOpenTheViewerTheirSceneAndTheirMusicAndTheRestAreLocked), "gallery");
             var cells = new[] { 0, 1, 2, 3 }.Select(i => Find("Cg/panel/Select/item" + i)).ToArray();
             Assert.Equal(new[] { "thcg01 2/3 True", " 0/1 False", "thcg03 1/1 True", " 0/0 False" }, cells.Select(c =>
                 c.transform.Find("Image").GetComponent<Image>().sprite?.name + " " + c.transform.Find("Count").GetComponent<ValueControl>().value1
@@ -103,14 +98,21 @@ namespace Game.Tests
         [Fact]
         public void FullOpenShowsUnseenEntriesAndAnEmptyMusicRoomAndReturnsToTheTitle()
         {
-            Open(nameof(FullOpenShowsUnseenEntriesAndAnEmptyMusicRoomAndReturnsToTheTitle), true,
-                "0,cg02,二枚目,Second,thcg01,,mainimage/ev02a" + new string(',', 19) + "\n");
+            Open(nameof(FullOpenShowsUnseenEntriesAndAnEmptyMusicRoomAndReturnsToTheTitle), "unseen", true);
             Assert.True(Find("Cg/panel/Select/item0").GetComponent<ButtonExpander>().interactable);
             Click(Find("Buttons/panel/button3"));
             Assert.Equal("", Text("Bgm/panel/BgmMode/TrackText"));
             Click(Find("Buttons/panel/return"));
             Host.Step(120, () => Boot.CurrentNode == "rootnode/title");
             Assert.Equal("rootnode/title", Boot.CurrentNode);
+        }
+
+        [Fact]
+        public void TheShippedGalleryOpensWithNoEntries()
+        {
+            Open(nameof(TheShippedGalleryOpensWithNoEntries), null);
+            Assert.False(Find("Cg/panel/Select/item0").GetComponent<ButtonExpander>().interactable);
+            Assert.Equal(0, Find("Cg/panel/Par").GetComponent<ValueControl>().value1);
         }
 
         /// <summary>What the extra scene holds: the CoreSystem object, the extra screen with its tabs, and the image viewer.</summary>
