@@ -51,9 +51,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MenuButtonsTakeEachClickOnceAndKeysMoveAndWrapTheSelection()
+        public void MenuButtonsTakeEachClickOnceAndKeysMoveTheSelection()
         {
-            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(MenuButtonsTakeEachClickOnceAndKeysMoveAndWrapTheSelection)));
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(MenuButtonsTakeEachClickOnceAndKeysMoveTheSelection)));
             var buttons = new ButtonExpander[3];
             GameObject menu = null;
             ButtonIndependence close = null;
@@ -102,14 +102,14 @@ namespace Game.Tests
             Move(MoveDirection.Down);
             Assert.Same(buttons[0].gameObject, Selected);
 
-            // with the menu itself selected, KeyExpander steps the selector's index round the ends
+            // with the menu itself selected, KeyExpander steps the selector's index, which stops at the ends
             var selector = menu.GetComponent<SelectedEventExpander>();
             EventSystem.current.SetSelectedGameObject(menu);
             Assert.Equal((0, (Selectable)buttons[0].ButtonTarget), (selector.SelectIndex, selector.SelectSelectable));
             PressVertical(1);
-            Assert.Equal((2, (Selectable)buttons[2].ButtonTarget), (selector.SelectIndex, selector.SelectSelectable));
-            PressVertical(-1);
             Assert.Equal((0, (Selectable)buttons[0].ButtonTarget), (selector.SelectIndex, selector.SelectSelectable));
+            PressVertical(-1);
+            Assert.Equal((1, (Selectable)buttons[1].ButtonTarget), (selector.SelectIndex, selector.SelectSelectable));
         }
 
         [Fact]

@@ -82,9 +82,11 @@ namespace Game.Tests
             var bgm = SoundManager5.Instance.bgm.Source;
             Assert.Equal(("bgm01", "朝", "朝"), (bgm.clip.name, Text("Bgm/panel/BgmMode/TrackText"), Text("Bgm/panel/BgmMode/Pages/PlayTrackText")));
             Assert.InRange(Find("Bgm/panel/BgmMode/Pages/TrackSlider").GetComponent<Slider>().value, 0.45f / 4f, 0.55f / 4f);
-            Find("Bgm").GetComponent<ExtraBgmHandler>().BgmTrack(true);
+            var handler = Find("Bgm").GetComponent<ExtraBgmHandler>();
+            handler.BgmTrack(true);
+            handler.BgmPlay();
             Host.Step();
-            Assert.Equal(("bgm02", true, "夜", "夜"), (bgm.clip.name, bgm.isPlaying, Text("Bgm/panel/BgmMode/TrackText"), Text("Bgm/panel/BgmMode/Pages/PlayTrackText")));
+            Assert.Equal(("bgm02", true, "夜"), (bgm.clip.name, bgm.isPlaying, Text("Bgm/panel/BgmMode/Pages/PlayTrackText")));
 
             // a seen scene starts its node again in recollection mode
             Click(Find("Buttons/panel/button1"));

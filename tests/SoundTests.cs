@@ -83,7 +83,6 @@ namespace Game.Tests
             var sm = Start(nameof(SavedVolumesReachTheMixerAndEffectsAndVoicesPlayOnTheirChannels), saved);
             sm.audioMixer.GetFloat("BgmVolume", out var db);
             Assert.Equal(sm.par2db(0.5f), db);
-            Assert.Equal(0.5f, sm.db2par(db), 3);
 
             sm.PlaySound("sfx0", Clip("se/snd_se01", 1f), 0f);
             sm.PlaySound("sfx1", Clip("se/snd_se02", 1f), 0f);

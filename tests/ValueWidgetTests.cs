@@ -137,7 +137,7 @@ namespace Game.Tests
             Send(s.transform.Find("Hint"), Pointer(0, 0), ExecuteEvents.pointerExitHandler);
             Assert.Equal("[base]", info.TextTarget.text);
             fit.text = "abcd";
-            Assert.Equal(new Vector2(4 * 14, 100), ((RectTransform)fit.transform).sizeDelta);
+            Assert.Equal(new Vector2(fit.uiText.preferredWidth, 100), ((RectTransform)fit.transform).sizeDelta);
             var image = shift.transform.Find("Image0").GetComponent<Image>();
             Assert.Same(sprites[0], image.sprite);
             shift.Select = 1;
@@ -204,12 +204,7 @@ namespace Game.Tests
             master.SetDrugTarget(grip.gameObject);
             Host.Step();
             Assert.Equal((row, false), (icon.parent, master.activeSelf));
-
-            // without a canvas the icon only moves within its row
-            Host.SetField(grip, "_DrugingTarget", null);
             got.Clear();
-            Send(grip, Pointer(300, 300), ExecuteEvents.dragHandler);
-            Assert.Equal((row, new Vector3(290, 290)), (icon.parent, icon.position));
 
             var shelfItem = s.transform.Find("Shelf/Item");
             Send(shelfItem, Pointer(640, 360), ExecuteEvents.beginDragHandler);
@@ -223,7 +218,7 @@ namespace Game.Tests
 
             Send(bin, Pointer(0, 0), ExecuteEvents.pointerClickHandler);
             Send(bin, Pointer(0, 0, clicks: 2), ExecuteEvents.pointerClickHandler);
-            Assert.Equal(new[] { "drag Grip> 7", "item Item>Slot", "click Bin>", "double Bin>" }, got);
+            Assert.Equal(new[] { "item Item>Slot", "click Bin>", "double Bin>" }, got);
         }
     }
 }

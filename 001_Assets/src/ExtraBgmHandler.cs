@@ -241,8 +241,6 @@ namespace ExtraScene
 			{
 				tracks = 0;
 			}
-			BgmPlay();
-			SelectTrack(tracks);
 		}
 		
 		

@@ -45,7 +45,6 @@ namespace DG.Tweening
             t.active = false;
             t.isPlaying = false;
             if (t is Sequence s) s.KillNested();
-            t.onKill?.Invoke();
         }
 
         static List<Tween> Matching(object targetOrId)

@@ -21,7 +21,7 @@ namespace DG.Tweening
 
         public static TweenerCore<Vector3, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            return DOTween.Register(TweenValues.Rotation(() => target.eulerAngles, x => target.eulerAngles = x, endValue, duration, mode), target);
+            return DOTween.Register(TweenValues.Rotation(() => target.eulerAngles, x => target.eulerAngles = x, endValue, duration), target);
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, Vector3 endValue, float duration)
@@ -38,7 +38,7 @@ namespace DG.Tweening
         public static TweenerCore<Vector3, Vector3[], PathOptions> DOPath(this Transform target, Vector3[] path, float duration,
             PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
         {
-            return DOTween.Register(TweenValues.Path(() => target.position, x => target.position = x, path, duration, pathMode), target);
+            return DOTween.Register(TweenValues.Path(() => target.position, x => target.position = x, path, duration), target);
         }
 
         public static TweenerCore<Vector3, Vector3[], Vector3ArrayOptions> DOShakePosition(this Transform target, float duration, Vector3 strength,

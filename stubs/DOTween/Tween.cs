@@ -18,9 +18,9 @@ namespace DG.Tweening
     public enum PathType { Linear }
 
     /// <summary>How a path tween orients its target (orientation is not done here: only the position moves).</summary>
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathMode { Full3D = 1 }
 
-    public enum RotateMode { Fast, FastBeyond360 }
+    public enum RotateMode { Fast }
 
     /// <summary>A tween: a tweener (one value) or a sequence (a timeline of tweens and callbacks).</summary>
     public abstract class Tween
@@ -28,8 +28,7 @@ namespace DG.Tweening
         public object target;
         public object id;
         public float timeScale = 1f;
-        public TweenCallback onPlay, onUpdate, onStepComplete, onComplete, onKill;
-        internal TweenCallback onStart;
+        public TweenCallback onPlay, onUpdate, onStepComplete, onComplete;
 
         internal float duration;
         internal int loops = 1;
@@ -89,7 +88,6 @@ namespace DG.Tweening
             if (!playedOnce)
             {
                 playedOnce = true;
-                onStart?.Invoke();
                 if (!active) return;
             }
             float total = FullDuration;
@@ -281,7 +279,6 @@ namespace DG.Tweening.Core
     public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct, IPlugOptions
     {
         public T2 startValue, endValue;
-        public TPlugOptions plugOptions;
         public DOGetter<T1> getter;
         public DOSetter<T1> setter;
 
@@ -319,10 +316,10 @@ namespace DG.Tweening.Plugins.Options
 {
     public interface IPlugOptions { }
     public struct NoOptions : IPlugOptions { }
-    public struct FloatOptions : IPlugOptions { public bool snapping; }
-    public struct ColorOptions : IPlugOptions { public bool alphaOnly; }
-    public struct VectorOptions : IPlugOptions { public bool snapping; }
-    public struct QuaternionOptions : IPlugOptions { public RotateMode rotateMode; }
-    public struct PathOptions : IPlugOptions { public PathMode mode; }
-    public struct Vector3ArrayOptions : IPlugOptions { public bool snapping; }
+    public struct FloatOptions : IPlugOptions { }
+    public struct ColorOptions : IPlugOptions { }
+    public struct VectorOptions : IPlugOptions { }
+    public struct QuaternionOptions : IPlugOptions { }
+    public struct PathOptions : IPlugOptions { }
+    public struct Vector3ArrayOptions : IPlugOptions { }
 }

@@ -16,28 +16,22 @@ namespace DG.Tweening
 
         internal static TweenerCore<float, float, FloatOptions> Float(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration, bool snapping)
         {
-            var t = new TweenerCore<float, float, FloatOptions>(getter, setter, endValue, duration,
+            return new TweenerCore<float, float, FloatOptions>(getter, setter, endValue, duration,
                 v => v, (a, b, e) => Snap(Lerp(a, b, e), snapping), (a, b) => a + b);
-            t.plugOptions.snapping = snapping;
-            return t;
         }
 
         internal static TweenerCore<Vector2, Vector2, VectorOptions> Vec2(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration, bool snapping)
         {
-            var t = new TweenerCore<Vector2, Vector2, VectorOptions>(getter, setter, endValue, duration,
+            return new TweenerCore<Vector2, Vector2, VectorOptions>(getter, setter, endValue, duration,
                 v => v, (a, b, e) => new Vector2(Snap(Lerp(a.x, b.x, e), snapping), Snap(Lerp(a.y, b.y, e), snapping)),
                 (a, b) => new Vector2(a.x + b.x, a.y + b.y));
-            t.plugOptions.snapping = snapping;
-            return t;
         }
 
         internal static TweenerCore<Vector3, Vector3, VectorOptions> Vec3(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration, bool snapping)
         {
-            var t = new TweenerCore<Vector3, Vector3, VectorOptions>(getter, setter, endValue, duration,
+            return new TweenerCore<Vector3, Vector3, VectorOptions>(getter, setter, endValue, duration,
                 v => v, (a, b, e) => new Vector3(Snap(Lerp(a.x, b.x, e), snapping), Snap(Lerp(a.y, b.y, e), snapping), Snap(Lerp(a.z, b.z, e), snapping)),
                 (a, b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z));
-            t.plugOptions.snapping = snapping;
-            return t;
         }
 
         internal static TweenerCore<Color, Color, ColorOptions> Col(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
@@ -51,23 +45,17 @@ namespace DG.Tweening
         internal static TweenerCore<Color, Color, ColorOptions> Alpha(DOGetter<Color> getter, DOSetter<Color> setter, float endAlpha, float duration)
         {
             DOSetter<Color> alphaSetter = c => { var cur = getter(); cur.a = c.a; setter(cur); };
-            var t = new TweenerCore<Color, Color, ColorOptions>(getter, alphaSetter, new Color(0f, 0f, 0f, endAlpha), duration,
+            return new TweenerCore<Color, Color, ColorOptions>(getter, alphaSetter, new Color(0f, 0f, 0f, endAlpha), duration,
                 v => v, (a, b, e) => new Color(a.r, a.g, a.b, Lerp(a.a, b.a, e)), (a, b) => new Color(b.r, b.g, b.b, a.a + b.a));
-            t.plugOptions.alphaOnly = true;
-            return t;
         }
 
-        /// <summary>Euler angles; Fast takes the shortest way round on each axis, FastBeyond360 goes the whole way.</summary>
-        internal static TweenerCore<Vector3, Vector3, QuaternionOptions> Rotation(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration, RotateMode mode)
+        /// <summary>Euler angles, taking the shortest way round on each axis (Fast).</summary>
+        internal static TweenerCore<Vector3, Vector3, QuaternionOptions> Rotation(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
         {
-            Func<float, float, float> delta = mode == RotateMode.Fast
-                ? (a, b) => { float d = (b - a) % 360f; if (d > 180f) d -= 360f; if (d < -180f) d += 360f; return d; }
-                : (Func<float, float, float>)((a, b) => b - a);
-            var t = new TweenerCore<Vector3, Vector3, QuaternionOptions>(getter, setter, endValue, duration,
+            Func<float, float, float> delta = (a, b) => { float d = (b - a) % 360f; if (d > 180f) d -= 360f; if (d < -180f) d += 360f; return d; };
+            return new TweenerCore<Vector3, Vector3, QuaternionOptions>(getter, setter, endValue, duration,
                 v => v, (a, b, e) => new Vector3(a.x + delta(a.x, b.x) * e, a.y + delta(a.y, b.y) * e, a.z + delta(a.z, b.z) * e),
                 (a, b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z));
-            t.plugOptions.rotateMode = mode;
-            return t;
         }
 
         /// <summary>
@@ -93,7 +81,6 @@ namespace DG.Tweening
             offsets[count - 1] = new Vector3(0f, 0f, 0f);
             var t = new TweenerCore<Vector3, Vector3[], Vector3ArrayOptions>(getter, setter, offsets, duration,
                 v => new[] { v }, (a, b, e) => SnapV(Add(a[0], Polyline(b, e)), snapping), null);
-            t.plugOptions.snapping = snapping;
             t.easeType = Ease.Linear;
             return t;
         }
@@ -115,15 +102,14 @@ namespace DG.Tweening
                     if (s < 0f) s *= el;
                     return SnapV(new Vector3(a[0].x + b[0].x * s, a[0].y + b[0].y * s, a[0].z + b[0].z * s), snapping);
                 }, null);
-            t.plugOptions.snapping = snapping;
             t.easeType = Ease.Linear;
             return t;
         }
 
         /// <summary>A path from where the value starts through the waypoints, in straight lines at an even speed.</summary>
-        internal static TweenerCore<Vector3, Vector3[], PathOptions> Path(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3[] waypoints, float duration, PathMode mode)
+        internal static TweenerCore<Vector3, Vector3[], PathOptions> Path(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3[] waypoints, float duration)
         {
-            var t = new TweenerCore<Vector3, Vector3[], PathOptions>(getter, setter, (Vector3[])(waypoints ?? new Vector3[0]).Clone(), duration,
+            return new TweenerCore<Vector3, Vector3[], PathOptions>(getter, setter, (Vector3[])(waypoints ?? new Vector3[0]).Clone(), duration,
                 v => new[] { v },
                 (a, b, e) =>
                 {
@@ -132,8 +118,6 @@ namespace DG.Tweening
                     Array.Copy(b, 0, points, 1, b.Length);
                     return AlongLength(points, e);
                 }, null);
-            t.plugOptions.mode = mode;
-            return t;
         }
 
         static Vector3 Add(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }

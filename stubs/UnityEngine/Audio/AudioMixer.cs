@@ -44,7 +44,7 @@ namespace UnityEngine.Audio
             ReadPaths();
             var g = m_Groups.FirstOrDefault(x => x.m_Path == path);
             if (g != null) return g;
-            g = new AudioMixerGroup(this, path);
+            g = new AudioMixerGroup(path);
             m_Groups.Add(g);
             return g;
         }
@@ -61,14 +61,11 @@ namespace UnityEngine.Audio
     {
         internal readonly string m_Path;
 
-        internal AudioMixerGroup(AudioMixer mixer, string path)
+        internal AudioMixerGroup(string path)
         {
-            audioMixer = mixer;
             m_Path = path;
             int slash = path.LastIndexOf('/');
             name = slash < 0 ? path : path.Substring(slash + 1);
         }
-
-        public AudioMixer audioMixer { get; }
     }
 }

@@ -13,8 +13,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] m_Bytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes, string name) { m_Bytes = bytes; this.name = name; }
         public string text
         {
@@ -33,17 +31,15 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture2D : Texture
     {
         internal Color[] m_Pixels;
-        public TextureFormat format { get; private set; }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            format = textureFormat;
             Reinitialize(width, height);
         }
 
@@ -246,15 +242,14 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        internal Color[] m_Pixels = new Color[0];
     }
 
-    /// <summary>No shader runs: Blit copies the source's pixels into the target.</summary>
+    /// <summary>No shader runs: Blit gives the target the source's size.</summary>
     public static class Graphics
     {
         public static void Blit(Texture source, RenderTexture dest)
         {
-            if (source is Texture2D t && dest != null) { dest.width = t.width; dest.height = t.height; dest.m_Pixels = t.GetPixels(); }
+            if (source is Texture2D t && dest != null) { dest.width = t.width; dest.height = t.height; }
         }
     }
 }

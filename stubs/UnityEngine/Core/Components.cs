@@ -28,7 +28,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
         float m_Left;
-        public void AddClip(AnimationClip clip, string newName) { m_States[newName] = new AnimationState { clip = clip }; }
         public AnimationState this[string name] { get { return m_States.TryGetValue(name ?? "", out var s) ? s : null; } }
         public bool isPlaying { get { return m_Left > 0f; } }
         public bool Play(string animation)

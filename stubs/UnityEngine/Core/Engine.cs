@@ -29,7 +29,7 @@ namespace UnityEngine
         internal static void Reset() { time = unscaledTime = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0; frameCount = 0; timeScale = 1f; }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began }
 
     public struct Touch
     {
@@ -54,8 +54,6 @@ namespace UnityEngine
             if (!pressed) s_Keys.Remove(key);
         }
         public static void SetAxis(string axis, float value) { s_Axes[axis] = value; }
-        public static void SetButton(string button, bool pressed) { if (pressed) s_Buttons.Add(button); else s_Buttons.Remove(button); }
-        public static void SetTouches(params Touch[] touches) { s_Touches.Clear(); s_Touches.AddRange(touches); }
 
         public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }

@@ -4,8 +4,7 @@ namespace UnityEngine.EventSystems
 {
     public abstract class AbstractEventData
     {
-        protected bool m_Used;
-        public virtual void Reset() { m_Used = false; }
+        public virtual void Reset() { }
     }
 
     public class BaseEventData : AbstractEventData

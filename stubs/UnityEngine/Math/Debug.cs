@@ -9,7 +9,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4,
@@ -18,8 +17,6 @@ namespace UnityEngine
     public interface ILogger
     {
         bool logEnabled { get; set; }
-        LogType filterLogType { get; set; }
-        bool IsLogTypeAllowed(LogType logType);
         void Log(LogType logType, object message);
         void LogFormat(LogType logType, string format, params object[] args);
         void LogException(Exception exception);
@@ -28,27 +25,17 @@ namespace UnityEngine
     public class Logger : ILogger
     {
         public bool logEnabled { get; set; } = true;
-        public LogType filterLogType { get; set; } = LogType.Log;
-
-        // Unity lets through every type whose value is at most the filter (Exception is always allowed).
-        public bool IsLogTypeAllowed(LogType logType)
-        {
-            if (!logEnabled) return false;
-            if (logType == LogType.Exception && filterLogType != LogType.Exception) return true;
-            return logType <= filterLogType;
-        }
-
         public void Log(LogType logType, object message)
         {
-            if (IsLogTypeAllowed(logType)) Debug.Write(logType, ToText(message));
+            if (logEnabled) Debug.Write(logType, ToText(message));
         }
         public void LogFormat(LogType logType, string format, params object[] args)
         {
-            if (IsLogTypeAllowed(logType)) Debug.Write(logType, string.Format(format, args));
+            if (logEnabled) Debug.Write(logType, string.Format(format, args));
         }
         public void LogException(Exception exception)
         {
-            if (IsLogTypeAllowed(LogType.Exception)) Debug.Write(LogType.Exception, exception == null ? "Null" : exception.GetType().FullName + ": " + exception.Message, exception.ToString());
+            if (logEnabled) Debug.Write(LogType.Exception, exception == null ? "Null" : exception.GetType().FullName + ": " + exception.Message, exception.ToString());
         }
 
         internal static string ToText(object message) => message == null ? "Null" : message.ToString();

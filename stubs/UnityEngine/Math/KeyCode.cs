@@ -1,10 +1,9 @@
 // Stand-in for Unity's UnityEngine.KeyCode (not the real engine): the keys the project asks about, with Unity's values.
-// Mouse0..Mouse6 stay consecutive because Input maps mouse button n to Mouse0 + n.
+// Mouse0..Mouse2 stay consecutive because Input maps mouse button n to Mouse0 + n.
 namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
         Tab = 9,
         Return = 13,
         Escape = 27,
@@ -21,9 +20,5 @@ namespace UnityEngine
         Mouse0 = 323,
         Mouse1 = 324,
         Mouse2 = 325,
-        Mouse3 = 326,
-        Mouse4 = 327,
-        Mouse5 = 328,
-        Mouse6 = 329,
     }
 }

@@ -9,44 +9,24 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine.Rendering.PostProcessing
 {
-    public enum PostProcessEvent { BeforeTransparent = 0, BeforeStack = 1, AfterStack = 2 }
+    public enum PostProcessEvent { AfterStack = 2 }
 
     /// <summary>Names the renderer of an effect's settings, where it runs and its menu item.</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
     public sealed class PostProcessAttribute : Attribute
     {
-        public readonly Type renderer;
-        public readonly PostProcessEvent eventType;
-        public readonly string menuItem;
-        public readonly bool allowInSceneView;
-
-        public PostProcessAttribute(Type renderer, PostProcessEvent eventType, string menuItem, bool allowInSceneView = true)
-        {
-            this.renderer = renderer;
-            this.eventType = eventType;
-            this.menuItem = menuItem;
-            this.allowInSceneView = allowInSceneView;
-        }
+        public PostProcessAttribute(Type renderer, PostProcessEvent eventType, string menuItem, bool allowInSceneView = true) { }
     }
 
-    public abstract class ParameterOverride
-    {
-        public bool overrideState;
-    }
-
-    /// <summary>A value of an effect; overrideState tells whether a volume's profile sets it.</summary>
+    /// <summary>A value of an effect.</summary>
     [Serializable]
-    public class ParameterOverride<T> : ParameterOverride
+    public class ParameterOverride<T>
     {
         public T value;
 
-        public ParameterOverride() : this(default(T), false) { }
-        public ParameterOverride(T value, bool overrideState) { this.value = value; this.overrideState = overrideState; }
-
-        /// <summary>Sets the value and marks it as overridden.</summary>
+        /// <summary>Sets the value.</summary>
         public void Override(T x)
         {
-            overrideState = true;
             value = x;
         }
 
@@ -86,8 +66,7 @@ namespace UnityEngine.Rendering.PostProcessing
     /// <summary>A material's properties for a shader, as the package hands them to a renderer.</summary>
     public sealed class PropertySheet
     {
-        internal PropertySheet(Shader shader) { this.shader = shader; properties = new MaterialPropertyBlock(); }
-        public Shader shader { get; }
+        internal PropertySheet() { properties = new MaterialPropertyBlock(); }
         public MaterialPropertyBlock properties { get; }
     }
 
@@ -99,7 +78,7 @@ namespace UnityEngine.Rendering.PostProcessing
         public PropertySheet Get(Shader shader)
         {
             if (shader == null) throw new ArgumentException("Invalid shader (null)");
-            if (!m_Sheets.TryGetValue(shader, out var sheet)) m_Sheets[shader] = sheet = new PropertySheet(shader);
+            if (!m_Sheets.TryGetValue(shader, out var sheet)) m_Sheets[shader] = sheet = new PropertySheet();
             return sheet;
         }
     }
@@ -184,7 +163,5 @@ namespace UnityEngine.Rendering
     /// <summary>Names a render target (a texture) for a command buffer.</summary>
     public struct RenderTargetIdentifier
     {
-        readonly Texture m_Texture;
-        public override string ToString() { return m_Texture == null ? "RenderTargetIdentifier(none)" : "RenderTargetIdentifier(" + m_Texture.name + ")"; }
     }
 }

@@ -7,8 +7,8 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
+        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize }
+        public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1 }
 
         [SerializeField] ScaleMode m_UiScaleMode = ScaleMode.ConstantPixelSize;
         [SerializeField] Vector2 m_ReferenceResolution = new Vector2(800, 600);

@@ -2,8 +2,8 @@
 // a UI control that can be selected through EventSystem.current, is interactable (also as the CanvasGroups on
 // it and above allow), follows its navigation on move events (explicit targets, or for the automatic modes the
 // nearest enabled Selectable's centre in that direction) and, with the SpriteSwap transition, shows the
-// sprite of its state on its image. The ColorTint and Animation transitions only tint or animate the drawn
-// result in Unity, which is not modelled: they do nothing here.
+// sprite of its state on its image (no pointer down reaches it, so it is never pressed). The ColorTint transition
+// only tints the drawn result in Unity, which is not modelled: it does nothing here.
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -65,10 +65,10 @@ namespace UnityEngine.UI
     }
 
     public class Selectable : UIBehaviour,
-        IMoveHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+        IMoveHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
-        enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
+        public enum Transition { None, ColorTint, SpriteSwap }
+        enum SelectionState { Normal, Highlighted, Selected, Disabled }
 
         // The enabled Selectables, for the automatic navigation.
         static readonly List<Selectable> s_Selectables = new List<Selectable>();
@@ -80,7 +80,7 @@ namespace UnityEngine.UI
         [SerializeField] bool m_Interactable = true;
         [SerializeField] Graphic m_TargetGraphic;
 
-        [NonSerialized] bool m_PointerInside, m_PointerDown, m_HasSelection;
+        [NonSerialized] bool m_PointerInside, m_HasSelection;
 
         protected Selectable() { }
 
@@ -126,14 +126,13 @@ namespace UnityEngine.UI
             base.OnEnable();
             if (!s_Selectables.Contains(this)) s_Selectables.Add(this);
             if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject) m_HasSelection = true;
-            m_PointerDown = false;
             DoStateTransition(CurrentState);
         }
 
         protected override void OnDisable()
         {
             s_Selectables.Remove(this);
-            m_PointerInside = m_PointerDown = m_HasSelection = false;
+            m_PointerInside = m_HasSelection = false;
             if (m_Transition == Transition.SpriteSwap && image != null) image.overrideSprite = null;
             base.OnDisable();
         }
@@ -143,7 +142,6 @@ namespace UnityEngine.UI
             get
             {
                 if (!IsInteractable()) return SelectionState.Disabled;
-                if (m_PointerDown) return SelectionState.Pressed;
                 if (m_HasSelection) return SelectionState.Selected;
                 if (m_PointerInside) return SelectionState.Highlighted;
                 return SelectionState.Normal;
@@ -166,7 +164,6 @@ namespace UnityEngine.UI
             switch (state)
             {
                 case SelectionState.Highlighted: s = m_SpriteState.highlightedSprite; break;
-                case SelectionState.Pressed: s = m_SpriteState.pressedSprite; break;
                 case SelectionState.Selected: s = m_SpriteState.selectedSprite; break;
                 case SelectionState.Disabled: s = m_SpriteState.disabledSprite; break;
             }
@@ -238,22 +235,6 @@ namespace UnityEngine.UI
                 case MoveDirection.Left: Navigate(eventData, FindSelectableOnLeft()); break;
                 case MoveDirection.Down: Navigate(eventData, FindSelectableOnDown()); break;
             }
-        }
-
-        public virtual void OnPointerDown(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
-            if (IsInteractable() && m_Navigation.mode != Navigation.Mode.None && EventSystem.current != null)
-                EventSystem.current.SetSelectedGameObject(gameObject, eventData);
-            m_PointerDown = true;
-            Evaluate();
-        }
-
-        public virtual void OnPointerUp(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
-            m_PointerDown = false;
-            Evaluate();
         }
 
         public virtual void OnPointerEnter(PointerEventData eventData) { m_PointerInside = true; Evaluate(); }

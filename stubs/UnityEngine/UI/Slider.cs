@@ -10,7 +10,7 @@ namespace UnityEngine.UI
 {
     public class Slider : Selectable
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        public enum Direction { LeftToRight, RightToLeft, TopToBottom = 3 }
 
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }

@@ -7,8 +7,8 @@
 // empty: it ends as soon as it plays.
 namespace UnityEngine.Video
 {
-    public enum VideoRenderMode { CameraFarPlane, CameraNearPlane, RenderTexture, MaterialOverride, APIOnly }
-    public enum VideoAudioOutputMode { None, AudioSource, Direct, APIOnly }
+    public enum VideoRenderMode { CameraFarPlane }
+    public enum VideoAudioOutputMode { AudioSource = 1, Direct = 2 }
     public enum VideoSource { VideoClip, Url }
 
     public sealed class VideoClip : Object

@@ -246,7 +246,7 @@ public AudioSource bgmAudio;
 
 		public float db2par(float y){
 
-			return Mathf.Pow(10.0f,y / 40.0f);
+			return Mathf.Pow(10.0f,y / 10.0f);
 
 		}
 

@@ -157,11 +157,11 @@ public class SaveloadInfoHandler : StatusHandlerBase
 		int chapter = kv.GetValue<int>("chapter", 0);
 		if (chapter > 0)
 		{
-		  _TextTitle.text = string.Format(CoreSystem.TextResource.Get("system_saveload", "chapterxx", false), chapter) + " " + _TextTitle.text;
-		} 
+			_TextTitle.text = string.Format(CoreSystem.TextResource.Get("system_saveload", "chapterxx", false), chapter) + " " + _TextTitle.text;
+		}
 		else
 		{
-		  _TextTitle.text = CoreSystem.TextResource.Get("system_saveload", "chapter0", false) + " " + _TextTitle.text;
+			_TextTitle.text = CoreSystem.TextResource.Get("system_saveload", "chapter0", false) + " " + _TextTitle.text;
 		}
 	}
 }

@@ -204,6 +204,9 @@ namespace CoreSystem.Expander
         {
             SelectIndex = n;
             var max = _selectLists.Count - 1;
+            SelectIndex = SelectIndex > max ? max : SelectIndex;
+            SelectIndex = SelectIndex < 0 ? 0 : SelectIndex;
+
             SelectIndex = SelectIndex > max ? 0 : SelectIndex;
             SelectIndex = SelectIndex < 0 ? max : SelectIndex;
 
@@ -244,6 +247,9 @@ namespace CoreSystem.Expander
         {
             SelectIndex = n;
             var max = _selectLists.Count - 1;
+            SelectIndex = SelectIndex > max ? max : SelectIndex;
+            SelectIndex = SelectIndex < 0 ? 0 : SelectIndex;
+
             SelectIndex = SelectIndex > max ? 0 : SelectIndex;
             SelectIndex = SelectIndex < 0 ? max : SelectIndex;
 
