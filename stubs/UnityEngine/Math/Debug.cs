@@ -25,6 +25,7 @@ namespace UnityEngine
     public class Logger : ILogger
     {
         public bool logEnabled { get; set; } = true;
+
         public void Log(LogType logType, object message)
         {
             if (logEnabled) Debug.Write(logType, ToText(message));
