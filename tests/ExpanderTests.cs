@@ -110,6 +110,20 @@ namespace Game.Tests
             Assert.Equal((0, (Selectable)buttons[0].ButtonTarget), (selector.SelectIndex, selector.SelectSelectable));
             PressVertical(-1);
             Assert.Equal((1, (Selectable)buttons[1].ButtonTarget), (selector.SelectIndex, selector.SelectSelectable));
+
+            // a held Submit fires the submit event once (KeyLock); a release and a new press fire it again
+            var submits = 0;
+            var submit = new ExpanderButtonEvent();
+            submit.AddListener(e => submits++);
+            menu.GetComponent<KeyExpander>().SetOnSubmit(submit);
+            for (int press = 0; press < 2; press++)
+            {
+                Input.SetButton("Submit", true);
+                Host.Step(); Host.Step(); Host.Step();
+                Input.SetButton("Submit", false);
+                Host.Step();
+                Assert.Equal(press + 1, submits);
+            }
         }
 
         [Fact]

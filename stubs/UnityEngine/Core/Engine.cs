@@ -54,6 +54,7 @@ namespace UnityEngine
             if (!pressed) s_Keys.Remove(key);
         }
         public static void SetAxis(string axis, float value) { s_Axes[axis] = value; }
+        public static void SetButton(string button, bool pressed) { if (pressed) s_Buttons.Add(button); else s_Buttons.Remove(button); }
 
         public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
