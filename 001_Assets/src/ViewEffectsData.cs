@@ -196,13 +196,13 @@ namespace CoreSystem.AdvSystem
         public ViewCameraEffectsData(ViewCameraEffectsData d) {
             enable = d.enable;
             sync = d.sync;
-            blur = new ViewCameraEffectsDataValue(d.blur);
-            gray = new ViewCameraEffectsDataValue(d.gray);
-            sepia = new ViewCameraEffectsDataValue(d.sepia);
-            nega = new ViewCameraEffectsDataValue(d.nega);
-            glow = new ViewCameraEffectsDataValue(d.glow);
-            motionblur = new ViewCameraEffectsDataValue(d.motionblur);
-            sunshafts = new ViewCameraEffectsDataValue(d.sunshafts);
+            if (d.blur != null) blur = new ViewCameraEffectsDataValue(d.blur);
+            if (d.gray != null) gray = new ViewCameraEffectsDataValue(d.gray);
+            if (d.sepia != null) sepia = new ViewCameraEffectsDataValue(d.sepia);
+            if (d.nega != null) nega = new ViewCameraEffectsDataValue(d.nega);
+            if (d.glow != null) glow = new ViewCameraEffectsDataValue(d.glow);
+            if (d.motionblur != null) motionblur = new ViewCameraEffectsDataValue(d.motionblur);
+            if (d.sunshafts != null) sunshafts = new ViewCameraEffectsDataValue(d.sunshafts);
         }
 
         public void Reset() {

@@ -338,7 +338,7 @@ namespace CoreSystem {
 
             CDebug.Logx(CDEnum.DATA, "GameDatas.load = {0}", file);
             if (BinaryLoad.CheckData(file)) {
-                if (n < m_SaveDataAuto) {
+                if (n != 0 && n <= m_SaveDataAuto) {
                     OptionSaveSet.Save.currentUserNo = n;
                     OptionSaveSet.Save.currentUserName = file;
                 }

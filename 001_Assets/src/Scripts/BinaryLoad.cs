@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
 using System.Diagnostics;
@@ -324,9 +327,25 @@ namespace CoreSystem {
 		public static T BinaryToObject<T>(byte[] byt) where T : class {
 			object ret = null;
 			using( var ms = new MemoryStream(byt) ){
-				ret = (new BinaryFormatter()).Deserialize(ms);
+				ret = (new BinaryFormatter(){ Binder = new SaveDataBinder() }).Deserialize(ms);
 			}
 			return ret as T;
+		}
+		// セーブが持つ型（ゲームの型と、その基本型・コレクション）だけを読み込む
+		public class SaveDataBinder : SerializationBinder {
+			public override Type BindToType(string assemblyName, string typeName) {
+				var t = Type.GetType(typeName + ", " + new AssemblyName(assemblyName).Name);
+				if (t == null || !IsSaveType(t)) throw new SerializationException("BinaryLoad.SaveDataBinder: " + typeName);
+				return t;
+			}
+			static bool IsSaveType(Type t) {
+				if (t.IsArray) return IsSaveType(t.GetElementType());
+				if (t.IsGenericType && !t.GetGenericArguments().All(IsSaveType)) return false;
+				if (t.Assembly == typeof(BinaryLoad).Assembly || t.IsPrimitive || t == typeof(string)) return true;
+				var g = t.IsGenericType ? t.GetGenericTypeDefinition() : null;
+				var b = t.BaseType != null && t.BaseType.IsGenericType ? t.BaseType.GetGenericTypeDefinition() : null;
+				return g == typeof(List<>) || g == typeof(Dictionary<,>) || g == typeof(KeyValuePair<,>) || b == typeof(EqualityComparer<>);
+			}
 		}
 		// オブジェクトからバイナリに
 		public static byte[] ObjectToBinary(System.Object obj) {

@@ -644,11 +644,11 @@ namespace CoreSystem.AdvSystem {
 			foreach (var item in d.sound) {
 				sound.Add(new ValueData(item));
 			}
-			voice = new ValueData(d.voice);
-			voiceback = new ValueData(d.voiceback);
+			if (d.voice != null) voice = new ValueData(d.voice);
+			if (d.voiceback != null) voiceback = new ValueData(d.voiceback);
 			bgm = new ValueData(d.bgm);
-			atoms = new ValueData(d.atoms);
-			systemsound = new ValueData(d.systemsound);
+			if (d.atoms != null) atoms = new ValueData(d.atoms);
+			if (d.systemsound != null) systemsound = new ValueData(d.systemsound);
 			soundstop = d.soundstop;
 			voicestop = d.voicestop;
 		}
@@ -718,8 +718,8 @@ namespace CoreSystem.AdvSystem {
 			textsize = d.textsize;
 			textspeed = d.textspeed;
 			textcolor = new ColorSerializer(d.textcolor);
-			faceeffect = new ViewCameraEffectsData(d.faceeffect);
-			face = new ViewImageData(d.face);
+			if (d.faceeffect != null) faceeffect = new ViewCameraEffectsData(d.faceeffect);
+			if (d.face != null) face = new ViewImageData(d.face);
 			faceimage_enable = d.faceimage_enable;//nameImage無効
 			windowimage = d.windowimage;
 			option = d.option;

@@ -10,11 +10,10 @@ namespace CoreSystem.AdvSystem
         public object LoadFromBinaryFile(string path)
         {
 
-            FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read);
-            object obj = new BinaryFormatter().Deserialize(stream);
-            stream.Close();
-
-            return obj;
+            using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read))
+            {
+                return new BinaryFormatter() { Binder = new BinaryLoad.SaveDataBinder() }.Deserialize(stream);
+            }
         }
         // ファイルへの保存
         public void SaveToBinaryFile(object obj, string path)

@@ -29,13 +29,10 @@ namespace CoreSystem
 
 		public GameDataSaveSetHeader(GameDataSaveSetHeader d){
 			if (d!=null) {
-				this.image = new byte[d.image.Length];
-				Buffer.BlockCopy(d.image, 0, this.image, 0, d.image.Length);
+				this.image = (byte[])d.image?.Clone();
 				this.attache = new UserSavedataAttach(d.attache);
-				this.gameSeriale = new byte[d.gameSeriale.Length];
-				Buffer.BlockCopy(d.gameSeriale, 0, this.gameSeriale, 0, d.gameSeriale.Length);
-				this.eqCode = new byte[d.eqCode.Length];
-				Buffer.BlockCopy(d.eqCode, 0, this.eqCode, 0, d.eqCode.Length);
+				this.gameSeriale = (byte[])d.gameSeriale?.Clone();
+				this.eqCode = (byte[])d.eqCode?.Clone();
 				this.productName = d.productName;
 			}
 			else {

@@ -527,7 +527,7 @@ namespace CoreSystem.AdvSystem
 					if(op.sceneSkipS == 1)
 					{
 						// 既読だけ
-						sw = GetReadLog(fn, idx);
+						sw |= GetReadLog(fn, idx);
 					}
 					else if(op.sceneSkipS == 2)
 					{
@@ -540,7 +540,7 @@ namespace CoreSystem.AdvSystem
 					{
 						if(!tag)
 						{
-							sw = GetReadLog(fn, idx);
+							sw |= GetReadLog(fn, idx);
 						}else{
 							// 選択肢のみ
 							sw = true;
