@@ -55,6 +55,16 @@ namespace Game.Tests
             log[3].OnPlayVoice();
             Host.Step(2);
             Assert.True(SoundManager5.Instance.IsVoicePlay());
+
+            // closed, then opened again through its own Show
+            var logControl = Find("CanvasLogControl3").GetComponent<CanvasLogControl3>();
+            logControl.Hide();
+            Host.Step(5);
+            Assert.False(Find("CanvasLogControl3/logObject").activeSelf);
+            logControl.Show();
+            Host.Step(5);
+            Assert.True(Find("CanvasLogControl3/logObject").activeSelf);
+            Assert.Equal(4, Find("CanvasLogControl3/logObject/ListPanel").GetComponentsInChildren<LogPanelHandler>().Length);
         }
 
         [Fact]

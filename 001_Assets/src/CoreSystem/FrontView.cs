@@ -109,7 +109,7 @@ public class FrontView : CoreMonoBehaviour
 
         m.color = new Color(1, 1, 1, 1);
         m.material.SetFloat("_Range", 1.0f);
-        yield return m.material.DOFloat(0.0f, "_Range", tm).SetEase(Ease.Linear).WaitForCompletion();
+        yield return m.material.DOFloat(0.0f, "_Range", tm).SetDelay(dl).SetEase(Ease.Linear).WaitForCompletion();
     }
 
 

@@ -117,6 +117,7 @@ public class SplashFader : ComponentsBase , IPointerClickHandler
     // 説明出力が終了
     protected  void ShowEnd()
     {
+        if(!IsShow) return;
         IsShow = false;
         CoreSystem.RootManager.RootManager.GoNode();
     }

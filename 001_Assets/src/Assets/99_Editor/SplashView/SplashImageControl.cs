@@ -63,7 +63,7 @@ public class SplashImageControl : ControlBase
             c.color = new Color(1,1,1,1);
         }
         seq = DOTween.Sequence();
-        seq.Append(m_Image[0].DOFade(0,1).SetEase(Ease.Linear));
+        seq.Append(m_Image[0].DOFade(0,m_fadein).SetEase(Ease.Linear));
         for(int i = 1 ; i < m_Image.Length ; i ++)
         {
             seq.AppendInterval(m_timeOut);

@@ -668,7 +668,7 @@ public class CoreModalControl : MonoBehaviour
 	public bool IsActive(string str){
 		GameObject obj =
 			_controlList.FirstOrDefault(a => a.name == str);
-		return obj != null && avtiveGameObject.name == obj.name;
+		return obj != null && avtiveGameObject != null && avtiveGameObject.name == obj.name;
 	}
 
 	//クリック
@@ -901,9 +901,9 @@ public class CoreModalControl : MonoBehaviour
 	public void	switchModal(GameObject obj, GameObject robj){
 		//リストにオブジェクトが存在している場合
 		if (_controlList.Contains(obj)){
-			GameObject o = _modalStack.Pop();
+			GameObject o = _modalStack.Count > 0 ? _modalStack.Pop() : null;
 			GameObject r = _modalStack.Count > 0 ? _modalStack.Peek() : null;
-			_modalCue.Enqueue(new CueModals(o, RestorModalExec(o, r), ""));
+			if (o != null) _modalCue.Enqueue(new CueModals(o, RestorModalExec(o, r), ""));
 			_modalCue.Enqueue(new CueModals(obj, ActiveModalExec(obj, robj), ""));
 		}
    }

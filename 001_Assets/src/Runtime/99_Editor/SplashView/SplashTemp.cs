@@ -42,6 +42,7 @@ public class SplashTemp : CoreMonoBehaviour , IPointerClickHandler
 
     // 説明出力が終了
     protected  void ShowEnd(){
+        if(!IsShow) return;
         IsShow = false;
         CoreSystem.RootManager.RootManager.GoNode();
     }

@@ -277,7 +277,7 @@ namespace CoreSystem.RootManager
                 if (_option[0] != "" && _option[1] != "")
                 {
                     SplashSceneControl.imageFile = _option[0];
-                    SplashSceneControl.duration = float.Parse(_option[1]);
+                    SplashSceneControl.duration = float.Parse(_option[1], System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
             if (_option != null && _option.Length > 2)

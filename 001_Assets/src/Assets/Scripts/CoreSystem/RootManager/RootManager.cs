@@ -171,6 +171,7 @@ namespace CoreSystem.RootManager {
 		// シーンのスタックのタイプ
 		private void AddNodeType(Dictionary<int, NodeType> nt)
 		{
+			nt.Clear();
 			nt.Add(0,new NodeType("-", "", ""));
 			Type t = typeof(DefaultRootClass);
 			foreach (MemberInfo mi in t.GetMembers(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
@@ -182,7 +183,7 @@ namespace CoreSystem.RootManager {
 		}
 
 		public string GetGuidToName(string guid) {
-			RootManagerDataNode Data = _nodedatas.FindNodesGuid(guid);
+			RootManagerDataNode Data = _nodedatas?.FindNodesGuid(guid);
 			if(Data != null ) {
 				return Data.Name;
 			}
@@ -221,7 +222,7 @@ namespace CoreSystem.RootManager {
 				if (!string.IsNullOrEmpty(_saves.currentNode.file)) {
 					backupFile = _saves.currentNode.file;
 					// ノードのデータを読み込み
-					_nodedatas = _rootManagerDatas.GetNodeDataSave(backupFile) ?? _nodedatas;
+					_nodedatas = _rootManagerDatas.GetNodeDataSave(backupFile);
 				}
 			}
 
@@ -242,7 +243,7 @@ namespace CoreSystem.RootManager {
 
 			for(int x = 0; x < 99; x++) {
 				// ランダムノード
-				if (nd.nodeModeType == 12) {
+				if (nd != null && nd.nodeModeType == 12) {
 					_saves.currentNode.guid = nd.GetDefaultGuid("");
 					nd = _nodedatas.FindNodesGuid(_saves.currentNode.guid);
 				RootManagerLog();
@@ -431,7 +432,7 @@ namespace CoreSystem.RootManager {
 								isChanged = true;
 							} else {
 								// ノードに入った時のシーンイベントを呼ぶ
-								if (!string.IsNullOrEmpty(_sceneTypes[nd.sceneType].Events)) {
+								if (_sceneTypes.ContainsKey(nd.sceneType) && !string.IsNullOrEmpty(_sceneTypes[nd.sceneType].Events)) {
 									System.Object sceneEventResult = _sceneEvent.CallEventFunction( _sceneTypes[nd.sceneType].Events, new System.Object[] { _saves, nd, EventClassBase.EventType.Scene, -1 } );
 									// eventResult は -1 0...
 									if (sceneEventResult != null && (int)sceneEventResult > 0) {

@@ -68,7 +68,6 @@ namespace CoreSystem.AdvSystem
         {
             if (this.IsShow)
                 return;
-            this.IsShow = true;
             CoreModalControl.Instance.ActiveModal(gameObject);
         }
         //　表示が終わった時に呼び出す
