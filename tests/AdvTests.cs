@@ -122,6 +122,32 @@ namespace Game.Tests
             text.face.transform.scale.Set(1.5f, 1.5f, 1);
             window.SetAutoFaceImage(text);
             Assert.Equal((new Vector3(20, 120, 1), new Vector3(1.5f, 1.5f, 1)), (sprite.transform.localPosition, sprite.transform.localScale));
+            // 弾む動きは画像でもカメラでも指定の時間で元の位置に戻る
+            var punch = new ViewImageData();
+            punch.moveData.Add(new ViewImageMoveData { moveMode = (int)MoveHandler.typeString.punch, moveTime = 0.5f });
+            punch.moveData[0].transform.position.Set(10, 0, 0);
+            sprite.setMoveTween(punch);
+            Host.Step(63);
+            Assert.Equal(new Vector3(20, 120, 1), sprite.transform.localPosition);
+            sprite.setCamMoveTween(punch);
+            Host.Step(63);
+            Assert.Equal(new Vector3(20, 120, 1), sprite.transform.localPosition);
+        }
+
+        [Fact]
+        public void ASubroutineInAShorterFileReturnsToTheCallersNextLine()
+        {
+            Start(nameof(ASubroutineInAShorterFileReturnsToTheCallersNextLine), "adv_call");
+            Assert.True(WaitClick());
+            Click(Page);
+            Assert.True(WaitClick());
+            Assert.Equal("すぐ戻る。", Line().Item2);
+            Click(Page);
+            Assert.True(WaitClick());
+            Assert.Equal(("adv_sub", "寄り道。"), (Control.filename, Line().Item2));
+            Click(Page);
+            Assert.True(WaitClick());
+            Assert.Equal(("adv_call", "ただいま。"), (Control.filename, Line().Item2));
         }
 
         [Fact]
@@ -155,7 +181,7 @@ namespace Game.Tests
         }
 
         /// <summary>Boots to the title, then enters the ADV screen on the test's scenario as an Adv node does.</summary>
-        static void Start(string name)
+        static void Start(string name, string file = "adv_test1")
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", name));
             Resources.Folders.Insert(0, TestData("data")); // the character table
@@ -163,7 +189,7 @@ namespace Game.Tests
             SceneManager.RegisterScene("AdvViews", AdvViews);
             Boot.Start();
             Assert.True(Boot.RunToTitle(60 * 30));
-            Control.filename = "adv_test1";
+            Control.filename = file;
             Control.indexNum = 0;
             SceneManager.LoadScene("AdvViews");
             Host.Step();

@@ -13,6 +13,13 @@ using static Game.Tests.TestScreens;
 
 namespace Game.Tests
 {
+    [InformationCutinCallback]
+    public class CutinCallbacks
+    {
+        public static int Called;
+        public void OnCutinEnd() { Called++; }
+    }
+
     public class ModalTests
     {
         /// <summary>Boots to the title scene, which holds the CoreSystem object and a base screen of type T, and waits until that screen has the input.</summary>
@@ -178,6 +185,11 @@ namespace Game.Tests
             Assert.Equal(1, ended);
             Assert.Equal(0, stage.childCount);
             Assert.Empty(queue);
+
+            // callback classes marked with the attribute are called by name
+            InformationCutinControl.Instance.SetClassData();
+            InformationCutinControl.Instance.InvorkClassFindType("OnCutinEnd");
+            Assert.Equal(1, CutinCallbacks.Called);
         }
 
         [Fact]
@@ -214,6 +226,17 @@ namespace Game.Tests
             log.QueueDialog("third");
             Host.Step(30);
             Assert.Equal(new[] { "third" }, texts());
+            Host.Step(150, () => lines.childCount == 0);
+            Assert.Equal(0, lines.childCount);
+
+            // a time-out stopped by ClearCue does not hold back the lines after ClearLog
+            log.QueueDialog("fourth");
+            Host.Step(150, () => lines.childCount == 1 && lines.GetChild(0).GetComponent<CanvasGroup>().alpha < 1f);
+            log.ClearCue();
+            log.ClearLog();
+            log.QueueDialog("fifth");
+            Host.Step(30);
+            Assert.Equal(new[] { "fifth" }, texts());
             Host.Step(150, () => lines.childCount == 0);
             Assert.Equal(0, lines.childCount);
         }

@@ -36,6 +36,9 @@ namespace Game.Tests
                 "node extra.start", "scene SplashScene", "node extra.ret", "node rootnode.skipped", "node rootnode.toend",
                 "node rootnode.end", "scene SplashScene", "node rootnode.totitle", "node rootnode.title", "scene TitleScene" }, Boot.Entered);
             Assert.Empty(GameDataSaveSet.Instance.rootManagerSaveSet.recallList);
+            // 引数のない呼び出しも読める
+            Assert.Null(new FlowFlagEvents().Exec("Flag()"));
+            Assert.Null(new FlowFlagEvents().Exec("Flag"));
         }
     }
 }

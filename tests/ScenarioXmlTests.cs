@@ -19,7 +19,7 @@ namespace Game.Tests
 
             var root = new XmlDecoder().GetDecodeExec(file, 0, 1);
 
-            Assert.Equal(("test.event", 7), (root.fileEvent, root.count));
+            Assert.Equal(("test.event", 8), (root.fileEvent, root.count));
             // 背景・立ち絵（<?BG?> <?Char?> マクロ）・BGM・話者（キャラ表から名前とボイスチャンネル、顔は立ち絵から）
             var first = root.cuts[0];
             Assert.Equal(("第一話", 4), (first.subTitle, first.cutLine));
@@ -44,6 +44,8 @@ namespace Game.Tests
             Assert.Equal((true, "MYLABEL", ""), (root.cuts[4].controlCut, root.cuts[4].jumplabel, root.cuts[4].labelname));
             Assert.Equal(5, root.seekLabelIndex(root.cuts[4].jumplabel));
             Assert.Empty(root.cuts[6].mainimage);
+            // 名前のないラベルと長い処理命令（<?memo ...?>）も読み込みを止めない
+            Assert.Equal((true, "", ""), (root.cuts[7].controlCut, root.cuts[7].labelname, root.cuts[7].jumplabel));
 
             var json = BinaryLoad.ObjectToJson(root);
             var back = BinaryLoad.JsonToObject<ViewControlRoot>(json);

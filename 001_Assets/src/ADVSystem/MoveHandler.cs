@@ -562,9 +562,9 @@ namespace CoreSystem.AdvSystem {
                         break;
 					case typeString.punch:
                         this.transform.DOKill();
-						this.transform.DOPunchPosition(d.transform.position.ToVector3(), 36000f, 10, 1, false).SetDelay(d.moveDelay);
-                        this.transform.DOPunchRotation(d.transform.rotation.ToVector3(), 36000f, 10).SetDelay(d.moveDelay);
-                        this.transform.DOPunchScale(d.transform.scale.ToVector3(), 36000f, 10).SetDelay(d.moveDelay);
+						this.transform.DOPunchPosition(d.transform.position.ToVector3(), d.moveTime, 10, 1, false).SetDelay(d.moveDelay);
+                        this.transform.DOPunchRotation(d.transform.rotation.ToVector3(), d.moveTime, 10).SetDelay(d.moveDelay);
+                        this.transform.DOPunchScale(d.transform.scale.ToVector3(), d.moveTime, 10).SetDelay(d.moveDelay);
                         break;
 					default:
 						setPosTween(m_tweenImage);
@@ -629,8 +629,8 @@ namespace CoreSystem.AdvSystem {
 						break;
 					case typeString.punch:
 						this.transform.DOKill();
-						this.transform.DOPunchPosition(d.transform.position.ToVector3(), 36000f, 10, 1, false).SetDelay(d.moveDelay);
-						this.transform.DOPunchRotation(d.transform.rotation.ToVector3(), 36000f, 10).SetDelay(d.moveDelay);
+						this.transform.DOPunchPosition(d.transform.position.ToVector3(), d.moveTime, 10, 1, false).SetDelay(d.moveDelay);
+						this.transform.DOPunchRotation(d.transform.rotation.ToVector3(), d.moveTime, 10).SetDelay(d.moveDelay);
 						break;
 					default:
 						setPosTween(m_tweenImage);

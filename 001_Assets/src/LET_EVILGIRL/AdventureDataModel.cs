@@ -622,8 +622,8 @@ namespace CoreSystem.AdvSystem
 					break;
 				}
 			}
-			//最後まで読み込んだ場合の処理
-			if (cutdata.Count <= controlData.indexNum)
+			//最後まで読み込んだ場合の処理（ファイル移動時は移動先で判定）
+			if (stack != MainLoopStatus.start && cutdata.Count <= controlData.indexNum)
 			{
 				if (controlData.IsCall == true)
 				{

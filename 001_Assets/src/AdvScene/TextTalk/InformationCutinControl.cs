@@ -62,7 +62,7 @@ public class InformationCutinQueueDataQueue:List<InformationCutinQueueData>
 
 }
 
-[AttributeUsage(AttributeTargets.Method)]
+[AttributeUsage(AttributeTargets.Class)]
 public class InformationCutinCallbackAttribute: Attribute
 {
 

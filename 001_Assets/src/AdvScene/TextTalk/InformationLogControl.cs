@@ -107,6 +107,7 @@ public class InformationLogControl : ComponentsBase
 		if (coroutine != null)
 		{
 			StopCoroutine(coroutine);
+			isMotion = false;
 		}
 		coroutine = null;
 

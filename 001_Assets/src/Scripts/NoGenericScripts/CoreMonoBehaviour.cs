@@ -487,7 +487,7 @@ namespace CoreSystem
         public static string[] GetParse(string s, char c)
         {
             string[] t = s.TrimEnd(c).Split(c);
-            string[] ret = new string[20];
+            string[] ret = new string[System.Math.Max(20, t.Length)];
             for (int n = 0; n < t.Length; n++)
             {
                 if (t[n] != null)
@@ -505,6 +505,7 @@ namespace CoreSystem
             {
                 ret[0] = m[0].Groups[1].Value.Trim();
                 string[] opt = m[0].Groups[2].Value.Trim().Split(',');
+                System.Array.Resize(ref ret, System.Math.Max(ret.Length, opt.Length + 1));
                 for (int n = 0; n < opt.Length; n++)
                 {
                     if (opt[n] != null)

@@ -27,7 +27,7 @@ public class InfoCut1View : ViewBase, IInformationCutin
 	public IEnumerator OnOpenMotion(string txt)
 	{
 		string[] val = CoreSystem.CoreMonoBehaviour.GetParse(txt, ',');
-		yield return this.ShowMotion(val[0], float.Parse(val[1]), val[2]);
+		yield return this.ShowMotion(val[0], float.Parse(val[1], System.Globalization.CultureInfo.InvariantCulture), val[2]);
 	}
 
 	private IEnumerator ShowMotion(string txt, float tm, string snd)

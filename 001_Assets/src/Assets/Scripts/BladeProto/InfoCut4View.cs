@@ -35,7 +35,7 @@ public class InfoCut4View : ViewBase, IInformationCutin
 	public IEnumerator OnOpenMotion(string txt)
 	{
 		string[] properties = CoreSystem.CoreMonoBehaviour.GetParse(txt, ',');
-		yield return this.ShowMotion(properties[0], float.Parse(properties[1]), properties[2], properties[3], properties[4], properties[5], properties[6]);
+		yield return this.ShowMotion(properties[0], float.Parse(properties[1], System.Globalization.CultureInfo.InvariantCulture), properties[2], properties[3], properties[4], properties[5], properties[6]);
 	}
 
 	private IEnumerator ShowMotion(string txt, float tm, string imgfp, string imgfn, string imgfp2, string imgfn2, string snd)

@@ -35,7 +35,7 @@ public class InfoCut5View : ViewBase, IInformationCutin
 	public IEnumerator OnOpenMotion(string txt)
 	{
 		string[] val = CoreSystem.CoreMonoBehaviour.GetParse(txt, ',');
-		yield return this.ShowMotion(val[0], float.Parse(val[1]), val[2], val[3]);
+		yield return this.ShowMotion(val[0], float.Parse(val[1], System.Globalization.CultureInfo.InvariantCulture), val[2], val[3]);
 	}
 
 	private IEnumerator ShowMotion(string txt, float tm, string img, string snd)

@@ -33,7 +33,7 @@ public class InfoCutfixView : ViewBase, IInformationCutin
 	{
 		string[] val = CoreSystem.CoreMonoBehaviour.GetParse(txt, ',');
 
-		yield return this.ShowMotion(val[0], float.Parse(val[1]), val[2], val[3]);
+		yield return this.ShowMotion(val[0], float.Parse(val[1], System.Globalization.CultureInfo.InvariantCulture), val[2], val[3]);
 	}
 
 	private IEnumerator ShowMotion(string txt, float tm, string img, string snd)

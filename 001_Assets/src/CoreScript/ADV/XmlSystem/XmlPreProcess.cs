@@ -70,6 +70,7 @@ namespace CoreSystem.AdvSystem
             if (str.Contains("<?") && str.Contains("?>"))
             {
                 string[] stmp = str.Replace("<?", "").Replace("?>", "").Trim().Split(' ');
+                System.Array.Resize(ref mtmp, System.Math.Max(mtmp.Length, stmp.Length));
                 int c = 0;
                 for (int i = 0; i < stmp.Length; i++)
                 {
@@ -188,7 +189,10 @@ namespace CoreSystem.AdvSystem
             if (ss.Length != 0)
             {
                 preline.Add("<Cut type=\"control\">");
-                preline.Add("<LabelName name=\"{0}\"/>".Params(ss[1]));
+                if (ss.Length > 1)
+                {
+                    preline.Add("<LabelName name=\"{0}\"/>".Params(ss[1]));
+                }
                 preline.Add("</Cut>");
                 return true;
             }

@@ -204,7 +204,7 @@ namespace CoreSystem.AdvSystem
                             break;
                     }
 
-                    txt += string.Format("<SpriteM_{0} int=\"easeOutQuart\" {1} rot=\"0x0x0\" scale=\"{2}x1x1\" time=\"{3}\" delay=\"0\" loop=\"0\"/>",
+                    txt = string.Format("<SpriteM_{0} int=\"easeOutQuart\" {1} rot=\"0x0x0\" scale=\"{2}x1x1\" time=\"{3}\" delay=\"0\" loop=\"0\"/>",
                        charindex, text002, field[5], field[7]);
                     list.Add(txt);
 

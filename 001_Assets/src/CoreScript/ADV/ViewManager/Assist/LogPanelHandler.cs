@@ -82,11 +82,11 @@ namespace CoreSystem.AdvSystem {
 
 		private IEnumerator PlayVoice(string name, int ch)
 		{
-			if (audioClip == null || audioClip.name != voiceName) {
-				yield return AssetLoad.AssetBundleMount(voiceName);
-				audioClip = AssetLoad.Load<AudioClip>(voiceName);
-				audioClip.name = voiceName;
-				AssetLoad.AssetBundleUnMount(voiceName, false);
+			if (audioClip == null || audioClip.name != name) {
+				yield return AssetLoad.AssetBundleMount(name);
+				audioClip = AssetLoad.Load<AudioClip>(name);
+				audioClip.name = name;
+				AssetLoad.AssetBundleUnMount(name, false);
 			}
 			SoundManager5.Instance.PlayVoice(audioClip, name, false, ch);
 		}

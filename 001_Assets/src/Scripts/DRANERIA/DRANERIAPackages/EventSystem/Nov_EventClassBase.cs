@@ -47,7 +47,7 @@ namespace CoreSystem
         public object Exec(string name)
         {
             string[] evento = name.TrimEnd(';').Split(';');
-            string[] argArr = name.TrimEnd(')').Split('(')[1].TrimEnd(',').Split(',');
+            string[] argArr = (name.TrimEnd(')').Split('(').ElementAtOrDefault(1) ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             List<object> obj = new List<object>();
             for (int n = 0; n < argArr.Length; n++)
             {

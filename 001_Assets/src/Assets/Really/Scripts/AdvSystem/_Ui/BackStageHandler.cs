@@ -255,6 +255,7 @@ namespace CoreSystem.AdvSystem
                 ret.point.position = new Vector3Serialize(Pointlight.transform.localPosition);
                 ret.point.intensity = Pointlight.lights.intensity;
                 ret.point.range = Pointlight.lights.range;
+                ret.point.color = new ColorSerializer(Pointlight.lights.color);
             }
             if (SpotlightL != null)
             {
@@ -264,6 +265,7 @@ namespace CoreSystem.AdvSystem
                 ret.spotL.intensity = SpotlightL.lights.intensity;
                 ret.spotL.range = SpotlightL.lights.range;
                 ret.spotL.angle = SpotlightL.lights.spotAngle;
+                ret.spotL.color = new ColorSerializer(SpotlightL.lights.color);
             }
             if (SpotlightR != null)
             {
@@ -273,6 +275,7 @@ namespace CoreSystem.AdvSystem
                 ret.spotR.intensity = SpotlightR.lights.intensity;
                 ret.spotR.range = SpotlightR.lights.range;
                 ret.spotR.angle = SpotlightR.lights.spotAngle;
+                ret.spotR.color = new ColorSerializer(SpotlightR.lights.color);
             }
             if (DirectLight != null)
             {
