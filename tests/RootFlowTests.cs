@@ -68,6 +68,9 @@ namespace Game.Tests
                 Assert.DoesNotContain(logged, l => l.Item2 == LogType.Exception);
             }
             finally { Application.logMessageReceived -= Log; }
+            // 引数のない呼び出しも読める
+            Assert.Null(new FlowFlagEvents().Exec("Flag()"));
+            Assert.Null(new FlowFlagEvents().Exec("Flag"));
         }
     }
 }
