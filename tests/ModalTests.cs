@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using CoreSystem;
@@ -248,6 +249,35 @@ namespace Game.Tests
         }
 
         class Info : InfoHandlerBase { }
+
+        class CueView : ViewCueBase { public override void SetInitialize(object obj) { } public override void DrawUpdate() { } void Update() => UpdateCall(); }
+        class CueViewC : ViewBaseC { public override void SetInitialize(object obj) { } public override void DrawUpdate() { } public override void OnExecCue(string[] tag) { } }
+
+        [Fact]
+        public void AViewsEndCallbackChainsTheNextCuesAndItsWaitsReadTheirSecondsInAnyLocale()
+        {
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(AViewsEndCallbackChainsTheNextCuesAndItsWaitsReadTheirSecondsInAnyLocale)));
+            ViewCueBase a = null; ViewBaseC c = null;
+            Screen(s => { a = Add<CueView>(s, "A"); c = Add<CueViewC>(s, "C"); });
+            var done = new List<string>();
+            // a comma-decimal locale: "0.5" still waits half a second
+            var culture = CultureInfo.CurrentCulture;
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            (comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+            CultureInfo.CurrentCulture = comma;
+            try
+            {
+                a.AddCue("wait 0.5");
+                a.ExecCue(() => { done.Add("a"); a.AddCue("wait 0.5"); a.ExecCue(() => done.Add("a next")); });
+                c.AddCue("waitTime 0.5");
+                c.ExecCue(() => { done.Add("c"); c.AddCue("waitTime 0.5"); c.ExecCue(() => done.Add("c next")); });
+                Host.Step(40);
+                Assert.Equal(new[] { "a", "c" }, done);
+                Host.Step(40);
+                Assert.Equal(new[] { "a", "c", "a next", "c next" }, done);
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
+        }
 
         [Fact]
         public void ClearStackHandsTheReleasedDataToTheReleaseEvent()

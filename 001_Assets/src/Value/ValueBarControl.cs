@@ -24,7 +24,7 @@ namespace CoreSystem.Expander
 			}
 
 			if(m_ImageTarget != null) {
-				m_ImageTarget.fillAmount = (float)(n / m_max1);
+				m_ImageTarget.fillAmount = m_max1 != 0 ? (float)(n / m_max1) : 0;
 			}
 		}
 	}

@@ -24,7 +24,7 @@ namespace CoreSystem.Expander
 			if(m_TextTarget != null) {
 				var col = Color.white;
 				var str = "";
-				for(int i=0; i<m_ClassName.Count; i++) {
+				for(int i=0; i<m_ClassNum.Count; i++) {
 					if(n < m_ClassNum[i]) {
 						if(i < m_ClassName.Count) str = m_ClassName[i];
 						if(i < m_ClassColor.Count) col = m_ClassColor[i];

@@ -34,7 +34,7 @@ namespace CoreSystem.Expander
 			var list = new List<T>();
 			for( int i = 0; i < _block.Length; i++ ){
 				var ret = _block[i].GetComponent<T>();
-				if( ret != null ) { list.Add( ret ); }
+				if( (ret as Object) != null ) { list.Add( ret ); }
 			}
 			return list;
 		}

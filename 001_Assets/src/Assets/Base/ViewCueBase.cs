@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// ビュー基底
@@ -180,10 +181,10 @@ public abstract class ViewCueBase : ViewBase
 	{
 		CDebug.Sys("ViewBase." + this.gameObject.name + ".ExecCueUpdate.End= " + callback);
 		_isCueExec = false;
+		ResetCue();
 		if (callback != null) {
 			callback ();
 		}
-		ResetCue();
 		_isState = ViewStatus.StandBy;
 	}
 
@@ -224,7 +225,7 @@ public abstract class ViewCueBase : ViewBase
 			return true;
 		case "wait":
 			if (!string.IsNullOrEmpty (s [1])) {
-				_waitCounter = float.Parse (s [1]);
+				_waitCounter = float.Parse (s [1], CultureInfo.InvariantCulture);
 				_isWait = false;
 				_isState = ViewStatus.Wait;
 				CDebug.Sys ("ViewBase.wait= " + _callCounter + " time= " + _waitCounter);
@@ -232,7 +233,7 @@ public abstract class ViewCueBase : ViewBase
 			return true;
 		case "pause":
 			if (!string.IsNullOrEmpty (s [1])) {
-				_waitCounter = float.Parse (s [1]);
+				_waitCounter = float.Parse (s [1], CultureInfo.InvariantCulture);
 				_isWait = true;
 				_isState = ViewStatus.Wait;
 				CDebug.Sys ("ViewBase.pause= " + _callCounter + " time= " + _waitCounter);
@@ -252,7 +253,7 @@ public abstract class ViewCueBase : ViewBase
 				if(s[1] == "pause") {
 					_waitCounter = -1;
 				} else {
-					_waitCounter = float.Parse (s [1]);
+					_waitCounter = float.Parse (s [1], CultureInfo.InvariantCulture);
 				}
 			}
 			_isWait = true;
@@ -260,7 +261,7 @@ public abstract class ViewCueBase : ViewBase
 			CDebug.Sys ("ViewBase.waitTime= " + _callCounter + " time= " + _waitCounter);
 			return true;
 		case "waitTime":
-			float time = float.Parse (s [1]);
+			float time = string.IsNullOrEmpty (s [1]) ? 0 : float.Parse (s [1], CultureInfo.InvariantCulture);
 			_waitCounter = time;
 			_isState = ViewStatus.Wait;
 			CDebug.Sys ("ViewBase.waitTime= " + _callCounter + " time= " + _waitCounter);

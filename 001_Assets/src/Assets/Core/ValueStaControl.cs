@@ -25,6 +25,7 @@ namespace CoreSystem.Expander
 			if(v1 < 0)s1 = "-";
 			var s2 = "+";
 			if(v2 < 0)s2 = "-";
+			v1 = Mathf.Abs((int)v1);
 			v2 = Mathf.Abs((int)v2);
 
 			if(m_TextTarget != null)

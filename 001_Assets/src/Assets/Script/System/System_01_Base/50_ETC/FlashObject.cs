@@ -28,7 +28,7 @@ namespace CoreSystem
         Vector3 _scalstart;
 
         [SerializeField]
-        Vector3 _scalend = Vector2.one;
+        Vector3 _scalend = Vector3.one;
 
         [SerializeField]
         float _movetime = 0;

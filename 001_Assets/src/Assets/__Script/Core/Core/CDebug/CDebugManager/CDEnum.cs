@@ -12,8 +12,8 @@ public class CDEnum {
 	public static readonly CDebugLogset GAME = new CDebugLogset	("GAME"		,"#ffff00ff");
 
 	public static readonly CDebugLogset SCENE = new CDebugLogset("SCENE", "#808080");
-	public static readonly CDebugLogset MAP = new CDebugLogset("MAP", "#808080f");
-	public static readonly CDebugLogset CHAR = new CDebugLogset("CHAR", "#808080f");
+	public static readonly CDebugLogset MAP = new CDebugLogset("MAP", "#808080ff");
+	public static readonly CDebugLogset CHAR = new CDebugLogset("CHAR", "#808080ff");
 
 	public static readonly CDebugLogset DATASET = new CDebugLogset("DATASET", "#0080ffff");
 

@@ -21,7 +21,7 @@ public abstract class ControlBase : ComponentsBase,ICoreModalControl {
 
 	//リセット用
 
-	public List<ICallUpdareDraw> callUpdareDrawList; 
+	public List<ICallUpdareDraw> callUpdareDrawList = new List<ICallUpdareDraw>(); 
 
 	/* 継承用関数 */
 	public abstract IEnumerator OnOpen();

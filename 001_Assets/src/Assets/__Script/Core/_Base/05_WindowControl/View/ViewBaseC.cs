@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -158,10 +159,10 @@ public abstract class ViewBaseC : ComponentsBase {
 	protected void ExecCueStopEnd(){
 		Debug.Log("ViewBase." + gameObject.name+ ".ExecCueUpdate.End= "+ callback);
 		m_isCueExec = false;
+		ResetCue ();
 		if (callback != null) {
 			callback.Invoke ();
 		}
-		ResetCue ();
 		m_isState = ViewStatus.StandBy;
 	}
 
@@ -307,7 +308,7 @@ public abstract class ViewBaseC : ComponentsBase {
 			return true;
 		case "wait":
 			if (!string.IsNullOrEmpty (r [1])) {
-				m_waitCounter = float.Parse (r [1]);
+				m_waitCounter = float.Parse (r [1], CultureInfo.InvariantCulture);
 			}
 			m_isState = ViewStatus.Wait;
 			Debug.Log ("ViewBase.waitTime= " + (m_callCounter)+" time= "+m_waitCounter);
@@ -320,7 +321,7 @@ public abstract class ViewBaseC : ComponentsBase {
 					m_waitCounter = -1;
                     break;
 				default:
-					m_waitCounter = float.Parse (r [1]);
+					m_waitCounter = float.Parse (r [1], CultureInfo.InvariantCulture);
 					break;
 				}
 			}
@@ -329,7 +330,7 @@ public abstract class ViewBaseC : ComponentsBase {
 			Debug.Log ("ViewBase.waitTime= " + (m_callCounter)+" time= "+m_waitCounter);
 			return true;
 		case "waitTime":
-			m_waitCounter = float.Parse (r [1]);
+			m_waitCounter = string.IsNullOrEmpty (r [1]) ? 0 : float.Parse (r [1], CultureInfo.InvariantCulture);
 			m_isState = ViewStatus.Wait;
 			Debug.Log ("ViewBase.waitTime= " + (m_callCounter)+" time= "+m_waitCounter);
 			return true;

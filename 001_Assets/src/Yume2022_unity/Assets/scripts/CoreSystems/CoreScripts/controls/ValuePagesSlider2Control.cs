@@ -154,7 +154,7 @@ namespace CoreSystem.Expander
                 int per = 0;
                 if (row == 1)
                 {
-                    per = im - 1;
+                    per = im;
                 }
                 else
                 {

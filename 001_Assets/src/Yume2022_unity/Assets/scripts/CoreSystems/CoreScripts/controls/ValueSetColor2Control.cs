@@ -68,6 +68,11 @@ namespace CoreSystem.Expander
 
                 m_TextTarget.text = GetStringP(fix, v1, m1, v2, m2, m_mode);
             }
+
+            if(_OnDrawEvent!=null)
+            {
+                _OnDrawEvent.Invoke(this);
+            }
         }
     }
 }

@@ -11,7 +11,7 @@ namespace CoreSystem.Expander
     public class ValueSetControl : ValueControl
     {
         [SerializeField]
-        private ValueSetControlEvent  _OnDrawEvent;
+        protected ValueSetControlEvent  _OnDrawEvent;
         public override void drawValue()
         {
             double val1 = GetClamp(m_value1 - aniCount, m_min1, m_max1);
