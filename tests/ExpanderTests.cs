@@ -124,6 +124,24 @@ namespace Game.Tests
                 Host.Step();
                 Assert.Equal(press + 1, submits);
             }
+
+            // a button whose select is turned off takes the selection without its select event
+            var selects = 0;
+            buttons[2].OnSelectEvent.AddListener(e => selects++);
+            buttons[2].enableSelect = false;
+            EventSystem.current.SetSelectedGameObject(buttons[2].gameObject);
+            Assert.Equal(0, selects);
+
+            // the close button's data, once replaced, is looked up again: the next click carries the new one
+            var data = new List<ExpanderData>();
+            close.AddClick(e => data.Add(e.expanderData[0]));
+            var old = close.gameObject.AddComponent<ExpanderData>();
+            Send(close.gameObject, Pointer(), ExecuteEvents.pointerClickHandler);
+            Object.Destroy(old);
+            Host.Step();
+            var now = close.gameObject.AddComponent<ExpanderData>();
+            Send(close.gameObject, Pointer(), ExecuteEvents.pointerClickHandler);
+            Assert.Same(now, data[1]);
         }
 
         [Fact]
@@ -131,6 +149,7 @@ namespace Game.Tests
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(TheLogListPagesAtItsEdgeAndKeepsTheSelectionOnScreen)));
             SimpleListExpander list = null;
+            SimpleListBaseExpander bottomUp = null;
             Screen(s =>
             {
                 var row = new GameObject("LogPanel", typeof(RectTransform));
@@ -147,8 +166,11 @@ namespace Game.Tests
                 Host.SetField(list, "_Prefab", row);
                 Host.SetField(list, "_ListCounts", new Vector2(2, 2));
                 Host.SetField(list, "_slider", Boot.Child(log, "logObject/Slider").AddComponent<Slider>());
+                bottomUp = Add<SimpleListBaseExpander>(log, "logObject/BottomUp", ("_Prefab", row), ("_ListCounts", new Vector2(2, 2)), ("_ListHight", true));
             });
-            list.SetDatas(Enumerable.Range(0, 7).Select(i => (object)new LogControlData("", "line " + i, "", -1)).ToList(), true);
+            var lines = Enumerable.Range(0, 7).Select(i => (object)new LogControlData("", "line " + i, "", -1)).ToList();
+            list.SetDatas(lines, true);
+            bottomUp.SetDatas(lines, true);
             string Shown(int cell) => list.buff[cell].transform.Find("panel").gameObject.activeSelf ? list.buff[cell].transform.Find("panel/Text").GetComponent<TMPro.TextMeshProUGUI>().text : "";
             Assert.Equal(new[] { "line 0", "line 1", "line 2", "line 3" }, Enumerable.Range(0, 4).Select(Shown));
 
@@ -171,6 +193,19 @@ namespace Game.Tests
             Move(MoveDirection.Up);
             Assert.Equal(0, list.viewLine);
             Assert.Same(list.gameObject, Selected);
+
+            // drawn bottom-up (this list turned over, and a base list built so), the selected cell's line is the list's data,
+            // and an index scrolled to selects the cell showing it
+            Host.SetField(list, "_ListHight", true);
+            list.UpdateViewDatas();
+            EventSystem.current.SetSelectedGameObject(list.buff[0]);
+            Assert.Equal(("line 3", "line 3"), (Shown(0), ((LogControlData)list.ListData).text));
+            list.SetScrollIndex(5);
+            Assert.Equal((list.buff[2], "line 5"), (list.selectedEventExpander.SelectSelectable.gameObject, Shown(2)));
+            EventSystem.current.SetSelectedGameObject(bottomUp.buff[0]);
+            Assert.Equal("line 3", ((LogControlData)bottomUp.ListData).text);
+            bottomUp.SetScrollIndex(5);
+            Assert.Equal("5", bottomUp.GetBuffIndex(5).name);
         }
 
         /// <summary>The screen's side of a ListExpander: draws nothing, lays the cells' navigation two to a line.</summary>
@@ -211,6 +246,13 @@ namespace Game.Tests
             EventSystem.current.SetSelectedGameObject(list.buff[6]);
             Host.Step();
             Assert.Equal((0, "0,1,2,3,4,5,6,7"), (list.viewLine, Shown()));
+
+            // focusing a cell below the view scrolls the list down to it; one above scrolls it back up
+            var content = (RectTransform)list.transform.Find("View/List");
+            list.SetScreenFoucasRect((RectTransform)list.buff[7].transform);
+            Assert.Equal(100f, content.anchoredPosition.y);
+            list.SetScreenFoucasRect((RectTransform)list.buff[0].transform);
+            Assert.Equal(0f, content.anchoredPosition.y);
         }
 
         [Fact]
@@ -247,6 +289,13 @@ namespace Game.Tests
             PressVertical(1);
             Send(list.gameObject, Pointer(scroll: 1), ExecuteEvents.scrollHandler);
             Assert.Equal((1, 2, "2,3,4,5"), (list.viewLine, list.viewCount, Shown()));
+
+            // in reversed order the list opens at its end, where the first items show, last first
+            Host.SetField(list, "_VaRev", true);
+            list.SetDataCount(9);
+            Assert.Equal((3, "2,1,0,"), (list.viewLine, Shown()));
+            list.SetDataCount(5);
+            Assert.Equal((1, "2,1,0,"), (list.viewLine, Shown()));
         }
     }
 }

@@ -179,6 +179,9 @@ namespace Game.Tests
                 bin = Add<DropEventReciever>(s, "Bin", ("_OnClick", On(got, "click")), ("_OnDoubleClick", On(got, "double")));
                 var item = Boot.Button(Boot.Child(s, "Shelf/Item"));
                 Add<ButtonDrugExpander>(s, "Shelf/Item", ("m_ButtonTarget", item), ("m_dragTarget", item.gameObject), ("m_enableDrag", true), ("m_OnEndDrag", On(got, "item")));
+                // a grip with no canvas to keep in, and a button that drags a face of its own
+                Add<DrugExpander>(s, "Loose/Grip", ("_DrugTarget", Boot.Child(s, "Loose/Icon")), ("m_OnDrag", On(got, "loose")));
+                Add<ButtonDrugExpander>(s, "Shelf/Card", ("m_ButtonTarget", Boot.Button(Boot.Child(s, "Shelf/Card"))), ("m_dragTarget", Add<CanvasGroup>(s, "Shelf/Card/Face").gameObject), ("m_enableDrag", true));
             });
             var row = s.transform.Find("List/Row");
             var icon = (RectTransform)row.Find("Icon");
@@ -219,6 +222,19 @@ namespace Game.Tests
             Send(bin, Pointer(0, 0), ExecuteEvents.pointerClickHandler);
             Send(bin, Pointer(0, 0, clicks: 2), ExecuteEvents.pointerClickHandler);
             Assert.Equal(new[] { "item Item>Slot", "click Bin>", "double Bin>" }, got);
+
+            // the loose grip moves its icon and reports the drag; the card's face takes raycasts again when let go
+            got.Clear();
+            var loose = s.transform.Find("Loose/Grip");
+            Send(loose, Pointer(640, 360), ExecuteEvents.beginDragHandler);
+            Send(loose, Pointer(700, 400), ExecuteEvents.dragHandler);
+            Assert.Equal(new Vector3(700, 400), loose.parent.Find("Icon").position);
+            Assert.Equal(new[] { "loose Grip>" }, got);
+            var card = s.transform.Find("Shelf/Card");
+            Send(card, Pointer(640, 360), ExecuteEvents.beginDragHandler);
+            Assert.False(card.Find("Face").GetComponent<CanvasGroup>().blocksRaycasts);
+            Send(card, Pointer(640, 360), ExecuteEvents.endDragHandler);
+            Assert.True(card.Find("Face").GetComponent<CanvasGroup>().blocksRaycasts);
         }
     }
 }

@@ -16,6 +16,7 @@ namespace CoreSystem.Expander
 
         public override void OnSelect(BaseEventData eventData)
         {
+			base.OnSelect(eventData);
 			m_OnSelect.Invoke();
         }
     }

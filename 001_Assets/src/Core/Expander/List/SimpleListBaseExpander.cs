@@ -181,7 +181,7 @@ namespace CoreSystem.Expander
 
         public void OnSelect(SimpleListBaseExpanderReciever e)
         {
-            _ListIndex = e.Index;
+            _ListIndex = _ListHight ? _buff.Count - 1 - e.Index : e.Index;
             SetViewDatas();
         }
 
@@ -423,7 +423,7 @@ namespace CoreSystem.Expander
             line = line < MaxLine ? line : MaxLine;
 
             int num = n - (line * (int)_ListCounts.x);
-            return _buff[num];
+            return _buff[_ListHight ? _buff.Count - 1 - num : num];
 
         }
 

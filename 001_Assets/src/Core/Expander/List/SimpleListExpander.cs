@@ -224,7 +224,7 @@ namespace CoreSystem.Expander
 
         public void OnSelect(SimpleListExpanderReciever e)
         {
-            _ListIndex = e.Index;
+            _ListIndex = _ListHight ? _buff.Count - 1 - e.Index : e.Index;
             SetViewDatas();
         }
 
@@ -505,7 +505,7 @@ namespace CoreSystem.Expander
             line = line < MaxLine ? line : MaxLine;
 
             int num = n - (line * (int)_ListCounts.x);
-            return _buff[num];
+            return _buff[_ListHight ? _buff.Count - 1 - num : num];
 
         }
 

@@ -258,13 +258,13 @@ namespace CoreSystem.Expander
 
 					if (_VaRev)
 					{
-						if (MaxLine < _buff.Count)
+						if (MaxCount < _buff.Count)
 						{
 							ind = (_buff.Count-1)-i;
 						}
 						else
 						{
-							ind = (MaxLine-1)-(viewCount+i);
+							ind = (MaxCount-1)-(viewCount+i);
 						}
 					}
 
@@ -426,8 +426,8 @@ namespace CoreSystem.Expander
 				Vector3 topos = _targetList.anchoredPosition;
 				topos.x = (v[1].x > t[1].x)?(topos.x - (v[1].x - t[1].x)):topos.x;
 				topos.x = (v[0].x < t[0].x)?(topos.x + (t[0].x - v[0].x)):topos.x;
-				topos.y = (v[1].y > t[1].y)?(topos.y - (v[1].y - t[1].y)):topos.y;
-				topos.y = (v[0].y < t[0].y)?(topos.y + (t[0].y - v[0].y)):topos.y;
+				topos.y = (v[1].y > t[1].y)?(topos.y + (v[1].y - t[1].y)):topos.y;
+				topos.y = (v[0].y < t[0].y)?(topos.y - (t[0].y - v[0].y)):topos.y;
 
 				_targetList.anchoredPosition = topos;
 			}

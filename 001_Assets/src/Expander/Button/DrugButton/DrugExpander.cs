@@ -253,16 +253,19 @@ namespace CoreSystem.Expander
             }
             _DrugTarget.transform.position = pos;
 
-            var targetPos = _DrugTarget.transform.position;
-            Vector3[] fourCornersArray = new Vector3[4];
-            _DrugTarget.GetComponent<RectTransform>().GetWorldCorners(fourCornersArray);
-            Vector3[] fourCornersArray2 = new Vector3[4];
-            _DrugingTarget.GetComponent<RectTransform>().GetWorldCorners(fourCornersArray2);
-            targetPos.x += (fourCornersArray[0].x < fourCornersArray2[0].x) ? fourCornersArray2[0].x - fourCornersArray[0].x : 0; // 左
-            targetPos.x -= (fourCornersArray[2].x > fourCornersArray2[2].x) ? fourCornersArray[2].x - fourCornersArray2[2].x : 0; // 右
-            targetPos.y += (fourCornersArray[0].y < fourCornersArray2[0].y) ? fourCornersArray2[0].y - fourCornersArray[0].y : 0; // 下
-            targetPos.y -= (fourCornersArray[2].y > fourCornersArray2[2].y) ? fourCornersArray[2].y - fourCornersArray2[2].y : 0; // 上
-            _DrugTarget.transform.position = targetPos;
+            if (_DrugingTarget != null)
+            {
+                var targetPos = _DrugTarget.transform.position;
+                Vector3[] fourCornersArray = new Vector3[4];
+                _DrugTarget.GetComponent<RectTransform>().GetWorldCorners(fourCornersArray);
+                Vector3[] fourCornersArray2 = new Vector3[4];
+                _DrugingTarget.GetComponent<RectTransform>().GetWorldCorners(fourCornersArray2);
+                targetPos.x += (fourCornersArray[0].x < fourCornersArray2[0].x) ? fourCornersArray2[0].x - fourCornersArray[0].x : 0; // 左
+                targetPos.x -= (fourCornersArray[2].x > fourCornersArray2[2].x) ? fourCornersArray[2].x - fourCornersArray2[2].x : 0; // 右
+                targetPos.y += (fourCornersArray[0].y < fourCornersArray2[0].y) ? fourCornersArray2[0].y - fourCornersArray[0].y : 0; // 下
+                targetPos.y -= (fourCornersArray[2].y > fourCornersArray2[2].y) ? fourCornersArray[2].y - fourCornersArray2[2].y : 0; // 上
+                _DrugTarget.transform.position = targetPos;
+            }
 
             m_OnDrag.Invoke(new ButtonEventData(
                 this.gameObject,

@@ -218,7 +218,7 @@ namespace CoreSystem.Expander
                 ExpanderEventBase.selectTarget = null;
             }
 
-            GetComponent<CanvasGroup>().blocksRaycasts = true;
+            m_dragTarget.GetComponent<CanvasGroup>().blocksRaycasts = true;
             if (EventSystem.current != null)
             {
                 EventSystem.current.SetSelectedGameObject(null);

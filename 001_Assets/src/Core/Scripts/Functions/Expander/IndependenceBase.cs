@@ -136,7 +136,7 @@ namespace CoreSystem.Expander
         public ExpanderData expanderData
         {
             get {
-                return _expanderData = _expanderData ?? GetComponent<ExpanderData>();
+                return _expanderData = _expanderData != null ? _expanderData : GetComponent<ExpanderData>();
             }
         }
 
@@ -379,7 +379,7 @@ namespace CoreSystem.Expander
                 }
             }
 
-            if (!enabledEvent) { return; }
+            if (!enabledEvent || !m_enableSelect) { return; }
 
             if (SelectSound != null && SoundManager.SoundManager5.Instance != null)
             {

@@ -39,8 +39,8 @@ namespace CoreSystem.Expander
         {
             if (_select.Length > 1)
             {
-                var InNavCount = _loop ? _select[_select.Length - 1] : null;
-                var OutNavCount = _loop ? _select[0] : null;
+                var InNavCount = _loop ? System.Array.FindLast(_select, s => s.gameObject.activeSelf) : null;
+                var OutNavCount = _loop ? System.Array.Find(_select, s => s.gameObject.activeSelf) : null;
                 List<Selectable> selects = new List<Selectable>();
                 foreach (var s in _select)
                 {

@@ -78,7 +78,7 @@ namespace CoreSystem.Expander
         {
             get
             {
-                return _expanderData ?? (_expanderData = GetComponent<ExpanderData>());
+                return _expanderData != null ? _expanderData : (_expanderData = GetComponent<ExpanderData>());
             }
         }
         [SerializeField]
@@ -413,7 +413,7 @@ namespace CoreSystem.Expander
                 }
             }
 
-            if (enabledEvent == true)
+            if (enabledEvent == true && m_enableSelect == true)
             {
                 if (SelectSound != null && CoreSystem.SoundManager.SoundManager5.Instance != null) {
                     CoreSystem.SoundManager.SoundManager5.Instance.PlaySystem(SelectSound);
