@@ -32,7 +32,7 @@ namespace Game.Tests
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(AssetLoad.StandaloneDataPath(), f)));
                 File.WriteAllBytes(Path.Combine(AssetLoad.StandaloneDataPath(), f), new byte[0]);
             }
-            foreach (var bgm in new[] { "bgm01", "bgm02" }) Wav(Path.Combine(AssetLoad.StandaloneDataPath(), "musicaudio", bgm, bgm + ".wav"), 4f);
+            foreach (var bgm in new[] { "bgm01", "bgm02", "bgm03" }) Wav(Path.Combine(AssetLoad.StandaloneDataPath(), "musicaudio", bgm, bgm + ".wav"), 4f);
             var ui = ScriptableObject.CreateInstance<SoundResources>();
             ui.Tick = AudioClip.Create("tick", 0.2f);
             Resources.Register("SoundResources", ui);
@@ -86,7 +86,12 @@ namespace Game.Tests
             handler.BgmTrack(true);
             handler.BgmPlay();
             Host.Step();
-            Assert.Equal(("bgm02", true, "夜"), (bgm.clip.name, bgm.isPlaying, Text("Bgm/panel/BgmMode/Pages/PlayTrackText")));
+            Assert.Equal(("bgm02", true, "夜", "夜"), (bgm.clip.name, bgm.isPlaying, Text("Bgm/panel/BgmMode/TrackText"), Text("Bgm/panel/BgmMode/Pages/PlayTrackText")));
+            // the next track is not heard yet: it is not shown and does not play
+            handler.BgmTrack(true);
+            handler.BgmPlay();
+            Host.Step(30);
+            Assert.Equal(("bgm02", ""), (bgm.clip.name, Text("Bgm/panel/BgmMode/TrackText")));
 
             // a seen scene starts its node again in recollection mode
             Click(Find("Buttons/panel/button1"));
@@ -115,9 +120,37 @@ namespace Game.Tests
             Open(nameof(TheShippedGalleryOpensWithNoEntries), null);
             Assert.False(Find("Cg/panel/Select/item0").GetComponent<ButtonExpander>().interactable);
             Assert.Equal(0, Find("Cg/panel/Par").GetComponent<ValueControl>().value1);
+            var control = GameObject.Find("BgmControl").GetComponent<ExtraBgmControl>();
+            control.OnShow();
+            Assert.Equal(-1, control.tracks);
         }
 
-        /// <summary>What the extra scene holds: the CoreSystem object, the extra screen with its tabs, and the image viewer.</summary>
+        [Fact]
+        public void TheMusicControlShowsTheTrackSteppedToAndAfterAPausePlaysTheOneChosen()
+        {
+            Open(nameof(TheMusicControlShowsTheTrackSteppedToAndAfterAPausePlaysTheOneChosen), "gallery");
+            foreach (var f in new[] { "bgm01", "bgm02" })
+            {
+                Wav(Path.Combine(AssetLoad.StandaloneDataPath(), "bgm", f, f + ".wav"), 4f);
+                SoundManager5.Instance.StartCoroutine(AssetLoad.AssetBundleMount("bgm/" + f));
+            }
+            var control = GameObject.Find("BgmControl").GetComponent<ExtraBgmControl>();
+            string text(string t) => control.transform.Find("Panel/BgmMode/" + t).GetComponent<TMPro.TextMeshProUGUI>().text;
+            control.OnShow();
+            control.BgmPlay();
+            Host.Step(30);
+            control.BgmPause();
+            control.BgmTrack(true);
+            Assert.Equal("夜", text("TrackText"));
+            control.BgmPlay();
+            Host.Step(30);
+            Assert.Equal(("bgm02", true, "夜"), (SoundManager5.Instance.bgm.Source.clip.name, SoundManager5.Instance.bgm.Source.isPlaying, text("PlayTrackText")));
+            // the next track is not heard yet: it is not shown and cannot be played
+            control.BgmTrack(true);
+            Assert.Equal((-1, ""), (control.tracks, text("TrackText")));
+        }
+
+        /// <summary>What the extra scene holds: the CoreSystem object, the extra screen with its tabs, the music control, and the image viewer.</summary>
         static void ExtraScene(bool fullopen)
         {
             Boot.CoreSystemObject(false);
@@ -139,6 +172,15 @@ namespace Game.Tests
             foreach (var b in new[] { "PlayButton", "StopButton" }) Boot.Button(Boot.Child(bgm.gameObject, "panel/BgmMode/Pages/" + b));
             Host.SetField(tabs, "_extraBgm", bgm);
             Host.SetField(extra, "_ExtraButton", tabs);
+
+            var control = new GameObject("BgmControl", typeof(RectTransform));
+            control.AddComponent<ExtraBgmControl>();
+            Boot.Child(control, "panel");
+            foreach (var t in new[] { "TrackText", "PlayTrackText" }) Boot.Child(control, "Panel/BgmMode/" + t).AddComponent<TMPro.TextMeshProUGUI>();
+            Boot.Child(control, "Panel/BgmMode/TrackSlider").AddComponent<Slider>();
+            Boot.Child(control, "Panel/BgmMode/Images/Image").AddComponent<Image>();
+            for (int i = 0; i < 68; i++) Boot.Button(Boot.Child(control, "Panel/BgmMode/Track/Button_" + i), i, label: true);
+            foreach (var b in new[] { "PlayButton", "StopButton" }) Boot.Button(Boot.Child(control, "Panel/BgmMode/Pages/" + b));
 
             var view = new GameObject("ViewCanvas", typeof(RectTransform));
             view.AddComponent<GraphicRaycaster>();

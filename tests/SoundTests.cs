@@ -4,6 +4,7 @@ using CoreSystem;
 using CoreSystem.SoundManager;
 using Example;
 using UnityEngine;
+using UnityEngine.Video;
 using Xunit;
 using static Game.Tests.TestScreens;
 
@@ -94,11 +95,30 @@ namespace Game.Tests
             Assert.Equal(("v0001", true, "v01"), (sm.voice.Source.clip.name, sm.voice.Source.isPlaying, sm.voice.Source.outputAudioMixerGroup.name));
             sm.audioMixer.GetFloat("v01Volume", out db);
             Assert.Equal(sm.par2db(0.25f), db);
+            // a named stop stops the sound played with that name
+            sm.StopSound("sfx0");
+            sm.StopSystem("sys");
+            Assert.Equal((false, true, false), (sm.audiox[0].Source.isPlaying, sm.audiox[1].Source.isPlaying, sm.audios[0].Source.isPlaying));
             // the same voice asked again with the check plays on
             Host.Step(30);
             sm.PlayVoice(sm.voice.Source.clip, "voiceaudio02/v0001", true, 2);
             Host.Step();
             Assert.InRange(sm.voice.Source.time, 0.5f, 0.6f);
+        }
+
+        [Fact]
+        public void AVideoClipPlaysAfterOneFromAUrlAndItsLastFrameIsSeen()
+        {
+            var sm = Start(nameof(AVideoClipPlaysAfterOneFromAUrlAndItsLastFrameIsSeen));
+            new GameObject("Main Camera").AddComponent<Camera>();
+            sm.PlayVideo("movie/op.mp4");
+            Host.Step(2);
+            sm.PlayVideo(VideoClip.Create("op", 1.0));
+            Host.Step(30);
+            Assert.True(sm.videoPlayer.isPlaying);
+            int ended = 0;
+            for (int i = 0; i < 40; i++) { Host.Step(); sm.UpdateVideo(() => ended++); }
+            Assert.NotEqual(0, ended);
         }
 
         [Fact]

@@ -8,7 +8,7 @@ using CoreSystem.SoundManager;
 
 namespace ExtraScene
 {
-	public class AdvExtraSwitchHandler : MonoBehaviour
+	public class ExtraAdvSwitchHandler : MonoBehaviour
 	{
 		public static int[] cset = new int[5];
 

@@ -178,7 +178,7 @@ namespace ExtraScene
 		
 		public void BgmPlay()
 		{
-			if(tracks == -1)return;
+			if(tracks == -1 || !(SystemDataSet.Save.advDataControl.CheckBgmLog(_datas[tracks].ident) || GameDatas.debugSwitch[0]))return;
 			if(playing != null)
 			{
 				StopCoroutine(playing);
@@ -211,6 +211,10 @@ namespace ExtraScene
 			_TrackSlider.value = 0;
 			tracks = -1;
 
+			if(playing != null)
+			{
+				StopCoroutine(playing);
+			}
 			playing = null;
 			_PlayTrackText.text = "";
 			
@@ -241,6 +245,7 @@ namespace ExtraScene
 			{
 				tracks = 0;
 			}
+			SelectTrack(tracks);
 		}
 		
 		

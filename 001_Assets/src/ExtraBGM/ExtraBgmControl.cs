@@ -134,7 +134,7 @@ public class ExtraBgmControl : CoreMonoBehaviour
     }
     public void SelectTrack(int n)
     {
-        if ((SystemDataSet.Save.advDataControl.CheckBgmLog(_datas[n].ident) || GameDatas.debugSwitch[0]))
+        if (n < _datas.Count && (SystemDataSet.Save.advDataControl.CheckBgmLog(_datas[n].ident) || GameDatas.debugSwitch[0]))
         {
             tracks = n;
             _TrackText.text = _datas[tracks].name;
@@ -152,7 +152,7 @@ public class ExtraBgmControl : CoreMonoBehaviour
     public void BgmPlay()
     {
         if (tracks == -1) { return; }
-        if (played == 2)
+        if (played == 2 && playTracks == tracks)
         {
             SoundManager5.Instance.PlayPauseBgm(_TrackSlider.value);
             played = 1;
@@ -224,6 +224,7 @@ public class ExtraBgmControl : CoreMonoBehaviour
         {
             tracks = 0;
         }
+        SelectTrack(tracks);
     }
     IEnumerator StartProcess()
     {

@@ -25,7 +25,7 @@ public class ExtraSceneDatas
             if(!string.IsNullOrEmpty(dat[1])){
                  
                 ExtraDataSet dataset = new ExtraDataSet();
-                dataset.index = _idx;
+                dataset.index = _idx++;
                 dataset.type = int.Parse(dat[0]);
                 dataset.ident = dat[1];
                 dataset.name_jp = dat[2];

@@ -80,6 +80,7 @@ public class OptionSystemControl : CoreMonoBehaviour, IOptionHandler
         _Confirmation.SetSelect(1, _defaultOption.quickSaveDialog);
         _Confirmation.SetSelect(2, _defaultOption.skipDialog);
         _Confirmation.SetSelect(3, _defaultOption.optionDialog);
+        _Confirmation.SetSelect(4, _defaultOption.battleStartDialog);
     }
 
     public void SetWindowSize(bool fs)

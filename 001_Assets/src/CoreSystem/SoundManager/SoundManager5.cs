@@ -749,6 +749,7 @@ public AudioSource bgmAudio;
 
 				videoPlayer.targetCamera = cs.GetComponent<Camera>();
 
+				videoPlayer.source = VideoSource.VideoClip;
 				videoPlayer.clip = movie;
 
 				videoPlayer.EnableAudioTrack(0,true);
@@ -782,6 +783,7 @@ public AudioSource bgmAudio;
 				videoPlayer.isLooping = true;
 				videoPlayer.loopPointReached += ev;
 
+				videoPlayer.source = VideoSource.VideoClip;
 				videoPlayer.clip = movie;
 
 				videoPlayer.EnableAudioTrack(0,true);
@@ -866,7 +868,7 @@ public AudioSource bgmAudio;
 		public void UpdateVideo(Action ac){
 
 			if(videoPlayer.isPlaying){
-			if(videoPlayer.frame == (long)videoPlayer.frameCount ){
+			if(videoPlayer.frame == (long)videoPlayer.frameCount - 1 ){
 
 				ac();
 
@@ -1165,6 +1167,7 @@ public AudioSource bgmAudio;
 			p = audiox[0];
 		}
 
+			p.name = n;
 
 			p.Play(fn,dl,false,false);		// 再生
 
@@ -1189,6 +1192,7 @@ public AudioSource bgmAudio;
 			p = audiox[0];
 		}
 
+			p.name = n;
 
 			p.Play(ac,dl,false,false);		// 再生
 
@@ -1249,6 +1253,7 @@ public AudioSource bgmAudio;
 			p = audios[0];
 		}
 
+			p.name = n;
 
 			p.Play(fn,dl,false,false);		// 再生
 
@@ -1269,6 +1274,7 @@ public AudioSource bgmAudio;
 
 		}
 
+			p.name = n;
 
 			p.Play(cp,dl,false,false);		// 再生
 

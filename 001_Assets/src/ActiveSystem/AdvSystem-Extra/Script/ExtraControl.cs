@@ -32,7 +32,7 @@ namespace ExtraScene
         {
             Extramode = ExtraMode.CG;
             Page = 0;
-            AdvExtraSwitchHandler.ButtonReset();
+            ExtraAdvSwitchHandler.ButtonReset();
         }
 
         private void Awake()

@@ -95,7 +95,7 @@ namespace ExtraScene
                 _title.text = "";
             }
             
-            this._par.value1 = (int)((this.nowCount/ this.maxCount) *100d);
+            this._par.value1 = this.maxCount > 0 ? (int)((this.nowCount/ this.maxCount) *100d) : 0;
             this.UpdatePages();
         }
 
