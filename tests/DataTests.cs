@@ -37,6 +37,7 @@ namespace Game.Tests
             Assert.Equal("No", TextResource.Get("system_system", "no_label"));
             TextResource.SetMode("jp");
             Assert.Equal("こんにちは", TextResource.Get("test_text", "greet"));
+            Assert.Equal("おわる", TextResource.Get("menu_words", "quit"));
         }
 
         [Fact]
@@ -45,7 +46,7 @@ namespace Game.Tests
             Setup(nameof(CsvReadersSplitQuotedLinesAndSkipComments));
             var rows = new List<string[]>();
             BinaryLoad.LoadCsv2("csv_data", rows.Add);
-            Assert.Equal(new[] { new[] { "name", "Smith, John", "say \"hi\"" }, new[] { "line", "one;two" } }, rows);
+            Assert.Equal(new[] { new[] { "name", "Smith, John", "say \"hi\"" }, new[] { "" }, new[] { "line", "one;two" } }, rows);
             rows.Clear();
             BinaryLoad.LoadCsv("csv_data", rows.Add);
             Assert.Equal(new[] { "name", "\"Smith", " John\"", "\"say \"\"hi\"\"\"" }, rows[0]);
@@ -61,6 +62,13 @@ namespace Game.Tests
             Assert.Equal(new[] { "a", "b", "c", null }, p.value[..4]);
             var s = new ParseSsv("tk  x y");
             Assert.Equal(("tk", "", "x", "y", null), (s.token, s.value[0], s.value[1], s.value[2], s.value[3]));
+        }
+
+        [Fact]
+        public void SerializedVectorsMeasureTheDistanceAcrossTheOrigin()
+        {
+            Assert.Equal(10f, Vector2Serialize.Magnitude(new Vector2(-3, -4), new Vector2(3, 4)), 3);
+            Assert.Equal(5f, Vector3Serialize.Magnitude(new Vector3(2, -1, 3), new Vector3(-1, 3, 3)), 3);
         }
 
         [Fact]

@@ -181,6 +181,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEndlessCutinWaitEndsWhenSkipped()
+        {
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(AnEndlessCutinWaitEndsWhenSkipped)));
+            int skipped = 0;
+            var wait = new WaitForSecondsSkip(-1, null, () => skipped++);
+            Assert.True(wait.keepWaiting);
+            wait.OnSkip();
+            Assert.Equal((false, 1), (wait.keepWaiting, skipped));
+        }
+
+        [Fact]
         public void InformationLogLinesSlideInAndTimeOutInTurnAndClearLogStopsTheRunningTimeOut()
         {
             Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(InformationLogLinesSlideInAndTimeOutInTurnAndClearLogStopsTheRunningTimeOut)));

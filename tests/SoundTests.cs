@@ -102,6 +102,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InHttpStorageModeABundleFoundNowhereHereIsFetchedFromTheServer()
+        {
+            Start(nameof(InHttpStorageModeABundleFoundNowhereHereIsFetchedFromTheServer));
+            var server = Path.Combine(Application.persistentDataPath, "server");
+            Wav(Path.Combine(server, "bgm", "snd03", "snd03.wav"), 1f);
+            AssetLoad.SetStorageMode(true, new System.Uri(server).AbsoluteUri);
+            SoundManager5.Instance.StartCoroutine(AssetLoad.AssetBundleMount("bgm/snd03"));
+            Host.Step(2);
+            Assert.Equal("snd03", AssetLoad.LoadToUnMount<AudioClip>("bgm/snd03")?.name);
+        }
+
+        [Fact]
         public void AnEmptyFileNamePlaysNothing()
         {
             var sm = Start(nameof(AnEmptyFileNamePlaysNothing));

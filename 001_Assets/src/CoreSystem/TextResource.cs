@@ -61,7 +61,7 @@ namespace CoreSystem {
                         else {
                             TxetData data = new TxetData();
                             for (int i = 0; i < head.Count; i++) {
-                                data.Add(head[i], cols[i + 1]);
+                                data.Add(head[i], i + 1 < cols.Length ? cols[i + 1] : "");
                             }
                             table.Add(cols[0], data);
                         }
@@ -97,7 +97,7 @@ namespace CoreSystem {
                             TxetData data = new TxetData();
                             for (int i = 0; i < head.Count; i++) {
                                 if (!string.IsNullOrEmpty(head[i]) && head[i].IndexOf("@") == -1) {
-                                    data.Add(head[i], cols[i + 1]);
+                                    data.Add(head[i], i + 1 < cols.Length ? cols[i + 1] : "");
                                 }
                             }
                             table.Add(cols[0], data);

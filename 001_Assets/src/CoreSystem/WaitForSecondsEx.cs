@@ -44,7 +44,7 @@ public class WaitForSecondsSkip : CustomYieldInstruction
     }
     public void OnSkip()
     {
-        if (_wait > 0 )
+        if (_wait != 0 )
         {
             _call?.Invoke();
             _wait = 0;

@@ -99,9 +99,6 @@ namespace CoreSystem
 
         public static float Magnitude(Vector2 from, Vector2 dest)
         {
-            dest = GetAbs(dest);
-            from = GetAbs(from);
-
             float x = dest.x - from.x;
             float y = dest.y - from.y;
             return Mathf.Sqrt(x * x + y * y);
@@ -209,9 +206,6 @@ namespace CoreSystem
 
         public static float Magnitude(Vector3 from, Vector3 dest)
         {
-            dest = GetAbs(dest);
-            from = GetAbs(from);
-
             float x = dest.x - from.x;
             float y = dest.y - from.y;
             float z = dest.z - from.z;

@@ -32,6 +32,10 @@ namespace CoreSystem
                         continue;
                     }
                     string[] csv = line.Split(','); 
+                    if (csv.Length < 2)
+                    {
+                        continue;
+                    }
                     wk.Add(csv[0], csv[1]);
                 }
                 _names.Add(tk,wk);

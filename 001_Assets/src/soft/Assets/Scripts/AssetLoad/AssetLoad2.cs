@@ -446,10 +446,10 @@ namespace CoreSystem
                     //キャッシュを調べる。
                     yield return AssetLoadeStreamingAssets_local(tpath, callback);
                 }
-                else if (callback.error != 0 && LoadHTTP)
+                if (callback.error != 0 && LoadHTTP)
                 {
                     string pat = assetURL + "/" + callback.bundle;
-                    yield return AssetLoadeStreamingAssets_local(pat, callback);
+                    yield return AssetLoadeStreamingAssets_http(pat, callback);
                 }
             }
             else
@@ -555,8 +555,9 @@ namespace CoreSystem
                      CDebug.SysError("LoadAsset.error = {0}@{1}:{2}", rv.bundle,  rv.file, rv.sub);
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                CDebug.SysError("LoadAsset.error = {0}@{1}:{2} {3}", rv.bundle, rv.file, rv.sub, e.Message);
             }
             return rr;
         }
