@@ -214,9 +214,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnEndlessCutinWaitEndsWhenSkipped()
+        public void AnEndlessWaitEndsWhenSkipped()
         {
-            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(AnEndlessCutinWaitEndsWhenSkipped)));
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(AnEndlessWaitEndsWhenSkipped)));
             int skipped = 0;
             var wait = new WaitForSecondsSkip(-1, null, () => skipped++);
             Assert.True(wait.keepWaiting);

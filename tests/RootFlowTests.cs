@@ -68,7 +68,7 @@ namespace Game.Tests
                 Assert.DoesNotContain(logged, l => l.Item2 == LogType.Exception);
             }
             finally { Application.logMessageReceived -= Log; }
-            // 引数のない呼び出しも読める
+            // a call with empty parentheses, or none, takes no arguments
             Assert.Null(new FlowFlagEvents().Exec("Flag()"));
             Assert.Null(new FlowFlagEvents().Exec("Flag"));
         }

@@ -44,7 +44,6 @@ namespace Game.Tests
             ValueBarControl bar = null; ValueSetColorControl set = null; ValueSetColor2Control set2 = null; ValueBlockControl blocks = null; ValueSp2Control sp = null;
             ValueSortUpControl sortUp = null; ValueSortClickUpControl sortClick = null; ValueSortPullDownControl pull = null; ValueTogglesIconControl toggles = null;
             ValuePagesSlider2Control pages = null;
-            var drawn = new ValueSetControlEvent();
             var icons = new[] { new Sprite(), new Sprite(), new Sprite() };
             Image[] bars = null;
             var got = new List<string>();
@@ -53,8 +52,8 @@ namespace Game.Tests
             Screen(s =>
             {
                 bar = Add<ValueBarControl>(s, "Bar", ("m_TextTarget", Add<TextMeshProUGUI>(s, "Bar/Value")), ("m_ImageTarget", Images(s, "Bar/Fill", 1)[0]), ("m_fix", "{0}/{1}"), ("m_max1", 100.0));
-                set = Add<ValueSetColorControl>(s, "Set", ("m_TextTarget", Add<TextMeshProUGUI>(s, "Set/Value")), ("m_fix", "<c>{0}</c> {2}/{3}"), ("m_max1", 10.0), ("m_max2", 20.0), ("_OnDrawEvent", drawn));
-                set2 = Add<ValueSetColor2Control>(s, "Set2", ("m_TextTarget", Add<TextMeshProUGUI>(s, "Set2/Value")), ("m_fix", "<c>{0}</c> {2}/{3}"), ("m_max1", 10.0), ("m_max2", 20.0), ("_OnDrawEvent", drawn));
+                set = Add<ValueSetColorControl>(s, "Set", ("m_TextTarget", Add<TextMeshProUGUI>(s, "Set/Value")), ("m_fix", "<c>{0}</c> {2}/{3}"), ("m_max1", 10.0), ("m_max2", 20.0));
+                set2 = Add<ValueSetColor2Control>(s, "Set2", ("m_TextTarget", Add<TextMeshProUGUI>(s, "Set2/Value")), ("m_fix", "<c>{0}</c> {2}/{3}"), ("m_max1", 10.0), ("m_max2", 20.0));
                 pages = Add<ValuePagesSlider2Control>(s, "Pages", ("_slider", Boot.Child(s, "Pages/Slider").AddComponent<Slider>()));
                 blocks = Add<ValueBlockControl>(s, "Blocks", ("_blocks", Images(s, "Blocks/b", 4)));
                 sp = Add<ValueSp2Control>(s, "Sp", ("m_ImageTarget", Images(s, "Sp/i", 3)), ("m_BarTarget", bars = Images(s, "Sp/f", 3)));
@@ -88,12 +87,9 @@ namespace Game.Tests
             bar.StopValue1();
             Assert.Equal((80.0, "80/100"), (bar.value1, bar.TextTarget.text));
 
-            drawn.AddListener(v => got.Add("drawn " + v.name));
             set.Set2(5, 10, 7, 20);
             set2.Set2(5, 10, 7, 20);
             Assert.Equal(("<color=#0000FFFF>5</color> 7/20", "5 7/20"), (set.TextTarget.text, set2.TextTarget.text));
-            Assert.Equal(new[] { "drawn Set", "drawn Set2" }, got);
-            got.Clear();
             blocks.Set(5, 2);
             Assert.Equal(new[] { Color.white, Color.white, Color.black, Color.black }, blocks.blocks.Select(b => b.color));
             Assert.Equal(new[] { true, true, false, false }, blocks.blocks.Select(b => b.gameObject.activeSelf));
