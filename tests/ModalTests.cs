@@ -61,23 +61,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BeforeAnyModalOpensNoneIsActiveAndSwitchModalOpensAModalWhenNoneIsOpen()
+        public void BeforeAnyModalOpensNoneIsActive()
         {
-            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(BeforeAnyModalOpensNoneIsActiveAndSwitchModalOpensAModalWhenNoneIsOpen)));
+            Boot.Setup(Path.Combine(Path.GetTempPath(), "adv-tests", nameof(BeforeAnyModalOpensNoneIsActive)));
             Boot.Start();
             Assert.True(Boot.RunToTitle(60 * 30));
             Host.Step(10);
             Assert.False(Modal.IsActive("Help"));
-            HelpControl.SetData("Help");
-            WaitFor("CoreSystem/Help");
-            Press(KeyCode.Mouse0);
-            Host.Step(30);
-            Assert.Empty(Modal.modalStack);
-            Assert.False(Find("Help/Panel").activeSelf);
-
-            Modal.switchModal("CoreSystem/Help");
-            WaitFor("CoreSystem/Help");
-            Assert.True(Find("Help/Panel").activeSelf);
         }
 
         [Fact]

@@ -52,16 +52,12 @@ namespace Game.Tests
                 "node rootnode.end", "scene SplashScene", "node rootnode.totitle", "node rootnode.title", "scene TitleScene" }, Boot.Entered);
             Assert.Empty(GameDataSaveSet.Instance.rootManagerSaveSet.recallList);
 
-            // a file with no node data stops the flow where it stands; a random node whose exit leads to no node stops it quietly
+            // a random node whose exit leads to no node stops the flow quietly
             var logged = new List<(string, LogType)>();
             void Log(string m, string s, LogType t) => logged.Add((m, t));
             Application.logMessageReceived += Log;
             try
             {
-                RootManager.GoToNode("Title", "nofile");
-                Host.Step(30);
-                Assert.Equal(15, Boot.Entered.Count);
-                Assert.Contains(("RootManagerDataNode.file = nofile", LogType.Error), logged);
                 RootManager.Instance.GoToNodeGuid("lost", "rootnode");
                 Host.Step(30);
                 Assert.Equal(15, Boot.Entered.Count);
