@@ -61,8 +61,8 @@ namespace CoreSystem.AdvSystem {
 			}
 		}
 
-		public void SetSpriteParent(MoveHandler path) {
-			m_spriteChild = path._spRenderer;
+		public void SetSpriteParent(MoveHandler handler) {
+			m_spriteChild = handler._spRenderer;
 		}
 
         /// <summary>
@@ -432,12 +432,11 @@ namespace CoreSystem.AdvSystem {
 		public Vector3 GetScaleScreen(Vector3 v) {
 			Vector3 a = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, v.z)); // ビューポート座標（0～1）からワールド座標に変換
 			Vector3 b = Camera.main.ViewportToWorldPoint(new Vector3(1f, 1f, v.z));
-			Vector3 c = new Vector3() {
+			return new Vector3() {
 				x = (b.x - a.x) / v.x,
 				y = (b.y - a.y) / v.y,
 				z = 1f
 			};
-			return c;
 		}
 
         /// <summary>

@@ -62,8 +62,8 @@ public class SaveLoadView : ViewBase {
 
     private void Update() {
         if (Panel.gameObject.activeSelf) {
-            long num = System.DateTime.Now.Ticks - CoreSystem.GameDatas.startPlayTimes.Ticks + CoreSystem.GameDatas.gamePlayTimes;
-            System.TimeSpan timeSpan = new System.TimeSpan(num);
+            long nowTime = System.DateTime.Now.Ticks - CoreSystem.GameDatas.startPlayTimes.Ticks + CoreSystem.GameDatas.gamePlayTimes;
+            System.TimeSpan timeSpan = new System.TimeSpan(nowTime);
             _playTimeText.text = $"プレイ時間 {timeSpan.Days * 24 + timeSpan.Hours}:{timeSpan.Minutes:00}:{timeSpan.Seconds:00}";
         }
     }

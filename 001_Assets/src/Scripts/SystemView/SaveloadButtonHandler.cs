@@ -85,7 +85,7 @@ public class SaveloadButtonHandler : StatusHandlerBase
 		SaveLoadControl.ModeType m = (SaveLoadControl.ModeType)obj[3];
 
 		UnityEngine.Object.Destroy(_SnapImage.texture);
-		bool flag = false;
+		bool hasData = false;
 		if (data == null)
 		{
 			DataDrawInit(m_number);
@@ -131,11 +131,11 @@ public class SaveloadButtonHandler : StatusHandlerBase
 				_panel.SetActive(false);
 			}
 
-			flag = true;
+			hasData = true;
 		}
 		if (_DeleteButton != null)
 		{
-			_DeleteButton.SetActive(flag);
+			_DeleteButton.SetActive(hasData);
 		}
 	}
 

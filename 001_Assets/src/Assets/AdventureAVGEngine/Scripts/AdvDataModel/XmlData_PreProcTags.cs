@@ -189,23 +189,23 @@ namespace CoreSystem.AdvSystem
 
                 if (!string.IsNullOrEmpty(field[7]))
                 {
-                        string text002="";
+                        string txt2="";
 
                     switch (field[2])
                     {
                         case "L":
-                           text002= "pos=\"-550x0x0\" color=\"1x1x1x0\" ";
+                           txt2= "pos=\"-550x0x0\" color=\"1x1x1x0\" ";
                             break;
                         case "R":
-                            text002 = "pos=\"550x0x0\" color=\"1x1x1x0\" ";
+                            txt2 = "pos=\"550x0x0\" color=\"1x1x1x0\" ";
                             break;
                         case "C":
-                            text002 = "pos=\"150x0x0\" color=\"1x1x1x0\" ";
+                            txt2 = "pos=\"150x0x0\" color=\"1x1x1x0\" ";
                             break;
                     }
 
                     txt = string.Format("<SpriteM_{0} int=\"easeOutQuart\" {1} rot=\"0x0x0\" scale=\"{2}x1x1\" time=\"{3}\" delay=\"0\" loop=\"0\"/>",
-                       charindex, text002, field[5], field[7]);
+                       charindex, txt2, field[5], field[7]);
                     list.Add(txt);
 
                     list.Add(string.Format("<PreWait time=\"{0}\"/>",field[7]));

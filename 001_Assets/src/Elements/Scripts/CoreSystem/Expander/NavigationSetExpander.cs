@@ -39,8 +39,8 @@ namespace CoreSystem.Expander
         {
             if (_select.Length > 1)
             {
-                var InNavCount = _loop ? System.Array.FindLast(_select, s => s.gameObject.activeSelf) : null;
-                var OutNavCount = _loop ? System.Array.Find(_select, s => s.gameObject.activeSelf) : null;
+                var loopIn = _loop ? System.Array.FindLast(_select, s => s.gameObject.activeSelf) : null;
+                var loopOut = _loop ? System.Array.Find(_select, s => s.gameObject.activeSelf) : null;
                 List<Selectable> selects = new List<Selectable>();
                 foreach (var s in _select)
                 {
@@ -52,10 +52,10 @@ namespace CoreSystem.Expander
                 switch (_selectSide)
                 {
                     case PositionSides.Vertical:
-                        NavigationSetters.VerticalSetter(selects, InNavCount, OutNavCount);
+                        NavigationSetters.VerticalSetter(selects, loopIn, loopOut);
                         break;
                     case PositionSides.Horizontal:
-                        NavigationSetters.HorizontalSetter(selects, InNavCount, OutNavCount);
+                        NavigationSetters.HorizontalSetter(selects, loopIn, loopOut);
                         break;
                     case PositionSides.Matrix:
                         NavigationSetters.SetterSelectable(selects, _row);

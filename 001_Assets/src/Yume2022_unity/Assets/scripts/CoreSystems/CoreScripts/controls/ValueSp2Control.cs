@@ -36,7 +36,7 @@ namespace CoreSystem.Expander
                     continue;
                 }
 
-                bool flag = (i < Mathf.Floor((float)m_max1));
+                bool active = (i < Mathf.Floor((float)m_max1));
 
                 if (val1 > i)
                 {
@@ -46,7 +46,7 @@ namespace CoreSystem.Expander
                 {
                     m_BarTarget[i].fillAmount = 0;
                 }
-                m_ImageTarget[i].gameObject.SetActive(flag);
+                m_ImageTarget[i].gameObject.SetActive(active);
             }
             if (v1 >= 0 && v1 < m_BarTarget.Length)
             {
