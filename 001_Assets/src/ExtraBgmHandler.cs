@@ -93,8 +93,7 @@ namespace ExtraScene
 				if(i<_datas.Count)
 				{
 					t.MLabelTarget.text = (i+1).ToString();
-					var act = true;
-					t.SetInteractableText(act);
+					t.SetInteractableText(true);
 					t.SetActiveCheck(false);
 					t.SetInteractableText(
 						SystemDataSet.Save.advDataControl.CheckBgmLog(_datas[i].ident) || GameDatas.debugSwitch[0]

@@ -84,7 +84,7 @@ public class SaveLoadControl : ControlBase,IScrollHandler
         {
             var nowTime = System.DateTime.Now.Ticks - GameDatas.startPlayTimes.Ticks + GameDatas.gamePlayTimes;
             System.TimeSpan ts = new System.TimeSpan(nowTime);
-            _playTimeText.text = "{0}:{1:00}:{2:00}".Params((int)ts.Days * 24 + ts.Hours, ts.Minutes, ts.Seconds);
+            _playTimeText.text = "{0}:{1:00}:{2:00}".Params(ts.Days * 24 + ts.Hours, ts.Minutes, ts.Seconds);
         }
     }
 

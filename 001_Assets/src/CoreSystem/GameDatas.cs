@@ -297,7 +297,7 @@ namespace CoreSystem {
             }
             flg.SetSaveInfomationData (_savedataAttach, false);
             flg.SetAttach(Application.productName, _savedataAttach, b);
-            ((IGameDataSystem)flg).SaveData (path);
+            flg.SaveData (path);
             CDebug.Sys("GameDatas.saveUserDatas = {0}", flg);
         }
         public void SaveUserDatas(int n, Texture2D sp) {
@@ -312,13 +312,13 @@ namespace CoreSystem {
             flg.SetAttach(Application.productName, _savedataAttach, sp);
             if (n > m_SaveDataAuto || n == 0) {
                 string file = BinaryLoad.GetSaveUserPath(n);
-                ((IGameDataSystem)flg).SaveData(file);
+                flg.SaveData(file);
             }
             else {
                 OptionSaveSet.Save.currentUserNo = n;
                 OptionSaveSet.Save.currentUserName = BinaryLoad.GetSaveUserPath (OptionSaveSet.Save.currentUserNo);
                 OptionSaveSet.Save.newUserNo = OptionSaveSet.Save.currentUserNo;
-                ((IGameDataSystem)flg).SaveData(OptionSaveSet.Save.currentUserName);
+                flg.SaveData(OptionSaveSet.Save.currentUserName);
             }
             CDebug.Logx(CDEnum.DATA, "GameDatas.saveUserDatas = {0}", flg);
         }

@@ -73,8 +73,7 @@ public class WaitForSecondsSkipFunc : CustomYieldInstruction
         get
         {
             if (_func != null) { if (!_func()) { _wait = 0; } }
-            var b = (_wait < 0) || (Time.realtimeSinceStartup < _wait);
-            return b;
+            return (_wait < 0) || (Time.realtimeSinceStartup < _wait);
         }
     }
 
@@ -111,8 +110,7 @@ public class WaitForSecondsSkipEvent : CustomYieldInstruction
     {
         get
         {
-            var ret = (_wait < 0) || (Time.realtimeSinceStartup < _wait);
-            return ret;
+            return (_wait < 0) || (Time.realtimeSinceStartup < _wait);
         }
     }
 
@@ -143,8 +141,7 @@ public class WaitForCoroutine : CustomYieldInstruction
     {
         get
         {
-            var ret = CoreMonoBehaviour.stakCounter > 0;
-            return ret;
+            return CoreMonoBehaviour.stakCounter > 0;
         }
     }
 }

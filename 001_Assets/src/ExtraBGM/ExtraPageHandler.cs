@@ -68,7 +68,7 @@ public class ExtraPageHandler : CoreMonoBehaviour
 
     public void UpdatePages()
     {
-        _par.value1 = (int)(((float)nowCount / (float)maxCount)*100d);
+        _par.value1 = (int)((nowCount / maxCount)*100d);
         for (int i = 0; i < _pages.Length; i++)
         {
             _pages[i].interactable = (i != nowPage);

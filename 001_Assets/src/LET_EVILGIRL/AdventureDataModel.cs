@@ -487,8 +487,7 @@ namespace CoreSystem.AdvSystem
 
 		public int seekLabelIndex(string l)
 		{
-			int w = cutdata.seekLabelIndexD(l);
-			return w;
+			return cutdata.seekLabelIndexD(l);
 		}
 		//-----------------
 
@@ -506,7 +505,7 @@ namespace CoreSystem.AdvSystem
 					//サブルーチンコール
 					if (stage != null)
 					{
-						if (stage.controlCall == 1)
+						if (stage.controlCall == (int)ViewControlData.ControlCalls.Call)
 						{
 							controlData.stackCall(controlData.filename, controlData.indexNum, controlData.IsCall);
 							controlData.IsCall = true;
@@ -515,7 +514,7 @@ namespace CoreSystem.AdvSystem
 						{
 							if (controlData.IsEnableCallStack)
 							{
-								if (stage.controlCall == 2)
+								if (stage.controlCall == (int)ViewControlData.ControlCalls.Return)
 								{
 									AdvDataControlUser.CALLSTACKS cs = controlData.returnCall();
 									controlData.jumpfile = cs.file;
@@ -524,7 +523,7 @@ namespace CoreSystem.AdvSystem
 								}
 							}
 						}
-						stage.controlCall = 0;
+						stage.controlCall = (int)ViewControlData.ControlCalls.StandBy;
 					}
 					//ジャンプ処理
 					if (!string.IsNullOrEmpty(controlData.jumpfile))
@@ -1489,7 +1488,7 @@ namespace CoreSystem.AdvSystem
 
 			if (string.IsNullOrEmpty(stage.effect.fixeffect))
 			{
-				Graphics.Blit(_backRawTexture.texture, (RenderTexture)((MaterialHandler)_fontRawTexture).rawimage.texture);
+				Graphics.Blit(_backRawTexture.texture, (RenderTexture)_fontRawTexture.rawimage.texture);
 			}
 			
 
@@ -1508,7 +1507,7 @@ namespace CoreSystem.AdvSystem
 
 
 			yield return new WaitForEndOfFrame();
-			Graphics.Blit(_backRawTexture.texture, (RenderTexture)((MaterialHandler)_fontRawTexture).rawimage.texture);
+			Graphics.Blit(_backRawTexture.texture, (RenderTexture)_fontRawTexture.rawimage.texture);
 			_fontRawTexture.rawimage.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 			_fontRawTexture.material.SetFloat("_Range", 0);
 			_fontRawTexture.targetEnabled = true;

@@ -546,11 +546,10 @@ namespace CoreSystem.AdvSystem {
 			moveNext = false;
 		}
 		public ViewImageData getAvgViewImageData() {
-			ViewImageData ret = new ViewImageData() {
+			return new ViewImageData() {
 				transform = new TransformSerializer(transform),
 				color = new ColorSerializer(color)
 			};
-			return ret;
 		}
 
 		[DataMember] public string tag;

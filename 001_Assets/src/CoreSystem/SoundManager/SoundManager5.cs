@@ -222,7 +222,7 @@ public AudioSource bgmAudio;
 		public static void LoadSetting(){
 
 
-			Save = (AudioDataSet)BinaryLoad.GetPlayerPrefs("GameSystemAudioDataSet",new AudioDataSet());
+			Save = BinaryLoad.GetPlayerPrefs("GameSystemAudioDataSet",new AudioDataSet());
 
 			CDebug.Sys("SoundManager5.AudioDataSet.Load");
 

@@ -364,7 +364,7 @@ namespace CoreSystem.AdvSystem {
 
                 _cct += 1;
                 outobj.count = _cct;
-                stage.controlCall = 0;
+                stage.controlCall = (int)ViewControlData.ControlCalls.StandBy;
             }
 
             return stage;

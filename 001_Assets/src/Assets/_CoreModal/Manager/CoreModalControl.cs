@@ -374,7 +374,7 @@ public class CoreModalControl : MonoBehaviour
 		var interfaces = new List<T>();
 		foreach(GameObject c in
 			UnityEngine.Object.FindObjectsOfType(typeof(GameObject))) {
-			T i = c.GetComponent<T>() as T;
+			T i = c.GetComponent<T>();
 			if (i != null) {
 				interfaces.Add(i);
 			}
@@ -386,7 +386,7 @@ public class CoreModalControl : MonoBehaviour
 		foreach(GameObject c in UnityEngine.Object.FindObjectsOfType(typeof(GameObject))) {
 			//スタートシーンから上がってくるものはそれだけを登録する
 			if (c.scene == SceneManager.GetActiveScene()){
-				ICoreModalControl mod = c.GetComponent<ICoreModalControl>() as ICoreModalControl;
+				ICoreModalControl mod = c.GetComponent<ICoreModalControl>();
 				if (mod != null && !list.Contains(c)) {
 					list.Add(c);
 					mod.SetRaycastEnabled(false);
@@ -402,7 +402,7 @@ public class CoreModalControl : MonoBehaviour
 		foreach(GameObject c in UnityEngine.Object.FindObjectsOfType(typeof(GameObject))) {
 			//指定シーンのものだけを登録する
 			if (c.scene.name == sc){
-				ICoreModalControl mod = c.GetComponent<ICoreModalControl>() as ICoreModalControl;
+				ICoreModalControl mod = c.GetComponent<ICoreModalControl>();
 				if (mod != null && !list.Contains(c)) {
 					list.Add(c);
 					mod.SetRaycastEnabled(false);

@@ -102,7 +102,7 @@ namespace CoreSystem.Expander
         {
             get
             {
-                return ((int)(_viewLine) * (int)_ListCounts.x) + _ListIndex;
+                return (_viewLine * (int)_ListCounts.x) + _ListIndex;
             }
         }
 

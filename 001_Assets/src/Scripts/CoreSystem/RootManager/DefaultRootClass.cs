@@ -105,7 +105,7 @@ namespace CoreSystem.RootManager
         }
         public int OnNodePreEvent()
         {
-            if (_node.sceneType != SCENETYPE.Adv && _node.sceneType != SCENETYPE.AdvMode && _node.sceneType != SCENETYPE.AdvName && _node.sceneType != SCENETYPE.AdvNameReset && _node.sceneType != SCENETYPE.Movie && _node.nodeModeType != 5 && _node.nodeModeType != 6)
+            if (_node.sceneType != SCENETYPE.Adv && _node.sceneType != SCENETYPE.AdvMode && _node.sceneType != SCENETYPE.AdvName && _node.sceneType != SCENETYPE.AdvNameReset && _node.sceneType != SCENETYPE.Movie && _node.nodeModeType != (int)NodeModeTypes.subStart && _node.nodeModeType != (int)NodeModeTypes.subEnd)
             {
                 GameDataSaveSet.Instance.advDataControlUser.SetLockRelease();
             }

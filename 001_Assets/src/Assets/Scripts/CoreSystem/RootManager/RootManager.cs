@@ -312,7 +312,7 @@ namespace CoreSystem.RootManager {
 					StartProcessLoop(2);
 
 				} else
-				if (nd.nodeModeType == 1) {
+				if (nd.nodeModeType == (int)NodeModeTypes.Init) {
 					// 初期化ノード
 					_sceneEvent.CallEventFunction( "Setinitialize", new System.Object[] { _saves, nd, EventClassBase.EventType.Scene, -1 } );
 					if(!string.IsNullOrEmpty(nd.sceneOption)) {
@@ -329,7 +329,7 @@ namespace CoreSystem.RootManager {
 
 
 				} else
-				if (nd.nodeModeType == 10) {
+				if (nd.nodeModeType == (int)NodeModeTypes.toEnd) {
 					// ノード前処理
 					// nodePreEventを確認
 					EventCallsInner( "OnNodePreEvent", nd, EventClassBase.EventType.Pre, false );
@@ -342,7 +342,7 @@ namespace CoreSystem.RootManager {
 					StartProcessLoop(1);
 
 				} else
-				if (nd.nodeModeType == 9) {
+				if (nd.nodeModeType == (int)NodeModeTypes.toTitle) {
 					// ノード前処理
 					// nodePreEventを確認
 					EventCallsInner( "OnNodePreEvent", nd, EventClassBase.EventType.Pre, false );
@@ -354,7 +354,7 @@ namespace CoreSystem.RootManager {
 					_saves.currentNode.Set(_saves.nextNode);
 					StartProcessLoop(1);
 				} else
-				if (nd.nodeModeType == 7) {		//　サブ・スタートするときはここ
+				if (nd.nodeModeType == (int)NodeModeTypes.goSub) {		//　サブ・スタートするときはここ
 													// サブルーチン
 													// + ファイルの指定と最初のノードの指定
 													// + 戻る場所の指定
@@ -370,7 +370,7 @@ namespace CoreSystem.RootManager {
 
 
 				} else
-				if (nd.nodeModeType == 6) {		// ☆サブルーチンの最後はここ
+				if (nd.nodeModeType == (int)NodeModeTypes.subEnd) {		// ☆サブルーチンの最後はここ
 					if(string.IsNullOrEmpty(_saves.currentNode.file))
 						return;
 					if(_saves.recallList.ContainsKey(_saves.currentNode.file)) {
@@ -477,7 +477,7 @@ namespace CoreSystem.RootManager {
 					// ここから出口へ移動
 
 					// SubNextでコールしていたら、先頭を0にして置く
-					if (nd.nodeModeType == 7) {
+					if (nd.nodeModeType == (int)NodeModeTypes.goSub) {
 						_saves.nextNode.guid	= nd.GetDefaultGuid("");
 						_saves.nextNode.file	= _saves.currentNode.file;
 					}
@@ -693,8 +693,7 @@ namespace CoreSystem.RootManager {
 		}
 
 		public RootManagerDataNode GetCurrentNode() {
-			RootManagerDataNode nd = _nodedatas.FindNodesGuid( _saves.currentNode.guid );
-			return nd;
+			return _nodedatas.FindNodesGuid( _saves.currentNode.guid );
 		}
 
 

@@ -69,9 +69,7 @@ namespace CoreSystem
                 }
             }
 
-            object ret = null;
-
-            return ret;
+            return null;
         }
 
 
@@ -160,7 +158,7 @@ namespace CoreSystem
             CDebug.Sys("EventClassBase.ExecNcalc({0}) = {1}", this.GetType(), name);
             Expression e = new Expression(name);
             if (e.Parameters != null)
-                ParameterSetter((Dictionary<string, object>)e.Parameters);
+                ParameterSetter(e.Parameters);
             e.EvaluateFunction += NcalcFunction;
             try
             {

@@ -78,8 +78,7 @@ namespace CoreSystem.AdvSystem
             this._CanvasUi.SetSkipCheck(this._advDataModel.IsSkipMode);
             this._CanvasUi.SetAutoCheck(this._advDataModel.IsAutoMode);
             this._CanvasUi.SetJumpCheck(this._advDataModel.IsJumpMode);
-            bool flag = GameDataSaveSet.Instance.advDataControlUser.stageStatus == AdvStageStatus.clickWaits && !this._advDataModel.IsAutoMode;
-            this._CanvasWindow.SetMark(flag);
+            this._CanvasWindow.SetMark(GameDataSaveSet.Instance.advDataControlUser.stageStatus == AdvStageStatus.clickWaits && !this._advDataModel.IsAutoMode);
         }
 
         #endregion モノビヘイビア
@@ -100,7 +99,7 @@ namespace CoreSystem.AdvSystem
                 else
                 {
                     this._CanvasWindow.canvasGroup.alpha = 0.0f;
-                    ((Component)this._CanvasWindow.canvasGroup).DOComplete(false);
+                    this._CanvasWindow.canvasGroup.DOComplete(false);
                     this._CanvasWindow.gameObject.SetActive(true);
                     this._CanvasWindow.canvasGroup.DOFade(1f, 0.2f);
                 }
@@ -111,7 +110,7 @@ namespace CoreSystem.AdvSystem
 
         public void windowHide()
         {
-            ((Component)this._CanvasWindow.canvasGroup).DOComplete(false);
+            this._CanvasWindow.canvasGroup.DOComplete(false);
             this._CanvasWindow.gameObject.SetActive(false);
             this._CanvasUi.gameObject.SetActive(false);
             this._WindowOnButton.SetActive(true);
@@ -217,10 +216,10 @@ namespace CoreSystem.AdvSystem
         public void SetClear()
         {
             this._CanvasFixEffect.enabled = false;
-            this._CanvasFixEffect.texture = (Texture)null;
-            ((Component)this._CanvasFixEffect).transform.localPosition = Vector3.zero;
-            ((Component)this._CanvasFixEffect).transform.localScale = Vector3.one;
-            ((Component)this._CanvasFixEffect).transform.localEulerAngles = Vector3.zero;
+            this._CanvasFixEffect.texture = null;
+            this._CanvasFixEffect.transform.localPosition = Vector3.zero;
+            this._CanvasFixEffect.transform.localScale = Vector3.one;
+            this._CanvasFixEffect.transform.localEulerAngles = Vector3.zero;
             this._CanvasWindow.SetClear();
         }
 
